@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CenterOfMass : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        GetComponent<Rigidbody>().centerOfMass = transform.position;
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DontDestory : MonoBehaviour {
+	private void Awake()
+    {
+        DontDestroyOnLoad(transform.gameObject);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace EVROVIO {
+    [System.Serializable]
+    public class GroupPathing : MonoBehaviour {
+
+
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class NextScene : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+
+        Application.LoadLevel(1);
+	
+	}
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UI_ClickToDismiss : MonoBehaviour {
+	public void ClickToDismiss(){
+		gameObject.SetActive (false);
+	}
+}

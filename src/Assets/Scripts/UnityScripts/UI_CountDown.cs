@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UI_CountDown : MonoBehaviour {
+	public GameObject waitingGO;
+
+
+	void OnEnable(){
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class Bpts_On_Collision : MonoBehaviour
+{
+    Stats_Manager sM;
+    LastHitBy lastHitScript;
+
+    string target;
+
+    public int BPts = 10;
+
+    void Start()
+    {
+        lastHitScript = this.gameObject.GetComponent<LastHitBy>();
+    }
+    void OnTriggerEnter(Collider col)
+    {
+        if (col.gameObject.tag == target)
+        {
+            OnDestruction();
+        }
+    }
+    void OnCollisionEnter(Collision col)
+    {
+        if (col.gameObject.tag == target)
+        {
+            OnDestruction();
+        }
+    }
+    public void OnDestruction()
+    {
+        Enconomy_Manager.singleton.buildPoints += BPts;
+        int iPlayer = lastHitScript.hitByPlayer;
+        GetComponent<PhotonView>().RPC("AddBP", PhotonTargets.Others, iPlayer);
+    }
+    [PunRPC]
+    void AddBP(int player)
+    {
+        GameObject tMan = GameObject.Find("Teams");
+        TeamID tID = tMan.GetComponent<TeamID>();
+
+        if (player == tID.teamNumber)
+        {
+            Enconomy_Manager.singleton.buildPoints += BPts;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+public class RoomListView : Photon.MonoBehaviour
+{
+    public Button joinRoom, cancel;
+    public Scrollbar scrollBar;
+    public string roomToJoin;
+    public int mapToJoin;
+
+    public List<UI_Room_Info> roomList = new List<UI_Room_Info>();
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    void OnReceivedRoomListUpdate()
+    {
+            UpdateRoomList();
+        
+    }
+
+
+    void UpdateRoomList()
+    {
+        if (PhotonNetwork.insideLobby)
+        {
+            RoomInfo[] tempList = PhotonNetwork.GetRoomList();
+            Debug.Log("Num Rooms : " + tempList.Length);
+            foreach (RoomInfo room in tempList)
+            {
+                string n = room.name;
+                string p = room.maxPlayers.ToString();
+                string c = room.playerCount.ToString();
+                int m = (int)room.customProperties["CO"];
+            }
+
+        }
+    }
+
+
+    public void JoinSelectedRoom()
+    {
+        if (roomToJoin != "null")
+        {
+            PhotonNetwork.JoinRoom(roomToJoin);
+            PhotonNetwork.LoadLevel(mapToJoin);
+        }
+    }
+}

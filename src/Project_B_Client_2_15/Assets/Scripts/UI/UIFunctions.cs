@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UIFunctions : Photon.MonoBehaviour {
+
+    public void LeaveGame()
+    {
+        PhotonNetwork.LeaveRoom();
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections;
+
+public class Water_Waves: MonoBehaviour 
+{
+	public Vector3 scaleV3;
+	public Vector3 orgScale;
+	public float maxScale = 0.95f;
+	public float minScale = 1.05f;
+	public float timeDelay = 1f;
+	bool resize = true;
+	
+	void Start () 
+	{
+		orgScale = transform.localScale;
+	}
+	
+	void Update () 
+	{
+		if(resize)
+		{
+			StartCoroutine("ResizeScale");
+		}
+		else {
+			transform.localScale = Vector3.Lerp(transform.localScale, scaleV3, Time.deltaTime/timeDelay);   
+		}
+	}
+	
+	IEnumerator ResizeScale()
+	{
+		resize = false;
+		
+		scaleV3 = new Vector3
+			(Random.Range(maxScale,minScale) * orgScale.x, 
+			Random.Range(maxScale,minScale) * orgScale.y, 
+			Random.Range(maxScale,minScale) * orgScale.z);
+		
+		yield return new WaitForSeconds(timeDelay);
+		resize = true;
+		yield return null;
+	}
+}
