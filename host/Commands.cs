@@ -1,0 +1,132 @@
+// The player's hands and eyes: typed commands that advance time, press keys, move and click the mouse,
+// use the UI by object name, and show what is on screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public class Commands
+{
+    public const string Help =
+        "wait <seconds> | frames <n> | press <key> | hold <key> | release <key> | " +
+        "mouse <x> <y> | click [left|right] [<x> <y>] | " +
+        "button <name> | toggle <name> on|off | slider <name> <value> | " +
+        "texts | show <name> | quit";
+
+    static readonly CultureInfo inv = CultureInfo.InvariantCulture;
+
+    /// <summary>Registers the scenes and prefabs, loads scene 0 and runs the first frames.</summary>
+    public void Boot()
+    {
+        Engine.Reset();
+        Scenes.Register();
+        Application.LoadLevel(0);
+        Engine.Frame();
+        Engine.Frame();
+    }
+
+    public IEnumerable<string> Run(string line)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return new string[0];
+        try
+        {
+            return Execute(w[0].ToLowerInvariant(), w.Skip(1).ToArray());
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+        {
+            return new[] { "? " + e.Message + "  (" + Help + ")" };
+        }
+    }
+
+    static float F(string s) { return float.Parse(s, inv); }
+
+    IEnumerable<string> Execute(string verb, string[] a)
+    {
+        switch (verb)
+        {
+            case "help": return new[] { Help };
+            case "wait": Engine.Run(a.Length > 0 ? F(a[0]) : 1f); break;
+            case "frames": for (int i = int.Parse(a[0]); i > 0; i--) Engine.Frame(); break;
+            case "press": Input.Press(Key(a[0])); Engine.Frame(); Engine.Frame(); break;
+            case "hold": Input.Hold(Key(a[0])); Engine.Frame(); break;
+            case "release": Input.Release(Key(a[0])); Engine.Frame(); break;
+            case "mouse": Input.mousePosition = new Vector3(F(a[0]), F(a[1]), 0f); Engine.Frame(); break;
+            case "click":
+                int button = a.Length > 0 && a[0] == "right" ? 1 : 0;
+                string[] at = a.Where(x => x != "left" && x != "right").ToArray();
+                if (at.Length >= 2) { Input.mousePosition = new Vector3(F(at[0]), F(at[1]), 0f); Engine.Frame(); }
+                Input.Press(KeyCode.Mouse0 + button);
+                Engine.Frame();
+                Engine.Frame();
+                break;
+            case "button": Ui<Button>(a).Press(); Engine.Frame(); break;
+            case "toggle": Ui<Toggle>(a.Take(a.Length - 1).ToArray()).isOn = a.Last() == "on"; Engine.Frame(); break;
+            case "slider": Ui<Slider>(a.Take(a.Length - 1).ToArray()).value = F(a.Last()); Engine.Frame(); break;
+            case "texts": return Texts();
+            case "show": return Show(string.Join(" ", a));
+            case "quit": Application.Quit(); break;
+            default: return new[] { "? unknown command '" + verb + "'  (" + Help + ")" };
+        }
+        return new string[0];
+    }
+
+    static KeyCode Key(string name)
+    {
+        if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    /// <summary>The named object a player can see (path suffixes such as "Quit Panel/Yes" allowed).</summary>
+    public static GameObject Visible(string path) { return Find(path, false); }
+
+    public static GameObject Find(string path, bool includeInactive)
+    {
+        string[] parts = path.Split('/');
+        foreach (Transform t in Object.FindObjectsOfType<Transform>().Concat(includeInactive ? AllInactive() : new Transform[0]))
+        {
+            Transform p = t;
+            int i = parts.Length - 1;
+            while (i >= 0 && p != null && p.name == parts[i]) { p = p.parent; i--; }
+            if (i < 0) return t.gameObject;
+        }
+        return null;
+    }
+
+    static IEnumerable<Transform> AllInactive()
+    {
+        foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
+            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+                yield return t;
+    }
+
+    static T Ui<T>(string[] words) where T : Component
+    {
+        string name = string.Join(" ", words);
+        GameObject go = Visible(name);
+        T c = go == null ? null : go.GetComponent<T>();
+        if (c == null) throw new ArgumentException("no visible " + typeof(T).Name + " named '" + name + "'");
+        return c;
+    }
+
+    static IEnumerable<string> Texts()
+    {
+        return Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text != "").Select(t => t.name + ": " + t.text);
+    }
+
+    static IEnumerable<string> Show(string name)
+    {
+        GameObject go = Find(name, true);
+        if (go == null) return new[] { "no object named '" + name + "'" };
+        Transform t = go.transform;
+        return new[]
+        {
+            go.name + (go.activeInHierarchy ? " (visible)" : " (hidden)") + " tag=" + go.tag + " at " + t.position,
+            "components: " + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? " (off)" : ""))),
+            "children: " + string.Join(", ", t.Cast<Transform>().Select(c => c.name + (c.gameObject.activeSelf ? "" : " (hidden)"))),
+        };
+    }
+}

@@ -1,0 +1,28 @@
+// Test helper: boots the host as the player starts it and plays typed commands through it.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+    static readonly Commands commands = new Commands();
+
+    /// <summary>Starts the game at scene 0; it goes on to the main menu.</summary>
+    public static void Boot() { commands.Boot(); }
+
+    public static List<string> Do(params string[] lines)
+    {
+        List<string> output = new List<string>();
+        foreach (string line in lines) output.AddRange(commands.Run(line));
+        Assert.DoesNotContain(output, o => o.StartsWith("?"));
+        return output;
+    }
+
+    public static GameObject Obj(string path) { return Commands.Find(path, true); }
+    public static bool Shown(string path) { return Obj(path).activeInHierarchy; }
+    public static bool Logged(string text) { return Debug.lines.Any(l => l.Contains(text)); }
+    public static void NoExceptions() { Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception")); }
+}
