@@ -15,8 +15,23 @@ namespace UnityEngine
         public Material[] sharedMaterials = { new Material() };
 
         public Material sharedMaterial { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new[] { value }; } }
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+        [EngineState] bool instanced;
+
+        /// <summary>As in Unity, the renderer's own copies of its materials, made on first use.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                if (!instanced)
+                {
+                    sharedMaterials = System.Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m));
+                    instanced = true;
+                }
+                return sharedMaterials;
+            }
+            set { sharedMaterials = value; instanced = true; }
+        }
+        public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { materials = new[] { value }; } }
 
         public Bounds bounds
         {
