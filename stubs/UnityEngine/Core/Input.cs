@@ -20,6 +20,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
+        internal static bool pointerOverUI;
 
         /// <summary>Adds one of the game's own input settings (a virtual button and its keys).</summary>
         public static void SetButton(string name, params KeyCode[] keys) { buttons[name] = keys; }

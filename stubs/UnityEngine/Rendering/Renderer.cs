@@ -1,14 +1,6 @@
-// Stand-in for UnityEngine.Renderer, MeshRenderer and Material: state only (nothing is drawn); bounds come from the transform (a unit cube).
+// Stand-in for UnityEngine.Renderer, MeshRenderer, SkinnedMeshRenderer and LineRenderer: state only (nothing is drawn); bounds come from the transform (a unit cube).
 namespace UnityEngine
 {
-    public class Material : Object
-    {
-        public Color color = Color.white;
-
-        public Material() { }
-        public Material(Material source) { color = source.color; name = source.name; }
-    }
-
     public class Renderer : Component
     {
         public bool enabled = true;
@@ -33,6 +25,9 @@ namespace UnityEngine
         }
         public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { materials = new[] { value }; } }
 
+        // Nothing is culled: a renderer is seen while it is enabled on an active object.
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+
         public Bounds bounds
         {
             get
@@ -44,4 +39,25 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] positions = new Vector3[0];
+
+        public int positionCount
+        {
+            get { return positions.Length; }
+            set { System.Array.Resize(ref positions, Mathf.Max(0, value)); }
+        }
+
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index < 0 || index >= positions.Length) Debug.LogError("LineRenderer.SetPosition index out of bounds!");
+            else positions[index] = position;
+        }
+        public Vector3 GetPosition(int index) { return positions[index]; }
+    }
 }

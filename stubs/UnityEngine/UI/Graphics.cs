@@ -5,6 +5,7 @@ namespace UnityEngine
 {
     public class Sprite : Object { }
     public class Font : Object { }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 }
 
 namespace UnityEngine.EventSystems
@@ -29,6 +30,8 @@ namespace UnityEngine.UI
         public string text = "";
         public Font font;
         public int fontSize = 14;
+        public FontStyle fontStyle;
+        public bool resizeTextForBestFit;
     }
 
     public class Image : MaskableGraphic

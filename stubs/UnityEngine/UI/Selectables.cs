@@ -11,6 +11,8 @@ namespace UnityEngine.UI
         public Graphic targetGraphic;
 
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+
+        public virtual void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
     public class Button : Selectable
