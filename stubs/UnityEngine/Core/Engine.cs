@@ -449,6 +449,7 @@ namespace UnityEngine
                     Time.EndFixedStep();
                 }
                 RunStarts();
+                SendMouseEvents.DoSendMouseEvents();
                 CallAll("Update");
                 NavMeshAgent.StepAll(Time.deltaTime);
                 if (AfterUpdate != null) AfterUpdate();

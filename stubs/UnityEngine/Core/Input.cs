@@ -20,6 +20,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta { get; set; }
+        internal static bool pointerOverUI;   // the pointer is over UI: no OnMouseDown (EventSystem reads it too)
 
         /// <summary>Adds one of the game's own input settings (a virtual button and its keys).</summary>
         public static void SetButton(string name, params KeyCode[] keys) { buttons[name] = keys; }
