@@ -57,6 +57,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             held.Clear(); down.Clear(); up.Clear(); releaseNextFrame.Clear();
+            pointerOverUI = false;
             mousePosition = lastMouse = Vector3.zero;
             mouseScrollDelta = Vector2.zero;
         }
