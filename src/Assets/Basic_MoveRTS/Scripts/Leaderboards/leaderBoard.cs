@@ -1,0 +1,11 @@
+public enum leaderBoard
+{
+    Ranking,
+    AllResource,
+    BP,
+    Minerals,
+    Lumber,
+    Stone,
+    TotalGames,
+    Wins
+}

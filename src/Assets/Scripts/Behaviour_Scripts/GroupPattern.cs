@@ -1,0 +1,4 @@
+public enum GroupPattern
+{
+    rectangular
+}

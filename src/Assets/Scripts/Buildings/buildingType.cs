@@ -1,0 +1,9 @@
+public enum buildingType
+{
+    other,
+    barracks,
+    fletcher,
+    constructionYard,
+    airfield,
+    navalYard
+}

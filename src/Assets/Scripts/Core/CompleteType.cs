@@ -1,0 +1,7 @@
+public enum CompleteType
+{
+    incomplete,
+    complete,
+    silver,
+    gold
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct WallInfo
+{
+    public GameObject brick;
+    public int layer;
+}

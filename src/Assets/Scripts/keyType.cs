@@ -1,0 +1,17 @@
+public enum keyType
+{
+    openChat,
+    submit,
+    buildMenu,
+    techTree,
+    workerMenu,
+    weaponMenu,
+    settings,
+    up,
+    down,
+    forward,
+    backward,
+    left,
+    right,
+    dropBomb
+}

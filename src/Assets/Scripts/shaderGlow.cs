@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class shaderGlow : MonoBehaviour
+{
+    public Color glowColor = Color.yellow;
+}
