@@ -9,14 +9,14 @@ namespace UnityEngine
         public Material sharedMaterial { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new[] { value }; } }
         [EngineState] bool instanced;
 
-        /// <summary>As in Unity, the renderer's own copies of its materials, made on first use.</summary>
+        /// <summary>As in Unity, the renderer's own copies of its materials ("name (Instance)"), made on first use.</summary>
         public Material[] materials
         {
             get
             {
                 if (!instanced)
                 {
-                    sharedMaterials = System.Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m));
+                    sharedMaterials = System.Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
                     instanced = true;
                 }
                 return sharedMaterials;
