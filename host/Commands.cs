@@ -14,6 +14,7 @@ public class Commands
         "wait <seconds> | frames <n> | press <key> | hold <key> | release <key> | " +
         "mouse <x> <y> | click [left|right] [<x> <y>] | " +
         "button <name> | toggle <name> on|off | slider <name> <value> | " +
+        "load <scene> | add <x> <y> | " +
         "texts | show <name> | quit";
 
     static readonly CultureInfo inv = CultureInfo.InvariantCulture;
@@ -68,9 +69,23 @@ public class Commands
             case "slider": Ui<Slider>(a.Take(a.Length - 1).ToArray()).value = F(a.Last()); Engine.Frame(); break;
             case "texts": return Texts();
             case "show": return Show(string.Join(" ", a));
+            case "load": Application.LoadLevel(string.Join(" ", a)); Engine.Frame(); break;
+            case "add": return Add(F(a[0]), F(a[1]));
             case "quit": Application.Quit(); break;
             default: return new[] { "? unknown command '" + verb + "'  (" + Help + ")" };
         }
+        return new string[0];
+    }
+
+    /// <summary>ClickToAdd's editor tool (not in the game): a click in the view adds its asset where the ray meets a collider.</summary>
+    static IEnumerable<string> Add(float x, float y)
+    {
+        ClickToAdd tool = Object.FindObjectOfType<ClickToAdd>();
+        RaycastHit hit;
+        if (tool == null || Camera.main == null || !Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(x, y, 0f)), out hit))
+            return new[] { "? nothing to add onto at " + x + " " + y };
+        tool.PlaceAsset(hit.point);
+        Engine.Frame();
         return new string[0];
     }
 
@@ -124,7 +139,7 @@ public class Commands
         Transform t = go.transform;
         return new[]
         {
-            go.name + (go.activeInHierarchy ? " (visible)" : " (hidden)") + " tag=" + go.tag + " at " + t.position,
+            go.name + (go.activeInHierarchy ? " (visible)" : " (hidden)") + " tag=" + go.tag + " at " + t.position + " scale " + t.localScale,
             "components: " + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? " (off)" : ""))),
             "children: " + string.Join(", ", t.Cast<Transform>().Select(c => c.name + (c.gameObject.activeSelf ? "" : " (hidden)"))),
         };

@@ -9,6 +9,7 @@ public static partial class Scenes
     {
         Engine.RegisterScene(Boot, "Boot", BuildBoot);
         Engine.RegisterScene(MainMenu, "Main Menu", BuildMainMenu);
+        Engine.RegisterScene(Islands, "Islands", BuildIslands);
     }
 
     static void BuildBoot()
