@@ -12,10 +12,10 @@ public class Commands
 {
     public const string Help =
         "wait <seconds> | frames <n> | press <key> | hold <key> | release <key> | " +
-        "mouse <x> <y> | click [left|right] [<x> <y>] | " +
+        "mouse <x> <y> | click [left|right] [<x> <y>] | mouseat <x> <z> | clickat <x> <z> [right] | " +
         "button <name> | toggle <name> on|off | slider <name> <value> | " +
         "load <scene> | add <x> <y> | " +
-        "texts | show <name> | quit";
+        "type <text> | texts | show <name> | quit";
 
     static readonly CultureInfo inv = CultureInfo.InvariantCulture;
 
@@ -56,6 +56,8 @@ public class Commands
             case "hold": Input.Hold(Key(a[0])); Engine.Frame(); break;
             case "release": Input.Release(Key(a[0])); Engine.Frame(); break;
             case "mouse": Input.mousePosition = new Vector3(F(a[0]), F(a[1]), 0f); Engine.Frame(); break;
+            case "mouseat": Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(F(a[0]), 0f, F(a[1]))); Engine.Frame(); break;
+            case "clickat": return Execute("click", new[] { a.Length > 2 ? a[2] : "left" }.Concat(Screen(F(a[0]), F(a[1]))).ToArray());
             case "click":
                 int button = a.Length > 0 && a[0] == "right" ? 1 : 0;
                 string[] at = a.Where(x => x != "left" && x != "right").ToArray();
@@ -67,6 +69,12 @@ public class Commands
             case "button": Ui<Button>(a).Press(); Engine.Frame(); break;
             case "toggle": Ui<Toggle>(a.Take(a.Length - 1).ToArray()).isOn = a.Last() == "on"; Engine.Frame(); break;
             case "slider": Ui<Slider>(a.Take(a.Length - 1).ToArray()).value = F(a.Last()); Engine.Frame(); break;
+            case "type":
+                InputField field = Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.isFocused);
+                if (field == null) throw new ArgumentException("no input field has the focus");
+                field.text = string.Join(" ", a);
+                Engine.Frame();
+                break;
             case "texts": return Texts();
             case "show": return Show(string.Join(" ", a));
             case "load": Application.LoadLevel(string.Join(" ", a)); Engine.Frame(); break;
@@ -89,6 +97,12 @@ public class Commands
         return new string[0];
     }
 
+    static string[] Screen(float x, float z)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(x, 0f, z));
+        return new[] { p.x.ToString(inv), p.y.ToString(inv) };
+    }
+
     static KeyCode Key(string name)
     {
         if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
@@ -101,7 +115,7 @@ public class Commands
     public static GameObject Find(string path, bool includeInactive)
     {
         string[] parts = path.Split('/');
-        foreach (Transform t in Object.FindObjectsOfType<Transform>().Concat(includeInactive ? AllInactive() : new Transform[0]))
+        foreach (Transform t in Engine.Live().Where(g => includeInactive || g.activeInHierarchy).Select(g => g.transform))
         {
             Transform p = t;
             int i = parts.Length - 1;
@@ -109,13 +123,6 @@ public class Commands
             if (i < 0) return t.gameObject;
         }
         return null;
-    }
-
-    static IEnumerable<Transform> AllInactive()
-    {
-        foreach (Transform root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
-            foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
-                yield return t;
     }
 
     static T Ui<T>(string[] words) where T : Component

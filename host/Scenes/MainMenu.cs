@@ -24,7 +24,8 @@ public static partial class Scenes
         menu.singlePlayerMenu = Ui.Node("Single Player Menu", c);
         Transform sp = menu.singlePlayerMenu.transform;
         Ui.Text("Title", sp, "Single Player Challenges");
-        Ui.Button("Play", sp, menu, "TurnOnSinglePlayerLoading");
+        ChallengeManager challenges = BuildChallenges(sp);
+        Ui.Button("Play", sp, menu, "TurnOnSinglePlayerLoading").onClick.AddPersistentListener(challenges, "LoadChallengeScene");
         Ui.Button("Back", sp, menu, "ToggleSP", false);
 
         menu.singlePlayerLoading = Ui.Node("Single Player Loading", c, false);

@@ -1,5 +1,6 @@
 // The game's scenes and prefabs, built in code as the Unity editor would have saved them.
 using UnityEngine;
+using Steamworks;
 
 public static partial class Scenes
 {
@@ -8,12 +9,16 @@ public static partial class Scenes
     public static void Register()
     {
         Engine.RegisterScene(Boot, "Boot", BuildBoot);
+        foreach (string board in new[] { "LumberChallenge", "StoneChallenge", "GoldChallenge", "BPChallenge", "AllResourceChallenge" })
+            SteamUserStats.CreateLeaderboard(board, ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending, ELeaderboardDisplayType.k_ELeaderboardDisplayTypeTimeSeconds);
         Engine.RegisterScene(MainMenu, "Main Menu", BuildMainMenu);
         Engine.RegisterScene(Islands, "Islands", BuildIslands);
+        Engine.RegisterScene(ChallengeMap, "Challenge Map", BuildChallengeMap);
     }
 
     static void BuildBoot()
     {
         new GameObject("Scene Loader").AddComponent<NextScene>();
+        new GameObject("Steam Manager").AddComponent<SteamManager>();
     }
 }

@@ -24,7 +24,11 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
-        public static void LogException(Exception exception) { Write("Exception: ", exception); }
+        public static void LogException(Exception exception)
+        {
+            string at = exception.StackTrace == null ? "" : exception.StackTrace.Split('\n')[0].Trim();
+            Write("Exception: ", exception.GetType().Name + ": " + exception.Message + " " + at);
+        }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }

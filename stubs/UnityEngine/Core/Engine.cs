@@ -89,7 +89,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
+            building = 0;
+            foreach (GameObject g in objects.Where(g => !g.destroyed && g.transform.parent == null).ToList()) DestroyGameObject(g);
             objects.Clear(); behaviours.Clear(); built.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
             building = 0; makingAsset = false; inFrame = false; pendingLevel = -1;
             Time.Reset();
@@ -109,7 +110,8 @@ namespace UnityEngine
             if (building > 0) built.Add(g);
         }
 
-        internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToList(); }
+        /// <summary>Every object of the loaded scenes, active or not (the host's eyes).</summary>
+        public static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToList(); }
 
         internal static IEnumerable<Object> FindAll(Type type)
         {

@@ -101,6 +101,7 @@ public class ChallengeManager : MonoBehaviour
         winLossUI.SetActive(true);
         UI_SP_Win_Lose.singleton.SetCompletedTime(ReturnTime(timeComplete));
         UI_SP_Win_Lose.singleton.SetBestTime(ReturnTime(CompareTimes(timeComplete)));
+        UI_SP_Win_Lose.singleton.SetTrophy((int)finishType - 1);
 
     }
 

@@ -346,6 +346,7 @@ public class AssetPlacement : Photon.MonoBehaviour
         if (PhotonNetwork.connected && networkAsset != null)
         {
             GameObject temporary = PhotonNetwork.Instantiate(networkAsset.name, networkAsset.transform.position, assetRotation, 0);
+            MakePurhcase(networkAsset);
             if (assetToLower == "NPC")
             {
                 Build_Costs.singleton.RegisterNum("NPC", 1);
@@ -360,8 +361,6 @@ public class AssetPlacement : Photon.MonoBehaviour
             {
                 Build_Costs.singleton.RegisterNum(networkAsset.name, 1);
             }
-
-            MakePurhcase(networkAsset);
 
             temporary.name = networkAsset.name;
             

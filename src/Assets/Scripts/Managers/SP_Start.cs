@@ -109,6 +109,7 @@ public class SP_Start : MonoBehaviour
         }
         if (ChallengeManager.singleton != null)
         {
+            ChallengeManager.singleton.winLossUI = winLossUI;
             ChallengeManager.singleton.StartChallenge();
         }
         yield break;
