@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -13,15 +14,18 @@ public class Commands
     public const string Help =
         "wait <seconds> | frames <n> | press <key> | hold <key> | release <key> | " +
         "mouse <x> <y> | click [left|right] [<x> <y>] | " +
-        "button <name> | toggle <name> on|off | slider <name> <value> | " +
+        "button <name> | toggle <name> on|off | slider <name> <value> | dropdown <name> <index> | " +
+        "hover [<name>] | drag <name> <dx> <dy> | " +
         "texts | show <name> | quit";
 
     static readonly CultureInfo inv = CultureInfo.InvariantCulture;
+    GameObject hovered;
 
     /// <summary>Registers the scenes and prefabs, loads scene 0 and runs the first frames.</summary>
     public void Boot()
     {
         Engine.Reset();
+        hovered = null;
         Scenes.Register();
         Application.LoadLevel(0);
         Engine.Frame();
@@ -66,12 +70,29 @@ public class Commands
             case "button": Ui<Button>(a).Press(); Engine.Frame(); break;
             case "toggle": Ui<Toggle>(a.Take(a.Length - 1).ToArray()).isOn = a.Last() == "on"; Engine.Frame(); break;
             case "slider": Ui<Slider>(a.Take(a.Length - 1).ToArray()).value = F(a.Last()); Engine.Frame(); break;
+            case "dropdown": Ui<Dropdown>(a.Take(a.Length - 1).ToArray()).value = int.Parse(a.Last()); Engine.Frame(); break;
+            case "hover": Hover(a.Length == 0 ? null : Ui<RectTransform>(a).gameObject); Engine.Frame(); break;
+            case "drag":
+                PointerEventData drag = new PointerEventData(EventSystem.current) { delta = new Vector2(F(a[a.Length - 2]), F(a[a.Length - 1])) };
+                foreach (IDragHandler h in Ui<RectTransform>(a.Take(a.Length - 2).ToArray()).GetComponents<IDragHandler>()) h.OnDrag(drag);
+                Engine.Frame();
+                break;
             case "texts": return Texts();
             case "show": return Show(string.Join(" ", a));
             case "quit": Application.Quit(); break;
             default: return new[] { "? unknown command '" + verb + "'  (" + Help + ")" };
         }
         return new string[0];
+    }
+
+    // The pointer leaves the UI object it was over and enters this one (none: it leaves the UI).
+    void Hover(GameObject target)
+    {
+        PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+        if (hovered != null) foreach (IPointerExitHandler h in hovered.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
+        hovered = target;
+        EventSystem.pointerOverUI = target != null;
+        if (target != null) foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
     }
 
     static KeyCode Key(string name)
@@ -127,6 +148,19 @@ public class Commands
             go.name + (go.activeInHierarchy ? " (visible)" : " (hidden)") + " tag=" + go.tag + " at " + t.position,
             "components: " + string.Join(", ", go.GetComponents<Component>().Select(c => c.GetType().Name + (c is Behaviour b && !b.enabled ? " (off)" : ""))),
             "children: " + string.Join(", ", t.Cast<Transform>().Select(c => c.name + (c.gameObject.activeSelf ? "" : " (hidden)"))),
-        };
+            Value(go),
+        }.Where(l => l != null);
+    }
+
+    // A control's value as the player sees it (toggle, slider, dropdown), or null.
+    static string Value(GameObject go)
+    {
+        Toggle toggle = go.GetComponent<Toggle>();
+        Slider slider = go.GetComponent<Slider>();
+        Dropdown dropdown = go.GetComponent<Dropdown>();
+        if (toggle != null) return "value: " + (toggle.isOn ? "on" : "off");
+        if (slider != null) return "value: " + slider.value.ToString(inv);
+        if (dropdown == null) return null;
+        return "value: " + dropdown.value + (dropdown.value < dropdown.options.Count ? " (" + dropdown.options[dropdown.value].text + ")" : "");
     }
 }

@@ -34,5 +34,6 @@ public static partial class Scenes
         Ui.Button("Bug Report", menu.EAButtons.transform);
         menu.EAWarning = Ui.Node("EA Warning", c);
         Ui.Text("Warning Text", menu.EAWarning.transform, "Early Access: expect bugs.");
+        BuildMenuWidgets(c, menu);
     }
 }

@@ -40,10 +40,12 @@ namespace UnityEngine.Events
             {
                 if (call.target == null) continue;
                 object[] args = call.arguments ?? dynamicArgs;
+                // A call without arguments of its own takes the event's, or none (the inspector's "void" calls).
                 MethodInfo m = call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(x => x.Name == call.methodName && x.GetParameters().Length == args.Length);
+                    .Where(x => x.Name == call.methodName).OrderByDescending(x => x.GetParameters().Length)
+                    .FirstOrDefault(x => x.GetParameters().Length == args.Length || (call.arguments == null && x.GetParameters().Length == 0));
                 if (m == null) { Debug.LogError("No method " + call.methodName + " on " + call.target); continue; }
-                try { m.Invoke(call.target, args); }
+                try { m.Invoke(call.target, m.GetParameters().Length == 0 ? null : args); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             }
             foreach (Delegate d in listeners.ToList()) d.DynamicInvoke(dynamicArgs);

@@ -53,14 +53,14 @@ public class UI_CameraSpeed : MonoBehaviour {
     }
 
 	public void SetCameraSetting(){
-        if(cameraScript == null)
-        {
-            return;
-        }
 		minSpeedVal = (int)minSpeed.value;
 		maxSpeedVal = (int)maxSpeed.value;
 		accelerationVal = (int)acceleration.value;
 		MSW = useMSW.isOn;
+        if(cameraScript == null)
+        {
+            return;
+        }
 		cameraScript.minPanSpeed = minSpeedVal;
 		cameraScript.maxPanSpeed = maxSpeedVal;
 		cameraScript.panTimeConstant = accelerationVal;

@@ -62,6 +62,7 @@ public class UI_Audio_Menu : MonoBehaviour {
     {
         musicSlider.value = PlayerPrefs.GetFloat("Music Vol");
         sfxSlider.value = PlayerPrefs.GetFloat("SFX Vol");
+        GetSliderValues();
     }
 
 }

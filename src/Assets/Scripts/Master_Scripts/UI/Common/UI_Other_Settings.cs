@@ -93,6 +93,7 @@ public class UI_Other_Settings : MonoBehaviour
     private void GetPlayerPrefs()
     {
         int tempUseToolTips = PlayerPrefs.GetInt("Use Tool Tips");
+        int tempShowHints = PlayerPrefs.GetInt("Show Hints");
 
         if(tempUseToolTips == 1)
         {
@@ -103,8 +104,6 @@ public class UI_Other_Settings : MonoBehaviour
         {
             useToolTips.isOn = false;
         }
-
-        int tempShowHints = PlayerPrefs.GetInt("Show Hints");
 
         if(tempShowHints == 1)
         {
