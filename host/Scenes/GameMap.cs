@@ -60,6 +60,10 @@ public static partial class Scenes
         Map.canvas = Ui.Node("Canvas", null).transform;
         Ui.Node("EventSystem", null).AddComponent<EventSystem>();
         Map.flagPrefab = FlagPrefab();
+        BuildSettingsWindow(Map.canvas, Map.cameraScript);
+        BuildMenuBar(Map.canvas);
+        BuildMapInfo(Map.canvas, "Challenge Map", 1, ChallengeMap);
+        BuildCameraIcon(cam.transform);
         BuildStats();
         BuildHud();
         BuildManagers();
@@ -154,17 +158,6 @@ public static partial class Scenes
         popUp.hintText = Ui.Text("Hint", fade.hintBox.transform);
         hints.SetActive(true);
 
-        UI_Audio audio = new GameObject("UI Audio").AddComponent<UI_Audio>();
-        audio.click = Sound(audio.gameObject, "Click");
-        audio.error = Sound(audio.gameObject, "Error");
-        audio.menuOpen = Sound(audio.gameObject, "Menu Open");
-    }
-
-    public static AudioSource Sound(GameObject go, string clip, float length = 0.5f)
-    {
-        AudioSource source = go.AddComponent<AudioSource>();
-        source.clip = AudioClip.Create(clip, Mathf.RoundToInt(44100 * length), 1, 44100, false);
-        return source;
     }
 
     static void BuildManagers()

@@ -73,13 +73,15 @@ public static partial class Scenes
         graphics.graphicsDropDown = Choice("Quality", graphics.transform, graphics, "GraphicsSetting", "Low", "Medium", "High");
         graphics.displayDropDown = Choice("Monitor", graphics.transform, graphics, "DisplaySettings");
 
-        UI_CameraSpeed cam = Ui.Node("Camera Settings", t).AddComponent<UI_CameraSpeed>();
-        cam.useMSW = Ui.Toggle("Mouse Wheel Zoom", cam.transform, false);
-        cam.minSpeed = Ui.Slider("Min Speed", cam.transform, 10f, 100f, 50f);
-        cam.maxSpeed = Ui.Slider("Max Speed", cam.transform, 100f, 500f, 250f);
-        cam.acceleration = Ui.Slider("Acceleration", cam.transform, 1f, 20f, 5f);
-        cam.freeCamRot = Ui.Toggle("Free Rotation", cam.transform, false);
-        cam.camRotAngle = Ui.Slider("Camera Angle", cam.transform, 20f, 90f, 45f);
+        // Always active (RTS_Camera_1 finds it every frame); its controls are in the window.
+        UI_CameraSpeed cam = new GameObject("Camera Speed").AddComponent<UI_CameraSpeed>();
+        Transform c = Ui.Node("Camera Settings", t).transform;
+        cam.useMSW = Ui.Toggle("Mouse Wheel Zoom", c, false);
+        cam.minSpeed = Ui.Slider("Min Speed", c, 10f, 100f, 50f);
+        cam.maxSpeed = Ui.Slider("Max Speed", c, 100f, 500f, 250f);
+        cam.acceleration = Ui.Slider("Acceleration", c, 1f, 20f, 5f);
+        cam.freeCamRot = Ui.Toggle("Free Rotation", c, false);
+        cam.camRotAngle = Ui.Slider("Camera Angle", c, 20f, 90f, 45f);
         cam.cameraScript = cameraScript;
 
         GameObject keys = Ui.Node("Key Bindings", t);

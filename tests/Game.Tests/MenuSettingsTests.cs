@@ -27,7 +27,7 @@ public class MenuSettingsTests
             hints.hintText = Ui.Text("Hint Text", Ui.Node("Hint Box", hints.transform).transform);
             cam = new GameObject("Camera Rig").AddComponent<RTS_Camera_1>();
             Scenes.BuildCameraIcon(cam.transform);
-            Get<UI_CameraSpeed>("Camera Settings").cameraScript = cam;
+            Get<UI_CameraSpeed>("Camera Speed").cameraScript = cam;
         });
         return cam;
     }

@@ -25,6 +25,10 @@ public class SinglePlayerTests
     public void S1_Challenge_picker_shows_the_challenge_and_Play_loads_its_map()
     {
         Play.Boot();
+        Play.Do("button Single Player", "button Play");
+        Assert.True(UI_Audio.singleton.error.isPlaying);
+        Assert.Equal(Scenes.MainMenu, Application.loadedLevel);
+        Play.Boot();
         Play.Do("button Single Player", "button Lumber");
         Assert.Equal("Collect 30 lumber.", Text("Challenge Description"));
         Assert.Equal("Lumber", Play.Obj("Challenge Image").GetComponent<Image>().sprite.name);
