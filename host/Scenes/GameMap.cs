@@ -34,6 +34,12 @@ public static partial class Scenes
         SP_Start start = Map.spStart = sp.AddComponent<SP_Start>();
         start.spawnPoint = new GameObject("Spawn Point");
         start.flagPreFab = Map.flagPrefab;
+        foreach (string name in new[] { "Challenge", "Challenge Counter" })
+        {
+            GameObject ui = Map.canvas.Find(name).gameObject;
+            ui.SetActive(false);
+            start.toggleOn.Add(ui);
+        }
         sp.SetActive(true);
     }
 

@@ -49,6 +49,7 @@ public class SinglePlayerTests
         Assert.InRange(SP_Start.singleton.teamNumber, 1, 4);
         Assert.Equal(Vector3.zero, Play.Obj("Flag_Generic(Clone)").transform.position);
         Assert.Equal("Collected : ---", Text("Challenge Counter"));
+        Assert.True(Play.Shown("Challenge"));
         Assert.False(Play.Shown("Single Player Win Lose"));
         Assert.True(NotificationsManager.singleton.gameStart);
         Play.Do("wait 1");
