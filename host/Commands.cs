@@ -110,12 +110,20 @@ public class Commands
     }
 
     /// <summary>The named object a player can see (path suffixes such as "Quit Panel/Yes" allowed).</summary>
-    public static GameObject Visible(string path) { return Find(path, false); }
+    public static GameObject Visible(string path) { return Find(path, false, true); }
 
-    public static GameObject Find(string path, bool includeInactive)
+    /// <summary>Not under a switched-off Canvas (which hides its UI).</summary>
+    static bool Drawn(Transform t)
+    {
+        for (; t != null; t = t.parent)
+            if (t.GetComponent<Canvas>() != null && !t.GetComponent<Canvas>().enabled) return false;
+        return true;
+    }
+
+    public static GameObject Find(string path, bool includeInactive, bool drawn = false)
     {
         string[] parts = path.Split('/');
-        foreach (Transform t in Engine.Live().Where(g => includeInactive || g.activeInHierarchy).Select(g => g.transform))
+        foreach (Transform t in Engine.Live().Where(g => (includeInactive || g.activeInHierarchy) && (!drawn || Drawn(g.transform))).Select(g => g.transform))
         {
             Transform p = t;
             int i = parts.Length - 1;
@@ -136,7 +144,7 @@ public class Commands
 
     static IEnumerable<string> Texts()
     {
-        return Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text != "").Select(t => t.name + ": " + t.text);
+        return Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text != "" && Drawn(t.transform)).Select(t => t.name + ": " + t.text);
     }
 
     static IEnumerable<string> Show(string name)

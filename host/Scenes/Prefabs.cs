@@ -46,6 +46,7 @@ public static partial class Scenes
     static GameObject FlagColor(string name, GameObject flag)
     {
         GameObject color = new GameObject(name);
+        color.tag = "Flag";   // the flag's tag went down to its children, so EndGameSetup finds the colour's Flag_Area
         color.transform.SetParent(flag.transform, false);
         GameObject area = new GameObject("Flag_Area");
         area.transform.SetParent(color.transform, false);

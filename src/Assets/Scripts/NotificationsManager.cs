@@ -118,7 +118,7 @@ public class NotificationsManager : MonoBehaviour {
     public void EndGameSetup() {
         foreach (GameObject flag in GameObject.FindGameObjectsWithTag("Flag")) {
             foreach (Transform child in flag.transform) {
-                if (child.name == "FlagArea") {
+                if (child.name == "Flag_Area") {
                     child.gameObject.SetActive(false);
                 }
             }

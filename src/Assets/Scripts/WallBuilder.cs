@@ -263,12 +263,6 @@ public class WallBuilder_3 : Photon.MonoBehaviour
         float numberOfBricksNeeded = wallDirection.magnitude / brickLength;
         int roundNumberOfBricks = Mathf.CeilToInt(numberOfBricksNeeded);
 
-        if (BrickManager.singleton.BuyBricks(roundNumberOfBricks) == false)
-        {
-            NodeList.Remove(NodeList[index]);
-            return;
-        }
-
         start = wallDirection / roundNumberOfBricks;
 
         if (BrickManager.singleton.BuyBricks(roundNumberOfBricks) == false)

@@ -85,7 +85,7 @@ namespace UnityEngine
                 Vector3 normal;
                 if (!s.Bounds().IntersectRay(ray, out enter) || enter > maxDistance) continue;
                 if (s.Raycast(origin, d, maxDistance, out t, out normal))
-                    hits.Add(new RaycastHit { m_Collider = c, point = origin + d * t, normal = normal, distance = t });
+                    hits.Add(new RaycastHit { m_Collider = c, point = s.HitPoint(origin, d, t, normal), normal = normal, distance = t });
             }
             return hits;
         }

@@ -102,6 +102,15 @@ namespace UnityEngine
             return true;
         }
 
+        // Where a ray cast meets the shape: on a box, the point lies exactly in the face it enters (as PhysX's ray-box test).
+        public Vector3 HitPoint(Vector3 o, Vector3 d, float t, Vector3 normal)
+        {
+            if (kind != Box) return o + d * t;
+            Vector3 l = Local(o + d * t), n = Local(center + normal);
+            for (int i = 0; i < 3; i++) if (Mathf.Abs(n[i]) > 0.5f) l[i] = half[i] * Mathf.Sign(n[i]);
+            return World(l);
+        }
+
         bool RayRound(Vector3 o, Vector3 d, float max, out float t, out Vector3 normal)
         {
             t = float.PositiveInfinity;

@@ -139,7 +139,7 @@ public class BrickScript : Photon.MonoBehaviour
             }
 
             // if The List is empty set this bool to true
-            if (onTopList.Count == 0)
+            if (onTopList.Count == 0 && !col.rigidbody.isKinematic)
             {
                 needsCleanUp = true;
             }
