@@ -2,7 +2,6 @@
 // prefab (WallSync, WallHeight and its panel), the wall node, cursor and brick placeholder, and the setup panel
 // with the wall button and the end of the setup.
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -19,11 +18,11 @@ public static partial class Scenes
         holder.transform.position = new Vector3(0, -100, 0);
         BoxCollider area = holder.AddComponent<BoxCollider>();
         area.isTrigger = true;
-        area.size = new Vector3(0.9f, 0.9f, 1.9f);   // one brick long at scale 1, a little inside its faces
+        area.size = new Vector3(0.9f, 0.9f, 1.9f);   // a brick's shape, a little inside its faces: z scale n spans n bricks
         Rigidbody holderBody = holder.AddComponent<Rigidbody>();
         holderBody.isKinematic = true;
         holder.AddComponent<WallPlacementFeedback>();
-        Marker("Preview", holder.transform, new Vector3(1, 1, 2)).layer = IgnoreRaycast;
+        Marker("Preview", holder.transform, new Vector3(1, 1, 2));
 
         GameObject manager = new GameObject("Wall Manager");
         manager.SetActive(false);

@@ -18,6 +18,8 @@ public class WallTests
     static List<GameObject> Course(float y) { return Wall.wallBricks.Where(b => b.activeInHierarchy && Mathf.Approximately(b.transform.position.y, y)).ToList(); }
     static GameObject BrickAt(float x, float y) { return Wall.wallBricks.Single(b => Vector3.Distance(b.transform.position, new Vector3(x, y, 5)) < 0.01f); }
 
+    static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.001f, expected + " != " + actual); }
+
     static void NoWallExceptions()
     {
         Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception") && (l.Contains("Wall") || l.Contains("Brick")));
@@ -107,6 +109,22 @@ public class WallTests
     }
 
     [Fact]
+    public void Levels_stop_at_the_wall_maximum_and_when_stone_runs_short()
+    {
+        Map();
+        TwoCourses();
+        Enconomy_Manager.singleton.stone = 6;
+        Play.Do("button Add Level", "frames 2");
+        Assert.Contains("Levels: Levels : 2", Play.Do("texts"));
+        Assert.Equal(6, Stone);
+        Enconomy_Manager.singleton.stone = 100;
+        for (int i = 0; i < 6; i++) Play.Do("button Add Level", "frames 2");
+        Assert.Contains("Levels: Levels : 6", Play.Do("texts"));
+        Assert.Equal(100 - 4 * 6, Stone);
+        Assert.Equal(6, Course(5).Count);
+    }
+
+    [Fact]
     public void W5_Brick_pool_refills_and_a_segment_past_the_stone_is_refused()
     {
         Map();
@@ -173,5 +191,142 @@ public class WallTests
         NotificationsManager.singleton.ToggleWallBuild();
         Assert.False(NotificationsManager.singleton.wallBuildMode);
         NoWallExceptions();
+    }
+
+    // ---------- W8: the older wall builders, each arranged alone on the map (the Wall Manager switched off) ----------
+
+    /// <summary>The map without WallBuilder_3, with a flat Terrain (named as WallBuilder_2_0 looks it up) and a brick prefab.</summary>
+    static GameObject OldBuilders(string brickName, System.Action<GameObject> more = null)
+    {
+        Map();
+        Play.Obj("Wall Manager").SetActive(false);
+        GameObject terrain = new GameObject("Terrain");
+        terrain.layer = Scenes.GroundLayer;
+        terrain.AddComponent<Terrain>();
+        return Engine.Prefab(brickName, b =>
+        {
+            b.tag = "Brick";
+            b.transform.localScale = new Vector3(1, 1, 2);
+            b.AddComponent<MeshRenderer>();
+            b.AddComponent<BoxCollider>();
+            b.AddComponent<Rigidbody>().isKinematic = true;
+            if (more != null) more(b);
+        });
+    }
+
+    static T Builder<T>(System.Action<T> setUp) where T : MonoBehaviour
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        T builder = go.AddComponent<T>();
+        setUp(builder);
+        go.SetActive(true);
+        return builder;
+    }
+
+    [Fact]
+    public void W8_WallBuilder_2_0_drags_a_segment_of_network_bricks_in_wall_mode()
+    {
+        GameObject brick = OldBuilders("BrickPreFab", b => { b.AddComponent<PhotonView>(); b.AddComponent<BrickRepair>(); b.AddComponent<BrickScript>(); });
+        Engine.Prefab("WallSegment", s => { s.AddComponent<PhotonView>(); s.AddComponent<WallLayerScript>(); s.AddComponent<BrickStreaming>(); });
+        WallBuilder_2_0 builder = Builder<WallBuilder_2_0>(b =>
+        {
+            b.gameObject.AddComponent<PhotonView>().viewID = 900;
+            b.gameObject.AddComponent<WallBuilderEvents>();
+            b.nm = NotificationsManager.singleton;
+            b.brickGO = brick;
+        });
+        Play.Do("button Build Wall", "mouseat 5 5", "hold Mouse0", "mouseat 13 5", "release Mouse0", "frames 2");
+        Assert.True(Play.Logged("Starting Wall Build") && Play.Logged("Turning Off Build Mode"));
+        Assert.False(builder.buildMode || NotificationsManager.singleton.wallBuildMode);
+        WallLayerScript segment = Play.Obj("Segment_0").GetComponent<WallLayerScript>();
+        BrickRepair[] bricks = segment.GetComponentsInChildren<BrickRepair>();
+        Assert.Equal(5, bricks.Length);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, bricks.Select(b => b.brickID));
+        Assert.All(bricks, b => Assert.True(b.GetComponent<Rigidbody>().isKinematic && b.gameObject.GetPhotonView().viewID > 1000));
+        Near(new Vector3(6.05f, 0.525f, 5), bricks[0].transform.position);
+        Assert.Equal(5, segment.brickPositionList.Count);
+        bricks[2].BrickMoved();
+        Assert.True(segment.brickMoved[2] && bricks[2].pickMeUp);
+        Play.Do("button End Setup");
+        Assert.Equal(5, segment.GetComponent<BrickStreaming>().ChildData.Count);
+        NoWallExceptions();
+    }
+
+    [Fact]
+    public void W8_WallBuilder_lays_dragged_courses_drops_crossing_bricks_and_BrickSelection_marks_bricks()
+    {
+        GameObject brick = OldBuilders("Old Brick", b => { b.AddComponent<OverLap>(); b.AddComponent<BrickSelection>(); });
+        GameObject first = Scenes.Body("Ghost Brick", null, Vector3.zero, new Vector3(1, 1, 2));
+        first.AddComponent<FirstBrickScript>();
+        WallBuilder builder = Builder<WallBuilder>(b => { b.brick = brick; b.firstBrick = first; });
+        brick.GetComponent<OverLap>().wallBuildScript = builder;
+        Play.Do("press B", "mouseat 5 5", "frames 2");
+        Assert.Equal("First Brick", first.name);
+        Near(new Vector3(5, 0.525f, 5), first.transform.position);
+        Play.Do("hold Mouse0", "mouseat 13 5", "release Mouse0", "frames 2");
+        Assert.False(builder.buildMode);
+        Assert.Equal(-1000f, first.transform.position.y);
+        Transform course = Play.Obj("Layer_0").transform;
+        Assert.Equal(new[] { 5f, 7.1f, 9.2f, 11.3f }, course.Cast<Transform>().Select(b => Mathf.Round(b.position.x * 10) / 10));
+        Assert.All(course.Cast<Transform>(), b =>
+        {
+            Assert.True(b.GetComponent<OverLap>().onGround && b.gameObject.layer == 0 && !b.GetComponent<Collider>().isTrigger);
+            Assert.InRange(b.position.y, 0.5f, 0.53f);   // dropped onto the ground
+        });
+        Play.Do("clickat 7.1 5");
+        BrickSelection[] marks = course.GetComponentsInChildren<BrickSelection>();
+        Assert.Equal(new[] { false, true, false, false }, marks.Select(m => m.selected));
+        Assert.Equal(Color.red, marks[1].GetComponent<Renderer>().material.GetColor("_Color"));
+        Play.Do("hold LeftShift", "clickat 11.3 5", "release LeftShift");
+        Assert.All(marks, m => Assert.True(m.selected));
+        // a second course across the first: the bricks that overlap go (OverLap)
+        Play.Do("press B", "mouseat 9.2 1", "hold Mouse0", "mouseat 9.2 9", "frames 2", "release Mouse0", "frames 2");
+        Assert.Equal(new[] { 5f, 7.1f, 11.3f }, course.Cast<Transform>().Select(b => Mathf.Round(b.position.x * 10) / 10));
+        Assert.Equal(new[] { 1f, 3.1f, 7.3f }, Play.Obj("Layer_1").transform.Cast<Transform>().Select(b => Mathf.Round(b.position.z * 10) / 10));
+        NoWallExceptions();
+    }
+
+    [Fact]
+    public void W8_WallBuilder_PM_lays_a_course_from_its_button()
+    {
+        GameObject brick = OldBuilders("PM Brick");
+        GameObject first = Scenes.Body("Ghost Brick", null, Vector3.zero, new Vector3(1, 1, 2));
+        WallBuilder_PM builder = Builder<WallBuilder_PM>(b => { b.brick = brick; b.firstBrick = first; });
+        builder.StartWallMode();
+        Play.Do("mouseat 5 5", "hold Mouse0", "mouseat 13 5", "release Mouse0", "frames 2");
+        Assert.False(WallBuilder_PM.buildMode);
+        Assert.Equal(4, Play.Obj("Layer_0").transform.childCount);
+        Assert.Equal(-1000f, first.transform.position.y);
+        NoWallExceptions();
+    }
+
+    [Fact]
+    public void W8_WallBuilding_draws_its_line_and_lays_bricks_to_the_mouse()
+    {
+        GameObject brick = OldBuilders("Line Brick", b => b.layer = Scenes.IgnoreRaycast);   // the line follows the ground
+        WallBuilding builder = Builder<WallBuilding>(b => { b.gameObject.AddComponent<LineRenderer>(); b.brick = brick; });
+        Play.Do("press B", "clickat 5 5", "mouseat 13 5", "frames 2");
+        Assert.Equal(8, builder.brickPos.Count);
+        Near(new Vector3(13, 0, 5), builder.brickPos[0].position);
+        Play.Do("clickat 13 5", "mouseat 13 9", "frames 2");
+        LineRenderer line = builder.GetComponent<LineRenderer>();
+        Assert.Equal(3, line.positionCount);
+        Near(new Vector3(13, 0, 5), line.GetPosition(1));
+        Near(new Vector3(13, 0, 9), line.GetPosition(2));
+        Near(new Vector3(13, 0, 9), builder.brickPos[0].position);
+        NoWallExceptions();
+    }
+
+    [Fact]
+    public void W8_WallParent_AddNode_draws_the_wall_line_through_the_nodes()
+    {
+        Map();
+        Play.Do("button Build Wall", "clickat 5 5", "clickat 15 5", "clickat 15 11");
+        WallParent wall = Wall.GetComponent<WallParent>();
+        wall.AddNode();
+        LineRenderer line = wall.GetComponent<LineRenderer>();
+        Assert.Equal(3, line.positionCount);
+        Assert.Equal(new[] { new Vector3(5, 0, 5), new Vector3(15, 0, 5), new Vector3(15, 0, 11) }, Enumerable.Range(0, 3).Select(line.GetPosition));
     }
 }
