@@ -13,6 +13,14 @@ public static class Play
     /// <summary>Starts the game at scene 0; it goes on to the main menu.</summary>
     public static void Boot() { commands.Boot(); }
 
+    /// <summary>Boots, turns the hints on in the settings as a new player would, and plays a challenge: the map is loaded.</summary>
+    public static void Challenge(string name = "BP")
+    {
+        Boot();
+        Do("button Settings", "toggle Show Hints on", "button Close");
+        Do("button Single Player", "button " + name, "button Play", "frames 3");
+    }
+
     public static List<string> Do(params string[] lines)
     {
         List<string> output = new List<string>();

@@ -6,18 +6,11 @@ using Xunit;
 
 public class SinglePlayerTests
 {
-    /// <summary>From the main menu: pick a challenge and play it; the challenge map is loaded.</summary>
-    static void PlayChallenge(string name)
-    {
-        Play.Boot();
-        Play.Do("button Single Player", "button " + name, "button Play", "frames 3");
-    }
-
     static string Text(string name) { return Play.Obj(name).GetComponent<Text>().text; }
 
     static void PlaceFlagAndWin()
     {
-        PlayChallenge("BP");
+        Play.Challenge("BP");
         Play.Do("button Flag", "clickat 30 0", "wait 60");
     }
 
@@ -44,7 +37,7 @@ public class SinglePlayerTests
     [Fact]
     public void S2_Single_player_start_spawns_the_flag_and_starts_the_challenge_after_the_first_placement()
     {
-        PlayChallenge("BP");
+        Play.Challenge("BP");
         Assert.True(PhotonNetwork.offlineMode && PhotonNetwork.inRoom && PhotonNetwork.isMasterClient);
         Assert.InRange(SP_Start.singleton.teamNumber, 1, 4);
         Assert.Equal(Vector3.zero, Play.Obj("Flag_Generic(Clone)").transform.position);
@@ -111,7 +104,7 @@ public class SinglePlayerTests
     [Fact]
     public void S5_Store_pays_for_purchases_refuses_what_it_cannot_afford_and_refreshes_the_HUD()
     {
-        PlayChallenge("BP");
+        Play.Challenge("BP");
         Enconomy_Manager store = Enconomy_Manager.singleton;
         Assert.True(store.CheckFunds("Warehouse"));
         Assert.True(store.MakePurchase("Warehouse"));
@@ -130,7 +123,7 @@ public class SinglePlayerTests
     [Fact]
     public void S6_Prices_grow_with_each_asset_built_up_to_their_limit()
     {
-        PlayChallenge("BP");
+        Play.Challenge("BP");
         Play.Do("button Flag", "clickat 30 0", "frames 2");
         Assert.Equal(80, Enconomy_Manager.singleton.lumber);
         prices flag = Build_Costs.singleton.GetPrices("Flag");
@@ -148,7 +141,7 @@ public class SinglePlayerTests
     [Fact]
     public void S7_Build_buttons_show_their_cost_and_tint_by_affordability()
     {
-        PlayChallenge("BP");
+        Play.Challenge("BP");
         Image flag = Play.Obj("Build Menu/Flag").GetComponent<Image>();
         Assert.Equal("Cost : 20 - 0 - 10 - 0", Text("Flag Cost"));
         Color affordable = flag.color;
@@ -165,7 +158,7 @@ public class SinglePlayerTests
     [Fact]
     public void S8_Cheat_codes_typed_in_chat_add_resources()
     {
-        PlayChallenge("BP");
+        Play.Challenge("BP");
         Play.Do("press Return", "type stone", "press Return");
         Assert.Equal(200, Enconomy_Manager.singleton.stone);
         Play.Do("press Return", "type bp", "press Return", "press Return", "type addall", "press Return");

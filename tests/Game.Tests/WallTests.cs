@@ -9,8 +9,7 @@ public class WallTests
 {
     static void Map()
     {
-        Play.Boot();
-        Play.Do("button Single Player", "button BP", "button Play", "frames 3");
+        Play.Challenge();
     }
 
     static int Stone { get { return Enconomy_Manager.singleton.stone; } }
