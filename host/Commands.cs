@@ -16,7 +16,7 @@ public class Commands
         "mouse <x> <y> | click [left|right] [<x> <y>] | mouseat <x> <z> | clickat <x> <z> [right] | " +
         "button <name> | toggle <name> on|off | slider <name> <value> | dropdown <name> <index> | " +
         "hover [<name>] | drag <name> <dx> <dy> | load <scene> | add <x> <y> | " +
-        "type <text> | texts | show <name> | quit";
+        "type <text> | texts | show <name> | quit | other players: " + OtherPlayers.Help;
 
     static readonly CultureInfo inv = CultureInfo.InvariantCulture;
     GameObject hovered;
@@ -90,6 +90,7 @@ public class Commands
             case "load": Application.LoadLevel(string.Join(" ", a)); Engine.Frame(); break;
             case "add": return Add(F(a[0]), F(a[1]));
             case "quit": Application.Quit(); break;
+            case "room": case "player": case "leave": case "spawn": case "rpc": case "tell": case "say": case "views": return OtherPlayers.Run(verb, a);
             default: return new[] { "? unknown command '" + verb + "'  (" + Help + ")" };
         }
         return new string[0];

@@ -36,5 +36,6 @@ public static partial class Scenes
         menu.EAWarning = Ui.Node("EA Warning", c);
         Ui.Text("Warning Text", menu.EAWarning.transform, "Early Access: expect bugs.");
         BuildMenuWidgets(c, menu);
+        BuildLobby(c, menu);
     }
 }

@@ -49,6 +49,12 @@ namespace UnityEngine.UI
             onEndEdit.Invoke(textValue);
         }
 
+        // Escape ends editing, as the field's own key handling does in Unity.
+        void LateUpdate()
+        {
+            if (focused && Input.GetKeyDown(KeyCode.Escape)) DeactivateInputField();
+        }
+
         /// <summary>Host side: the player clicks into the field and types this text.</summary>
         public void Type(string value)
         {

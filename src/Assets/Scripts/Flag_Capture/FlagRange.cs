@@ -119,13 +119,6 @@ public class FlagRange : MonoBehaviour {
             }
         }
     }
-    void OnDestroy()
-    {
-        if (assetPlaceScript != null)
-        {
-            assetPlaceScript.myFlagList.Remove(this.gameObject);
-        }
-    }
 	
     public void ToggleBubble(bool toggle)
     {

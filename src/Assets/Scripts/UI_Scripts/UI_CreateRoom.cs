@@ -142,7 +142,7 @@ public class UI_CreateRoom : Photon.MonoBehaviour
 		Debug.Log ("max players " + maxPlayers + " map name " + mapName.ToString () + " map index " + mapIndex);
 
 		//Create Hash Tabel for lookups
-		ro.customRoomProperties = new ExitGames.Client.Photon.Hashtable () { { "C0", mapIndex } };
+		ro.customRoomProperties = new ExitGames.Client.Photon.Hashtable () { { "C0", mapNumber } };
 		ro.customRoomPropertiesForLobby = new string[]{ "C0" };
 
 		// TypedLobby needs to match the one used when looking for a room
@@ -164,7 +164,7 @@ public class UI_CreateRoom : Photon.MonoBehaviour
 			Debug.Log ("Custom Room Property " + PhotonNetwork.room.customProperties ["C0"].ToString ());
 
 			// sceneNumber in the mapInfoList - load that scene
-			LoadScene (mapInfoList [pInt].name);
+			LoadScene (pInt);
 		} else {
 			// single room selected, load mapNumber
 			LoadScene (mapNumber);

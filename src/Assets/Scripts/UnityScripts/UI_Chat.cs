@@ -35,7 +35,7 @@ public class UI_Chat : MonoBehaviour,IChatClientListener {
 		Application.runInBackground = true; //Lets the application run in background
 		chatClient = new ChatClient (this);
 		//Next step is to connect to the Photon network.
-		chatClient.Connect (AppID, "0.1", null); //appid and version. Appid could be null
+		chatClient.Connect (AppID, "0.1", new AuthenticationValues (userName)); //appid and version. Appid could be null
 		inputField.DeactivateInputField ();
 	}
 

@@ -9,6 +9,7 @@ public class UI_Connecting : MonoBehaviour {
     public float timeDelay = 0.5f;
 
 	void OnEnable(){
+        PhotonNetwork.ConnectUsingSettings("v1.0");
         if(connectingComments.Count > 0)
         {
             StartCoroutine("DisplayText");

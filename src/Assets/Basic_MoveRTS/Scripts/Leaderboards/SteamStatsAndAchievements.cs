@@ -31,7 +31,7 @@ public class SteamStatsAndAchievements : MonoBehaviour
     // ELO of the players met in the current game
     private int m_TotalELO;
 
-    void Start()
+    void Awake()
     {
         if (!SteamManager.Initialized)
             return;
@@ -101,6 +101,12 @@ public class SteamStatsAndAchievements : MonoBehaviour
     public void LostToPlayer(int players)
     {
         m_PlayersLostTo += players;
+        StoreStats();
+    }
+
+    public void StartGame()
+    {
+        m_GamesStarted++;
         StoreStats();
     }
 

@@ -36,13 +36,16 @@ public class RoomListView : Photon.MonoBehaviour
         {
             RoomInfo[] tempList = PhotonNetwork.GetRoomList();
             Debug.Log("Num Rooms : " + tempList.Length);
+            int i = 0;
             foreach (RoomInfo room in tempList)
             {
                 string n = room.name;
                 string p = room.maxPlayers.ToString();
                 string c = room.playerCount.ToString();
-                int m = (int)room.customProperties["CO"];
+                int m = (int)room.customProperties["C0"];
+                if (i < roomList.Count) roomList[i++].SetRoomInfo(n, p, c, m);
             }
+            while (i < roomList.Count) roomList[i++].gameObject.SetActive(false);
 
         }
     }
