@@ -12,7 +12,7 @@ public class Commands
 {
     public const string Help =
         "wait <seconds> | frames <n> | press <key> | hold <key> | release <key> | " +
-        "mouse <x> <y> | click [left|right] [<x> <y>] | mouseat <x> <z> | clickat <x> <z> [right] | " +
+        "mouse <x> <y> | click [left|right] [<x> <y>] | mouseat <x> <z> | clickat <x> <z> [right] | scroll <amount> | " +
         "button <name> | toggle <name> on|off | slider <name> <value> | " +
         "load <scene> | add <x> <y> | " +
         "type <text> | texts | show <name> | quit";
@@ -55,6 +55,7 @@ public class Commands
             case "press": Input.Press(Key(a[0])); Engine.Frame(); Engine.Frame(); break;
             case "hold": Input.Hold(Key(a[0])); Engine.Frame(); break;
             case "release": Input.Release(Key(a[0])); Engine.Frame(); break;
+            case "scroll": Input.mouseScrollDelta = new Vector2(0f, F(a[0])); Engine.Frame(); break;
             case "mouse": Input.mousePosition = new Vector3(F(a[0]), F(a[1]), 0f); Engine.Frame(); break;
             case "mouseat": Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(F(a[0]), 0f, F(a[1]))); Engine.Frame(); break;
             case "clickat": return Execute("click", new[] { a.Length > 2 ? a[2] : "left" }.Concat(Screen(F(a[0]), F(a[1]))).ToArray());

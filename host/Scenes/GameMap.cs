@@ -193,7 +193,7 @@ public static partial class Scenes
         GameObject placementManager = new GameObject("Placement Manager");
         placementManager.SetActive(false);
         Map.placement = nm.apScript = placementManager.AddComponent<AssetPlacement>();
-        Map.placement.layerMask = ~0;
+        Map.placement.layerMask = 1 << GroundLayer;
         Map.colors = placementManager.AddComponent<NPC_Color_Selection>();
         Map.colors.genericFlag = Map.flagPrefab;
         Map.colors.teamIDScript = new GameObject("Teams").AddComponent<TeamID>();
@@ -206,16 +206,27 @@ public static partial class Scenes
     /// <summary>A build menu button for an asset (its UI_CostChecker names its price) and the ghost AssetPlacement moves.</summary>
     public static GameObject BuildButton(string priceName, GameObject prefab)
     {
+        // the ghost is the prefab's look and a footprint trigger (an Ignore Raycast child) that turns it red where it overlaps something
         GameObject ghost = Object.Instantiate(prefab);
         ghost.name = prefab.name;
-        foreach (MonoBehaviour script in ghost.GetComponentsInChildren<MonoBehaviour>(true)) Object.DestroyImmediate(script);
-        foreach (Collider col in ghost.GetComponentsInChildren<Collider>(true)) col.isTrigger = true;
-        Rigidbody rb = ghost.GetComponent<Rigidbody>() ?? ghost.AddComponent<Rigidbody>();
-        rb.isKinematic = true;
+        foreach (Component c in ghost.GetComponentsInChildren<Component>(true))
+            if (!(c is Transform) && !(c is Renderer)) Object.DestroyImmediate(c);
+        ghost.AddComponent<Rigidbody>().isKinematic = true;
+        GameObject child = new GameObject("Footprint");
+        child.layer = 2;
+        child.transform.SetParent(ghost.transform, false);
+        BoxCollider footprint = prefab.GetComponent<BoxCollider>(), trigger = child.AddComponent<BoxCollider>();
+        trigger.center = footprint != null ? footprint.center : Vector3.up;
+        trigger.size = footprint != null ? footprint.size : new Vector3(1f, 2f, 1f);
+        Collider_Toggle toggle = ghost.AddComponent<Collider_Toggle>();
+        toggle.isLocal = true;
+        toggle.exceptCollider = trigger;
         PlacementFeedback feedback = ghost.AddComponent<PlacementFeedback>();
+        feedback.ignoreLayer = 2;
         feedback.orgMR = ghost.GetComponent<MeshRenderer>() ?? ghost.AddComponent<MeshRenderer>();
         feedback.redMR = new GameObject("Red").AddComponent<MeshRenderer>();
         feedback.redMR.transform.SetParent(ghost.transform, false);
+        feedback.redMR.enabled = false;
         ghost.SetActive(false);
 
         Button button = Ui.Button(priceName, Map.buildMenu, Map.placement, "PlaceAsset", ghost);

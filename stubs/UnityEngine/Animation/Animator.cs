@@ -108,7 +108,7 @@ namespace UnityEngine
         AnimatorState Transition()
         {
             foreach (AnimatorState s in states)
-                if (s != current && s.trigger != null && GetBool(s.trigger))
+                if (s != current && s.trigger != null && GetBool(s.trigger) && (s.fromState == null || s.fromState == current.name))
                 {
                     parameters.Remove(s.trigger);
                     return s;

@@ -21,6 +21,8 @@ namespace UnityEngine
         public bool loop;
         /// <summary>Setting this trigger enters the state from any other state (the trigger is consumed).</summary>
         public string trigger;
+        /// <summary>When set, the trigger enters the state only from this state (else the trigger waits, as in Unity).</summary>
+        public string fromState;
         /// <summary>This bool parameter true enters the state (unless the current state is held by its own bool); false leaves it.</summary>
         public string boolParameter;
         /// <summary>Where the state goes when it leaves or ends; null is the default state.</summary>
@@ -31,6 +33,8 @@ namespace UnityEngine
 
         /// <summary>Host side: the trigger that enters the state.</summary>
         public AnimatorState EnteredBy(string triggerName) { trigger = triggerName; return this; }
+        /// <summary>Host side: the trigger enters the state only from that state (a transition from it, not from Any State).</summary>
+        public AnimatorState From(string state) { fromState = state; return this; }
         /// <summary>Host side: the bool that holds the state (true enters, false leaves to nextState).</summary>
         public AnimatorState While(string boolName) { boolParameter = boolName; return this; }
         /// <summary>Host side: the state goes to next (not the default state) when it leaves or ends.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.NavMeshAgent (Unity 5.4 API): the whole world is walkable; an agent with a destination
-// walks straight to it at speed each frame, turning to face its way, and stops within stoppingDistance.
+// walks straight to it at speed each frame, turning to face its way, and stops within stoppingDistance. Its transform
+// keeps baseOffset above the ground point it stands on (destinations are ground points).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -25,12 +26,12 @@ namespace UnityEngine
 
         public NavMeshAgent() { all.Add(this); }
 
-        public Vector3 destination { get { return hasTarget ? target : transform.position; } set { SetDestination(value); } }
+        public Vector3 destination { get { return hasTarget ? target : transform.position - Offset; } set { SetDestination(value); } }
         public bool hasPath { get { return path; } }
         public bool pathPending { get { return false; } }
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
         public bool isStopped { get { return stopped; } set { stopped = value; if (value) moveVelocity = Vector3.zero; } }
-        public float remainingDistance { get { return hasTarget ? Vector3.Distance(nextPosition, target) : 0f; } }
+        public float remainingDistance { get { return hasTarget ? Vector3.Distance(nextPosition, Goal) : 0f; } }
         // Set by a script, it lasts until the agent's next move (the agent steers itself).
         public Vector3 velocity { get { return moveVelocity; } set { moveVelocity = value; } }
         public Vector3 desiredVelocity
@@ -38,7 +39,7 @@ namespace UnityEngine
             get
             {
                 if (!path || stopped) return Vector3.zero;
-                Vector3 to = target - nextPosition;
+                Vector3 to = Goal - nextPosition;
                 return to.sqrMagnitude > 1e-10f ? to.normalized * speed : Vector3.zero;
             }
         }
@@ -48,6 +49,9 @@ namespace UnityEngine
             get { return updatePosition || !simulatedSet ? transform.position : simulated; }
             set { simulated = value; simulatedSet = true; if (updatePosition) transform.position = value; }
         }
+
+        Vector3 Offset { get { return new Vector3(0f, baseOffset, 0f); } }
+        Vector3 Goal { get { return target + Offset; } }
 
         public bool SetDestination(Vector3 target)
         {
@@ -68,8 +72,8 @@ namespace UnityEngine
 
         public bool Warp(Vector3 newPosition)
         {
-            transform.position = newPosition;
-            simulated = newPosition;
+            transform.position = newPosition + Offset;
+            simulated = newPosition + Offset;
             ResetPath();
             return true;
         }
@@ -85,13 +89,13 @@ namespace UnityEngine
         {
             moveVelocity = Vector3.zero;
             if (!path || stopped || dt <= 0f) return;
-            Vector3 from = nextPosition, to = target - from;
+            Vector3 from = nextPosition, to = Goal - from;
             float distance = to.magnitude;
             if (distance < 1e-4f || distance < stoppingDistance) { path = false; return; }
             Vector3 step = to / distance * Mathf.Min(speed * dt, distance);
             moveVelocity = step / dt;
             nextPosition = from + step;
-            float left = (target - nextPosition).magnitude;
+            float left = (Goal - nextPosition).magnitude;
             if (left < 1e-4f || left < stoppingDistance) path = false;
             Vector3 flat = new Vector3(to.x, 0f, to.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f)
