@@ -3,7 +3,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 public static partial class Scenes
 {
@@ -87,7 +86,7 @@ public static partial class Scenes
             BoxCollider trigger = zone.AddComponent<BoxCollider>();
             trigger.isTrigger = true;
             trigger.center = solid.center;
-            trigger.size = size + new Vector3(3f, 0f, 3f);
+            trigger.size = size + new Vector3(6f, 0f, 6f);
             b.AddComponent<PhotonView>();
             BuildingStats stats = b.AddComponent<BuildingStats>();
             stats.thisType = type;
@@ -116,7 +115,7 @@ public static partial class Scenes
         return Building("Warehouse", "WareHouse", new Vector3(8f, 4f, 6f), buildingType.other, 0, null, (b, s) =>
         {
             WareHouse store = b.AddComponent<WareHouse>();
-            store.dropOff = Point("Drop Off", b.transform, new Vector3(0f, 0f, 5f));
+            store.dropOff = Point("Drop Off", b.transform, new Vector3(0f, 0f, 4f));
             store.inventoryList.AddRange(new[] { Item("Lumber"), Item("Stone"), Item("Minerals") });
         });
     }
@@ -130,7 +129,7 @@ public static partial class Scenes
     static GameObject Mine()
     {
         return Building("Mine", "Mine", new Vector3(6f, 3f, 6f), buildingType.other, 1, null,
-            (b, s) => b.AddComponent<MineScript>().loadingPoint = Point("Loading Point", b.transform, new Vector3(0f, 0f, 5f)));
+            (b, s) => b.AddComponent<MineScript>().loadingPoint = Point("Loading Point", b.transform, new Vector3(0f, 0f, 4f)));
     }
 
     static GameObject AmmoDepot()
@@ -138,7 +137,7 @@ public static partial class Scenes
         return Building("AmmoDepot", "Ammo Depot", new Vector3(6f, 3f, 6f), buildingType.other, 2, null, (b, s) =>
         {
             AmmoDepot depot = b.AddComponent<AmmoDepot>();
-            depot.loadingPoint = Point("Loading Point", b.transform, new Vector3(0f, 0f, 5f));
+            depot.loadingPoint = Point("Loading Point", b.transform, new Vector3(0f, 0f, 4f));
             for (int i = 0; i < 5; i++)
             {
                 depot.ammoCatList.Add(Prop("Catapult Ammo " + (i + 1), b.transform, true));
@@ -155,7 +154,7 @@ public static partial class Scenes
             BombDepotScript depot = b.AddComponent<BombDepotScript>();
             for (int i = 0; i < 5; i++) Prop("Bomb", b.transform, true);
             depot.bombPrefab = b.transform.Find("Bomb").gameObject;
-            depot.pickUpPoint = Point("Pick Up Point", b.transform, new Vector3(0f, 0f, 5f));
+            depot.pickUpPoint = Point("Pick Up Point", b.transform, new Vector3(0f, 0f, 4f));
             depot.bombMakingPoint = Point("Bomb Making Point", b.transform, new Vector3(4f, 0f, 0f));
             depot.inventoryList.AddRange(new[] { Item("Bombs"), Item("Minerals") });
         });
@@ -165,7 +164,7 @@ public static partial class Scenes
     {
         return Building("Fletcher", "Fletcher", new Vector3(6f, 3f, 6f), buildingType.fletcher, 1, "Recruit Archer", (b, s) =>
         {
-            b.AddComponent<Fletcher_Building>().arrowPickUp = Point("Arrow Pick Up", b.transform, new Vector3(0f, 0f, 5f));
+            b.AddComponent<Fletcher_Building>().arrowPickUp = Point("Arrow Pick Up", b.transform, new Vector3(0f, 0f, 4f));
             Point("Wander Point 1", b.transform, new Vector3(5f, 0f, 5f), "WanderPt");
             Point("Wander Point 2", b.transform, new Vector3(-5f, 0f, 5f), "WanderPt");
             Point("Wander Point 3", b.transform, new Vector3(0f, 0f, 7f), "WanderPt");

@@ -27,31 +27,32 @@ public class BuildingTests
     public void B1_Build_menu_places_buildings_workers_weapons_and_flags_near_an_own_flag_only()
     {
         Enconomy_Manager store = Start();
-        string added = null;
-        RegisterBuild.BuildingAdded registered = name => added = name;
+        System.Collections.Generic.List<string> added = new System.Collections.Generic.List<string>();
+        RegisterBuild.BuildingAdded registered = added.Add;
         RegisterBuild.addedBuilding += registered;
         try
         {
-            Place("Warehouse", 20, 0);
-            Assert.Equal("Warehouse", added);
-            GameObject warehouse = Built("Warehouse").Single();
-            Assert.True(Near(warehouse, 20, 0, 0.01f));
-            Assert.NotEqual(0, warehouse.GetComponent<PhotonView>().viewID);
-            Assert.Equal(600 - 30, store.lumber);
-            Assert.Contains(warehouse, UI_BuildingManager.singleton.buildingList);
-            Place("NPC", 10, -10);
-            Place("Catapult", 0, 20);
-            Place("Flag", 40, 0);
-            Assert.Equal("Flag", added);
-            Assert.Equal("NPC", Assert.Single(NPCManager.singleton.npcList).name);
-            Assert.Equal("Job : Unemployed", Text("NPC Button(Clone)/Job"));
-            Assert.Equal("Catapult", Assert.Single(UI_WeaponManager.singleton.weaponList).name);
-            Assert.Single(Object.FindObjectsOfType<UI_Menu_Select>(), b => b.GO.tag == "Weapon");
-            Assert.Equal(2, Object.FindObjectsOfType<FlagRange>().Length);
             Place("Barracks", -45, 30);
             Assert.Empty(Built("Barracks"));
             Play.Do("wait 1");
             Assert.Equal("Not Close Enough to a Flag", Hint);
+            Play.Do("click right");
+            Place("Warehouse", -27, 30);
+            GameObject warehouse = Built("Warehouse").Single();
+            Assert.True(Near(warehouse, -27, 30, 0.01f));
+            Assert.NotEqual(0, warehouse.GetComponent<PhotonView>().viewID);
+            Assert.Equal(600 - 30, store.lumber);
+            Assert.Contains(warehouse, UI_BuildingManager.singleton.buildingList);
+            string[] assets = { "WorkShop", "AmmoDepot", "BombDepot", "Fletcher", "Barracks", "Construction Yard", "CampFire",
+                "Fire Trap", "Plague Trap", "Catapult", "Ballista", "NPC", "Flag" };
+            for (int i = 0; i < assets.Length; i++) Place(assets[i], -36 + (i % 5) * 18, -15 + (i / 5) * 20);
+            Assert.Equal(new[] { "Warehouse" }.Concat(assets), added);
+            Assert.All(assets.Take(9), a => Assert.Contains(Built(a).Single().GetComponent<BuildingStats>(), Stats_Manager.singleton.buildingStatsList));
+            Assert.Equal("NPC", Assert.Single(NPCManager.singleton.npcList).name);
+            Assert.Equal("Job : Unemployed", Text("NPC Button(Clone)/Job"));
+            Assert.Equal(new[] { "Catapult", "Ballista" }, UI_WeaponManager.singleton.weaponList.Select(w => w.name));
+            Assert.Equal(2, Object.FindObjectsOfType<UI_Menu_Select>().Count(b => b.GO.tag == "Weapon"));
+            Assert.Equal(2, Stats_Manager.singleton.flagStatsList.Count);
         }
         finally { RegisterBuild.addedBuilding -= registered; }
     }
@@ -254,24 +255,25 @@ public class BuildingTests
         Enconomy_Manager store = Start();
         Place("Barracks", 20, 0);
         Place("NPC", 10, -10);
-        float bp = store.buildPoints;
+        store.buildPoints = 1000;
         Play.Do("button Tech Tree");
         Assert.True(Play.Shown("Tech Tree Panel"));
-        Play.Do("button Ballistas", "wait 0.2");
-        Assert.Equal(bp, store.buildPoints);
+        Play.Do("button Ballistas", "button Worker Run", "wait 0.2");
+        Assert.Equal(1000, store.buildPoints);
         Assert.Equal(UpgradeNode.canNotPurchase, Play.Obj("Ballistas").GetComponent<Image>().color);
-        Play.Do("button Swordsmen", "button Flag Range", "button BP Rate", "button Worker Run", "wait 0.2");
-        Assert.Equal(bp - 100 - 125 - 155, store.buildPoints);
-        Assert.Equal("195 BP", Text("Upgrade Cost"));
+        Play.Do("button Swordsmen", "button Flag Range", "button BP Rate", "button Worker Walk", "wait 0.2");
+        Assert.Equal(1000 - 100 - 125 - 155 - 195, store.buildPoints);
+        Assert.Equal("245 BP", Text("Upgrade Cost"));
         Assert.Equal(UpgradeNode.isPurchased, Play.Obj("Flag Range").GetComponent<Image>().color);
-        Assert.Equal(UpgradeNode.canPurchase, Play.Obj("Worker Walk").GetComponent<Image>().color);
+        Assert.Equal(UpgradeNode.canPurchase, Play.Obj("Worker Run").GetComponent<Image>().color);
         Assert.True(Built("Barracks").Single().GetComponent<BuildingStats>().canRecruit1);
         Assert.Equal(75, Object.FindObjectOfType<FlagRange>().flagRange);
         Assert.Equal(6, Object.FindObjectOfType<Flag_BP>().BPtsPerTime);
-        store.buildPoints = 190;
-        Play.Do("button Flag Range", "button Worker Walk", "button Tech Tree");
-        Assert.Equal(190, store.buildPoints);
-        Assert.False(Play.Obj("Worker Walk").GetComponent<UpgradeNode>().thisPurchased);
+        Assert.Equal(4.2f, Built("NPC").Single().GetComponent<NPCStats>().carrySpeed, 3);
+        store.buildPoints = 200;
+        Play.Do("button Flag Range", "button Worker Run", "button Tech Tree");
+        Assert.Equal(200, store.buildPoints);
+        Assert.False(Play.Obj("Worker Run").GetComponent<UpgradeNode>().thisPurchased);
         Assert.False(Play.Shown("Tech Tree Panel"));
         Play.Do("clickat 20 0", "wait 0.3");
         Assert.Equal("Recruit Swordsman", Text("Bldg Button 1 Text"));
