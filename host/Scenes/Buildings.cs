@@ -28,11 +28,13 @@ public static partial class Scenes
         ap.ammoDepot = BuildButton("AmmoDepot", AmmoDepot());
         ap.bombDepot = BuildButton("BombDepot", BombDepot());
         ap.fletcher = BuildButton("Fletcher", Fletcher());
-        ap.barracks = BuildButton("Barracks", Building("Barracks", "Untagged", new Vector3(6f, 4f, 6f), buildingType.barracks, 0, "Recruit Swordsman", (b, s) => s.toolTip1 = "Recruit Swordsman"));
+        ap.barracks = BuildButton("Barracks", Building("Barracks", "Untagged", new Vector3(6f, 4f, 6f), buildingType.barracks, 0,
+            "Recruit Swordsman", (b, s) => s.toolTip1 = "Recruit Swordsman"));
         ap.constructionYard = BuildButton("Construction Yard", ConstructionYard(catapult, ballista));
         ap.campFire = BuildButton("CampFire", CampFire());
-        ap.fireTrap = BuildButton("Fire Trap", Building("Fire Trap", "Untagged", new Vector3(2f, 0.5f, 2f), buildingType.other, 0, null, FireTrap));
-        ap.plagueTrap = BuildButton("Plague Trap", Building("Plague Trap", "Untagged", new Vector3(2f, 0.5f, 2f), buildingType.other, 0, null, null));
+        Vector3 trap = new Vector3(2f, 0.5f, 2f);
+        ap.fireTrap = BuildButton("Fire Trap", Building("Fire Trap", "Untagged", trap, buildingType.other, 0, null, FireTrap));
+        ap.plagueTrap = BuildButton("Plague Trap", Building("Plague Trap", "Untagged", trap, buildingType.other, 0, null, null));
         ap.catapult = BuildButton("Catapult", catapult);
         ap.ballista = BuildButton("Ballista", ballista);
 
@@ -71,7 +73,8 @@ public static partial class Scenes
 
     /// <summary>A building: a solid box with its trigger zone (an Ignore Raycast child, for the workers it receives),
     /// PhotonView, BuildingStats, RegisterBuild and the smoke FireControl shows by damage.</summary>
-    static GameObject Building(string name, string tag, Vector3 size, buildingType type, int maxWorkers, string recruit, Action<GameObject, BuildingStats> setup)
+    static GameObject Building(string name, string tag, Vector3 size, buildingType type, int maxWorkers, string recruit,
+        Action<GameObject, BuildingStats> setup)
     {
         return Engine.Prefab(name, b =>
         {

@@ -206,7 +206,7 @@ public static partial class Scenes
     /// <summary>A build menu button for an asset (its UI_CostChecker names its price) and the ghost AssetPlacement moves.</summary>
     public static GameObject BuildButton(string priceName, GameObject prefab)
     {
-        // the ghost is the prefab's look and a footprint trigger (an Ignore Raycast child) that turns it red where it overlaps something
+        // the ghost: the prefab's look, and a footprint trigger (an Ignore Raycast child) that turns it red on overlaps
         GameObject ghost = Object.Instantiate(prefab);
         ghost.name = prefab.name;
         foreach (Component c in ghost.GetComponentsInChildren<Component>(true))

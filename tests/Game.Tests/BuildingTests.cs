@@ -174,7 +174,8 @@ public class BuildingTests
         for (int i = 0; i < 3; i++) Place("NPC", -5 + 5 * i, -10);
         Play.Do("clickat 20 0", "wait 0.3");
         Assert.Equal("Recruit Archer", Text("Bldg Button 3 Text"));
-        Play.Do("button Bldg Button 3", "wait 0.3", "clickat -20 0", "wait 0.3", "button Bldg Button 3", "wait 0.3", "clickat 0 25", "wait 0.3", "button Bldg Button 3", "wait 1");
+        Play.Do("button Bldg Button 3", "wait 0.3", "clickat -20 0", "wait 0.3", "button Bldg Button 3", "wait 0.3");
+        Play.Do("clickat 0 25", "wait 0.3", "button Bldg Button 3", "wait 1");
         Assert.Equal(new[] { "Archer", "Bomber", "Swordman" }, Workers.Select(w => w.job).OrderBy(j => j));
         JobAssign archer = Workers.Single(w => w.job == "Archer"), sword = Workers.Single(w => w.job == "Swordman");
         Assert.True(archer.archerScript.enabled && archer.transform.Find("Bow").gameObject.activeSelf);
