@@ -81,7 +81,7 @@ public static partial class Scenes
         cam.maxSpeed = Ui.Slider("Max Speed", c, 100f, 500f, 250f);
         cam.acceleration = Ui.Slider("Acceleration", c, 1f, 20f, 5f);
         cam.freeCamRot = Ui.Toggle("Free Rotation", c, false);
-        cam.camRotAngle = Ui.Slider("Camera Angle", c, 20f, 90f, 45f);
+        cam.camRotAngle = Ui.Slider("Camera Angle", c, 45f, 90f, 45f);
         cam.cameraScript = cameraScript;
 
         GameObject keys = Ui.Node("Key Bindings", t);

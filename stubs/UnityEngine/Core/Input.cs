@@ -58,7 +58,7 @@ namespace UnityEngine
         {
             held.Clear(); down.Clear(); up.Clear(); releaseNextFrame.Clear();
             pointerOverUI = false;
-            mousePosition = lastMouse = Vector3.zero;
+            mousePosition = lastMouse = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
             mouseScrollDelta = Vector2.zero;
         }
 
