@@ -345,22 +345,14 @@ public static partial class Scenes
         node("BP Rate", "Flags pay more build points", -1, "IncreaseBPRate", null, new[] { flags });
     }
 
-    /// <summary>The HUD's Build button opens the build menu (UI_Options' animator), which UI_BuildMenu_Toggle reports
-    /// to the flags (range bubbles) and the mine build points (outlines).</summary>
+    /// <summary>The menu bar's Build Menu button opens the build menu (UI_Options' animator), which UI_BuildMenu_Toggle
+    /// reports to the flags (range bubbles) and the mine build points (outlines).</summary>
     static void BuildMenuToggle()
     {
-        GameObject menus = Ui.Node("Menus", Map.canvas);
-        Animator animator = menus.AddComponent<Animator>();
-        animator.AddState("Closed", 1f).Looping();
-        animator.AddState("Build Open", 1f).While("OpenBuild").Looping();
-        UI_Options options = menus.AddComponent<UI_Options>();
-        options._animator = animator;
-        options.settingsMenu = Ui.Node("Settings", Map.canvas, false);
-        UI_BuildMenu_Toggle toggle = menus.AddComponent<UI_BuildMenu_Toggle>();
-        toggle._animator = animator;
-        toggle.flagToggle = menus.AddComponent<Flag_Area_Toggle>();
+        UI_Options options = UI_Options.singleton;
+        UI_BuildMenu_Toggle toggle = options.gameObject.AddComponent<UI_BuildMenu_Toggle>();
+        toggle._animator = options._animator;
+        toggle.flagToggle = options.gameObject.AddComponent<Flag_Area_Toggle>();
         toggle.flagToggle.apScript = Map.placement;
-        Button build = Ui.Button("Build", Map.hud, options, "ToggleMenuAnimation", "OpenBuild");
-        build.onClick.AddPersistentListener(options, "BuildMenuEvent");
     }
 }

@@ -100,7 +100,7 @@ public class BuildingTests
         GameObject[] points = GameObject.FindGameObjectsWithTag("BuildPt");
         Assert.Equal(3, points.Length);
         Assert.DoesNotContain(points, p => p.transform.Find("Mine Outline").gameObject.activeSelf);
-        Play.Do("button Build", "frames 2");
+        Play.Do("button Build Menu", "frames 2");
         Assert.All(points, p => Assert.True(p.transform.Find("Mine Outline").gameObject.activeSelf));
         Place("Mine", 0, -30);
         Assert.Empty(Built("Mine"));
@@ -111,7 +111,7 @@ public class BuildingTests
         Assert.Equal(new Vector3(30, 0, 25), mine.transform.position);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("BuildPt").Length);
         Assert.Equal(2, AssetPlacement.singleton.buildPtList.Count);
-        Play.Do("button Build", "frames 2");
+        Play.Do("button Build Menu", "frames 2");
         Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("BuildPt"), p => p.transform.Find("Mine Outline").gameObject.activeSelf);
     }
 
