@@ -15,7 +15,7 @@ public class Commands
         "wait <seconds> | frames <n> | press <key> | hold <key> | release <key> | " +
         "mouse <x> <y> | click [left|right] [<x> <y>] | mouseat <x> <z> | clickat <x> <z> [right] | scroll <amount> | " +
         "button <name> | toggle <name> on|off | slider <name> <value> | dropdown <name> <index> | " +
-        "hover [<name>] | drag <name> <dx> <dy> | load <scene> | add <x> <y> | " +
+        "hover [<name>] | drag <name> <dx> <dy> | doubleclick <name> <x> <y> | load <scene> | add <x> <y> | " +
         "type <text> | texts | show <name> | quit | other players: " + OtherPlayers.Help;
 
     static readonly CultureInfo inv = CultureInfo.InvariantCulture;
@@ -86,6 +86,7 @@ public class Commands
                 foreach (IDragHandler h in Ui<RectTransform>(a.Take(a.Length - 2).ToArray()).GetComponents<IDragHandler>()) h.OnDrag(drag);
                 Engine.Frame();
                 break;
+            case "doubleclick": DoubleClick(Ui<RectTransform>(a.Take(a.Length - 2).ToArray()).gameObject, F(a[a.Length - 2]), F(a[a.Length - 1])); break;
             case "texts": return Texts();
             case "show": return Show(string.Join(" ", a));
             case "load": Application.LoadLevel(string.Join(" ", a)); Engine.Frame(); break;
@@ -123,6 +124,21 @@ public class Commands
         hovered = target;
         EventSystem.pointerOverUI = target != null;
         if (target != null) foreach (IPointerEnterHandler h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
+    }
+
+    // The pointer goes to a screen point over the UI object, clicks it twice (its click handlers run) and leaves it.
+    void DoubleClick(GameObject target, float x, float y)
+    {
+        Input.mousePosition = new Vector3(x, y, 0f);
+        Hover(target);
+        for (int n = 1; n <= 2; n++)
+        {
+            PointerEventData click = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pressPosition = Input.mousePosition, clickCount = n };
+            click.pointerPressRaycast.gameObject = target;
+            foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>()) h.OnPointerClick(click);
+        }
+        Hover(null);
+        Engine.Frame();
     }
 
     static KeyCode Key(string name)

@@ -230,7 +230,7 @@ public static partial class Scenes
             stats.brokenMesh = Prop("Broken", w.transform);
             ClickToSelect select = stats.clickToSelect = w.AddComponent<ClickToSelect>();
             select.selectionRing = Prop("Selection Ring", w.transform);
-            select.healthbar = Prop("Health Bar", w.transform);
+            select.healthbar = HealthBar(w.transform, stats);
             select.rend = w.GetComponent<MeshRenderer>();
             CatapultScript cat = w.AddComponent<CatapultScript>();
             cat.loadingPoint = Point("Loading Point", w.transform, new Vector3(0f, 0f, -2.5f));

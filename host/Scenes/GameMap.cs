@@ -53,15 +53,17 @@ public static partial class Scenes
         ground.center = new Vector3(0, -0.5f, 0);
         ground.size = new Vector3(400, 1, 400);
 
-        GameObject cam = new GameObject("Main Camera");
-        cam.transform.SetParent(new GameObject("PlayerCamera").transform);
+        // the rig RTS_Camera_1 moves and turns, with the camera it tilts as a child
+        GameObject rig = new GameObject("PlayerCamera"), cam = new GameObject("Main Camera");
+        rig.transform.position = new Vector3(0, 40, -40);
+        cam.transform.SetParent(rig.transform, false);
         cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0, 40, -40);
         cam.transform.LookAt(Vector3.zero);
         cam.AddComponent<Camera>();
-        Map.cameraScript = cam.AddComponent<RTS_Camera_1>();
+        Map.cameraScript = rig.AddComponent<RTS_Camera_1>();
         Map.cameraScript.cameraGO = cam;
         Map.cameraScript.terrainLayer = int.MaxValue;
+        Map.cameraScript.avoidRange = 20;
 
         Map.canvas = Ui.Node("Canvas", null).transform;
         Ui.Node("EventSystem", null).AddComponent<EventSystem>();

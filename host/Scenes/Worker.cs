@@ -87,7 +87,7 @@ public static partial class Scenes
             NPCStats stats = body.AddComponent<NPCStats>();
             ClickToSelect select = body.AddComponent<ClickToSelect>();
             select.selectionRing = Prop("Selection Ring", t);
-            select.healthbar = Prop("Health Bar", t);
+            select.healthbar = HealthBar(t, stats);
             select.rend = skin;
             stats.clickToSelect = select;
 

@@ -200,7 +200,7 @@ public class NotificationsManager : MonoBehaviour {
                 }
 
                 if (!Input.GetKey(KeyCode.LeftShift) && !Input.GetKey(KeyCode.RightShift)) {
-                    if (ClickedOn.GetInvocationList().Length > 0) {
+                    if (ClickedOn != null) {
                         ClickedOn(null);
                         selectedGOList.Clear();
                         GOSelected = null;
