@@ -44,7 +44,7 @@ public class Harvest_Lumber : MonoBehaviour {
     }
 
     void UpdateStats() {
-        maxLoad = Stats_Manager.singleton.maxMineralCarry;
+        maxLoad = Stats_Manager.singleton.maxWoodCarry;
     }
 
     void Start() {

@@ -66,6 +66,7 @@ public class TreeScript : Photon.MonoBehaviour {
 			treeGrowScript = GetComponent<Tree_Growth>();
 		} 
 		transform.localScale = Vector3.one * startScale;
+		treeGrowScript.scale = startScale;
 		treeGrowScript.enabled = true;
 		treeGrowScript.scale = startScale;
 		treeGrowScript.StaticTreeON(false);

@@ -11,6 +11,16 @@ public class WorkShop : MonoBehaviour
     public delegate void NewLumberMill();
     public static event NewLumberMill addedLumberMill;
 
+    void OnEnable()
+    {
+        Stats_Manager.woodStatsUpdate += UpdateStats;
+    }
+
+    void OnDisable()
+    {
+        Stats_Manager.woodStatsUpdate -= UpdateStats;
+    }
+
     void Start()
     {
         buildStats = GetComponent<BuildingStats>();
@@ -28,6 +38,12 @@ public class WorkShop : MonoBehaviour
             inventoryList[0].itemAmount = lumber;
             buildStats.inventoryList = inventoryList;
         }
+    }
+
+    //- The lumber mill workers upgrade
+    void UpdateStats()
+    {
+        GetComponent<BuildingStats>().maxWorkers = Stats_Manager.singleton.maxLMWorkers;
     }
 
     void OnTriggerEnter(Collider col)

@@ -34,6 +34,8 @@ public class Tree_List : MonoBehaviour {
     {
         if (!treeList.Contains(tree))
         {
+            treeList.Add(tree);
+            treeInfoList.RemoveAll(info => info.tree == tree);
             TreeInfo newTreeInfo = new TreeInfo();
             newTreeInfo.tree = tree;
             newTreeInfo.treeScript = tree.GetComponent<TreeScript>();

@@ -1,0 +1,418 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class WorkerTests
+{
+    // The challenge map (own flag at the origin) with resources from the "addall" cheat. The grove lies at x -50..-25,
+    // z 38..53 (saplings at (-30, 53) and (-25, 53)), the quarry at (40, -35), a mine build point at (30, 25).
+    static Enconomy_Manager Start(string challenge = "BP")
+    {
+        Play.Challenge(challenge);
+        Play.Do("press Return", "type addall", "press Return");
+        return Enconomy_Manager.singleton;
+    }
+
+    static void Place(string asset, float x, float z) { Play.Do("button " + asset, "clickat " + x + " " + z, "wait 0.3"); }
+    static T Nearest<T>(float x, float z) where T : Component
+    {
+        return Object.FindObjectsOfType<T>().OrderBy(c => (c.transform.position - new Vector3(x, 0, z)).sqrMagnitude).First();
+    }
+    static string Text(string name) { return Play.Obj(name).GetComponent<Text>().text; }
+    static bool Near(Component c, float x, float z, float d) { return (c.transform.position - new Vector3(x, 0, z)).magnitude <= d; }
+    static bool State(Component c, string name) { return c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(name); }
+
+    /// <summary>As a player: the worker is clicked (selected), then the workplace at "x z" right clicked.</summary>
+    static void Assign(JobAssign worker, string at)
+    {
+        Vector3 p = worker.transform.position;
+        Play.Do("clickat " + p.x + " " + p.z, "wait 0.3", "clickat " + at + " right", "wait 0.3");
+    }
+
+    /// <summary>Places a worker at (x, z) and sends it to the workplace at "at".</summary>
+    static JobAssign Hire(float x, float z, string at)
+    {
+        Place("NPC", x, z);
+        JobAssign worker = Nearest<JobAssign>(x, z);
+        Assign(worker, at);
+        return worker;
+    }
+
+    static bool Until(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.25f) Play.Do("wait 0.25");
+        return done();
+    }
+
+    [Fact]
+    public void N1_Right_clicking_a_workplace_puts_the_selected_worker_to_its_job_and_the_panel_counts_it()
+    {
+        Start();
+        Place("Warehouse", -5, 20);
+        Place("WorkShop", -25, 25);
+        Place("AmmoDepot", 20, 0);
+        Place("BombDepot", 20, 15);
+        Place("Fletcher", -20, 0);
+        Place("Construction Yard", -20, -20);
+        Place("Catapult", 10, -25);
+        Place("Mine", 26, 20);
+        string[] at = { "-40 43", "-25 25", "40 -35", "30 25", "20 0", "20 15", "10 -25", "-20 0", "-20 -20" };
+        for (int i = 0; i < at.Length; i++) Place("NPC", -12 + 3 * i, -8);
+        JobAssign[] w = Object.FindObjectsOfType<JobAssign>().OrderBy(j => j.transform.position.x).ToArray();
+        for (int i = 0; i < at.Length; i++) Assign(w[i], at[i]);
+        Assert.Equal(new[] { "Lumber", "Lumber Mill", "Stone", "Miner", "Ammo Depot", "Bomb Maker", "Weapons", "Fletcher", "Weapon Builder" },
+            w.Select(j => j.job));
+        Behaviour[] scripts = { w[0].lumberScript, w[1].workShopScript, w[2].stoneScript, w[3].mineralHavest, w[4].ammoJob,
+            w[5].bombDeliverScript, w[6].weaponReloadJob, w[7].fletcherScript, w[8].cyScript };
+        Assert.All(scripts, s => Assert.True(s.enabled));
+        Assert.All(w, j => Assert.False(j.campfireScript.enabled));
+        Assert.Equal(at.Length, NPCManager.singleton.npcJobList.Count(j => j.jobTitle != "Unemployed"));
+        Play.Do("clickat 40 -35", "wait 0.3");
+        Assert.Equal("Quarry", Text("Building Name"));
+        Assert.Contains("Workers: 1 / 1", Text("Building Info Text"));
+    }
+
+    [Fact]
+    public void N2_Lumberjack_brings_lumber_to_the_mill_and_the_mill_worker_carries_it_to_the_warehouse()
+    {
+        Enconomy_Manager store = Start("Lumber");
+        Place("Warehouse", -5, 20);
+        Place("WorkShop", -25, 25);
+        JobAssign cutter = Hire(-15, 10, "-40 43"), miller = Hire(-12, 10, "-25 25");
+        WorkShop mill = Object.FindObjectOfType<WorkShop>();
+        int lumber = store.lumber;
+        Assert.Equal("Lumber", cutter.job);
+        Assert.Equal("Lumber Mill", miller.job);
+        Assert.True(Until(() => cutter.lumberScript.load == 2, 15));
+        Assert.True(Until(() => mill.lumber > 0 || miller.workShopScript.lumber > 0, 10));
+        Assert.Equal(0, cutter.lumberScript.load);
+        Assert.True(Until(() => store.lumber > lumber, 10));
+        Play.Do("frames 1");
+        Assert.Equal(lumber + 2, store.lumber);
+        Assert.Equal(0, miller.workShopScript.lumber);
+        Assert.Equal("Collected : 2 / 30", Text("Challenge Counter"));
+        Assert.True(Until(() => store.lumber >= lumber + 6, 20));
+    }
+
+    [Fact]
+    public void N3_Stone_worker_mines_the_quarry_and_carries_stone_to_the_warehouse()
+    {
+        Enconomy_Manager store = Start("Stone");
+        Place("Warehouse", 25, -25);
+        int stone = store.stone;
+        JobAssign worker = Hire(15, -15, "40 -35");
+        Assert.Equal("Stone", worker.job);
+        Assert.True(Until(() => worker.stoneScript.load > 0, 15));
+        Play.Do("wait 0.5");
+        Assert.True(worker.GetComponent<NPC_Carry>().stone.activeSelf);
+        Assert.True(Until(() => store.stone > stone, 10));
+        Play.Do("frames 1");
+        Assert.Equal("Collected : " + (store.stone - stone) + " / 30", Text("Challenge Counter"));
+        Assert.Equal(0, worker.stoneScript.load);
+    }
+
+    [Fact]
+    public void N4_Miner_loads_at_the_mine_and_carries_minerals_to_the_warehouse()
+    {
+        Enconomy_Manager store = Start("Minerals");
+        Place("Warehouse", 15, 5);
+        Place("Mine", 26, 20);
+        int minerals = store.minerals;
+        JobAssign miner = Hire(10, -5, "30 25");
+        Assert.Equal("Miner", miner.job);
+        Assert.True(Until(() => miner.mineralHavest.hasLoad, 15));
+        Assert.True(miner.GetComponent<NPC_Carry>().minerals.activeSelf);
+        Assert.True(Until(() => store.minerals > minerals, 10));
+        Play.Do("frames 1");
+        Assert.Equal(minerals + 2, store.minerals);
+        Assert.Equal("Collected : 2 / 30", Text("Challenge Counter"));
+    }
+
+    [Fact]
+    public void N5_Warehouse_shows_its_stock_and_a_destroyed_one_loses_a_share_while_workers_turn_to_the_next()
+    {
+        Enconomy_Manager store = Start("Stone");
+        Place("Warehouse", 25, -25);
+        Place("Warehouse", 5, -35);
+        JobAssign worker = Hire(15, -15, "40 -35");
+        int stone = store.stone;
+        Assert.True(Until(() => store.stone > stone, 20));
+        Play.Do("clickat 25 -25", "wait 0.3");
+        Assert.Contains("Stone : " + store.stone + "\n", Text("Building Info Text"));
+        BuildingStats first = Nearest<WareHouse>(25, -25).GetComponent<BuildingStats>();
+        int lumber = store.lumber, minerals = store.minerals;
+        first.HitByExplosion(1000);
+        Play.Do("wait 3.5");
+        Assert.True(first == null);
+        Assert.Equal(Mathf.FloorToInt(lumber * 0.75f), store.lumber);
+        Assert.Equal(Mathf.FloorToInt(minerals * 0.75f), store.minerals);
+        stone = store.stone;
+        Assert.True(Until(() => store.stone > stone, 25));
+        Assert.Equal("Stone", worker.job);
+    }
+
+    [Fact]
+    public void N6_A_cut_tree_shrinks_grows_back_and_registers_once_again()
+    {
+        Start();
+        Place("WorkShop", -25, 25);
+        TreeScript tree = Nearest<TreeScript>(-30, 38), sapling = Nearest<TreeScript>(-25, 53);
+        Tree_List trees = Tree_List.singleton;
+        Assert.False(sapling.registered);
+        Assert.Equal(22, trees.treeList.Count);
+        Hire(-15, 10, "-30 38");
+        Assert.True(Until(() => tree.transform.localScale.x < 0.1f, 10));
+        Play.Do("wait 0.5");
+        Assert.False(tree.registered);
+        Assert.DoesNotContain(tree.gameObject, trees.treeList);
+        Assert.True(Until(() => tree.registered, 20));
+        Assert.True(sapling.registered);
+        Assert.InRange(tree.transform.localScale.x, 0.75f, 0.8f);
+        Assert.Contains(tree.gameObject, trees.treeList);
+        Assert.Equal(24, trees.treeInfoList.Count);
+        Assert.Equal(24, trees.treeInfoList.Select(i => i.tree).Distinct().Count());
+    }
+
+    [Fact]
+    public void N6_A_tree_grown_back_and_cut_again_shrinks_again()
+    {
+        Start();
+        TreeScript tree = Nearest<TreeScript>(-45, 38);
+        for (int cut = 0; cut < 2; cut++)
+        {
+            tree.HarvestTree();
+            Play.Do("wait 1");
+            Assert.InRange(tree.transform.localScale.x, 0.05f, 0.2f);
+            Assert.False(tree.registered);
+            Assert.True(Until(() => !tree.GetComponent<Tree_Growth>().enabled, 25));
+            Assert.Equal(Vector3.one, tree.transform.localScale);
+            Assert.True(tree.registered && tree.GetComponent<Tree_Growth>().staticPrefab.activeSelf);
+        }
+        Assert.Equal(24, Tree_List.singleton.treeInfoList.Count);
+    }
+
+    [Fact]
+    public void N7_Worker_body_follows_its_agent_runs_free_walks_loaded_shows_its_load_and_is_knocked_down()
+    {
+        Start();
+        Place("WorkShop", -25, 25);
+        JobAssign worker = Hire(-15, 10, "-40 43");
+        NPC_Carry carry = worker.GetComponent<NPC_Carry>();
+        NavMeshAgent agent = worker.GetComponent<NPC_Follow>().navAgent;
+        Play.Do("wait 1");
+        Assert.True(carry.axe.activeSelf && !carry.lumber.activeSelf);
+        Assert.Equal(5f, agent.speed);
+        Assert.True(worker.GetComponent<Animator>().GetFloat("Speed") > 4f);
+        Assert.True((worker.transform.position - agent.transform.position + Vector3.up).magnitude < 1.5f);
+        Assert.True(Until(() => worker.lumberScript.load > 0, 15));
+        Play.Do("wait 0.6");
+        Assert.True(carry.lumber.activeSelf && !carry.axe.activeSelf);
+        Assert.True(State(worker, "Heavy Carry"));
+        Assert.Equal(3.5f, agent.speed);
+        Assert.True(Until(() => worker.lumberScript.load == 0, 15));
+        Play.Do("wait 1");
+        Assert.False(State(worker, "Heavy Carry"));
+        worker.GetComponent<NPCStats>().HitByExplosion();
+        Play.Do("frames 2");
+        Assert.True(State(worker, "Knocked Down") && agent.isStopped);
+        Play.Do("wait 0.5");
+        Assert.True(State(worker, "Getting Up") && agent.isStopped);
+        Play.Do("wait 1");
+        Assert.True(State(worker, "Idle"));
+        Assert.False(agent.isStopped);
+    }
+
+    [Fact]
+    public void N8_Worker_is_hurt_knocked_down_and_dies_leaving_its_job_and_is_removed_after_ten_seconds()
+    {
+        Start();
+        Place("Warehouse", 25, -25);
+        JobAssign worker = Hire(15, -15, "40 -35");
+        NPCStats stats = worker.GetComponent<NPCStats>();
+        NPC_Audio voice = worker.GetComponent<NPC_Audio>();
+        BuildingStats quarry = GameObject.Find("Quarry").GetComponent<BuildingStats>();
+        Assert.Equal(1, quarry.curWorkers);
+        stats.DoDamage(30);
+        Assert.Equal(70, stats.health);
+        stats.HitByExplosion();
+        Assert.True(voice.audioSource.isPlaying && voice.audioSource.clip == voice.injury);
+        Play.Do("wait 2");
+        stats.DoDamage(80);
+        Play.Do("frames 2");
+        Assert.True(stats.dead && State(worker, "Dead"));
+        Assert.Equal(voice.death, voice.audioSource.clip);
+        Assert.Equal("Unemployed", worker.job);
+        Assert.False(worker.stoneScript.enabled || worker.enabled || worker.GetComponent<ClickToSelect>().enabled);
+        Assert.Equal(0, quarry.curWorkers);
+        Assert.DoesNotContain(worker.gameObject, NPCManager.singleton.npcList);
+        Play.Do("wait 9");
+        Assert.False(worker == null);
+        Play.Do("wait 1.5");
+        Assert.True(worker == null);
+    }
+
+    [Fact]
+    public void N9_Workers_are_placed_and_painted_in_the_team_colour()
+    {
+        Start();
+        Place("NPC", 10, -10);
+        int team = SP_Start.singleton.teamNumber;
+        string color = Scenes.TeamColors[team - 1];
+        Assert.Equal("NPC_" + color, NPC_Color_Selection.singleton.NPCToPlace.name);
+        NPC_Colors colors = Object.FindObjectOfType<NPC_Colors>();
+        Assert.Equal(team, colors.teamNumber);
+        Assert.All(colors.npcBody.GetComponent<SkinnedMeshRenderer>().sharedMaterials, m => Assert.Equal(color + " NPC", m.name));
+        Assert.Equal(color + " Icon", colors.miniMapIcon.GetComponent<MeshRenderer>().sharedMaterial.name);
+    }
+
+    [Fact]
+    public void N10_Another_players_worker_is_culled_to_its_look()
+    {
+        Play.Boot();
+        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
+        Play.Do("spawn Anna NPC_Blue 30 5", "frames 2");
+        JobAssign remote = Object.FindObjectOfType<JobAssign>();
+        Assert.False(remote.photonView.isMine);
+        Assert.False(remote.enabled || remote.GetComponent<NPC_Follow>().enabled || remote.GetComponent<NPC_Follow>().navAgent.enabled);
+        Assert.False(remote.GetComponent<ClickToSelect>().enabled || remote.GetComponent<NPC_Audio>().enabled);
+        Assert.False(remote.GetComponent<Selection_Button_Assign>().enabled);
+        Assert.True(remote.GetComponent<Animator>().enabled && remote.GetComponent<NPC_Colors>().enabled);
+    }
+
+    [Fact]
+    public void N11_A_selected_unit_patrols_between_its_waypoints()
+    {
+        Enconomy_Manager store = Start();
+        store.buildPoints = 1000;
+        Place("Barracks", 20, 0);
+        Place("NPC", 10, -10);
+        Play.Do("button Tech Tree", "button Swordsmen", "button Tech Tree", "clickat 20 0", "wait 0.3", "button Bldg Button 1", "wait 0.3");
+        Swordsman unit = Object.FindObjectOfType<Swordsman>();
+        Assert.True(unit.enabled && Until(() => Near(unit, 20, 5, 1.5f), 8));
+        Play.Do("button NPC Button(Clone)", "press P");
+        Assert.True(unit.patrol);
+        Play.Do("clickat 0 -15 right", "hold LeftShift", "clickat 15 -25 right", "release LeftShift", "frames 2");
+        Assert.Equal(2, unit.waypoints.Count);
+        Assert.All(unit.markerList, m => Assert.True(m.activeSelf));
+        for (int lap = 0; lap < 2; lap++)
+        {
+            Assert.True(Until(() => Near(unit, 0, -15, 1.5f), 15));
+            Assert.True(Until(() => Near(unit, 15, -25, 1.5f), 15));
+        }
+        Play.Do("press P");
+        Assert.False(unit.patrol);
+    }
+
+    [Fact]
+    public void N12_Older_movers_walk_their_ways_and_the_chopped_tree_falls()
+    {
+        Start();
+        GameObject walker = new GameObject("Enemy");
+        walker.AddComponent<NavMeshAgent>().speed = 5f;
+        EnemyMovementTest mover = walker.AddComponent<EnemyMovementTest>();
+        mover.wp1 = new GameObject("WP1");
+        mover.wp1.transform.position = new Vector3(10, 0, 0);
+        mover.wp2 = new GameObject("WP2");
+        mover.wp2.transform.position = new Vector3(-10, 0, 0);
+        Play.Do("frames 1");
+        Assert.True(Until(() => mover.navAgent.destination == mover.wp2.transform.position, 5));
+        Assert.True(Until(() => mover.navAgent.destination == mover.wp1.transform.position, 6));
+
+        GameObject bomber = Object.Instantiate(Resources.Load("NPC_Red") as GameObject).transform.Find("NPC").gameObject;
+        bomber.AddComponent<NavMeshAgent>();
+        NPC_Move_To moveTo = bomber.AddComponent<NPC_Move_To>();
+        moveTo.destination = mover.wp2;
+        Play.Do("frames 2");
+        Assert.True(bomber.GetComponent<NPC_Carry>().bomb.activeSelf && bomber.GetComponent<NPC_Mecanim>().isCarrying);
+        Assert.Equal(mover.wp2.transform.position, bomber.GetComponent<NavMeshAgent>().destination);
+
+        GameObject animated = new GameObject("Animated");
+        animated.AddComponent<NavMeshAgent>().speed = 3f;
+        animated.AddComponent<Animator>().AddState("Move", 1f).Looping().rootMotion = new Vector3(0, 0, 3);
+        NPC_Animation animation = animated.AddComponent<NPC_Animation>();
+        Play.Do("frames 1");
+        animation.navAgent.SetDestination(new Vector3(0, 0, 6));
+        Play.Do("frames 2");
+        Assert.Equal(NPC_Animation.MoveState.Walk, animation.moveState);
+        Assert.Equal(3f, animated.GetComponent<Animator>().GetFloat("Speed"));
+        Play.Do("wait 3");
+        Assert.Equal(NPC_Animation.MoveState.Idle, animation.moveState);
+        Assert.Equal(0f, animated.GetComponent<Animator>().GetFloat("Speed"));
+
+        GameObject tree = Scenes.Body("Tree", null, new Vector3(0, 3, 30), new Vector3(1, 6, 1));
+        GameObject trunk = Scenes.Body("Trunk", tree.transform, Vector3.zero, Vector3.one);
+        ChopTreeDown chop = tree.AddComponent<ChopTreeDown>();
+        chop.parentCol = tree.GetComponent<Collider>();
+        chop.treeCol = trunk.GetComponent<Collider>();
+        chop.treeCol.enabled = false;
+        trunk.AddComponent<Rigidbody>().isKinematic = true;
+        chop.treeAudio = tree.AddComponent<AudioSource>();
+        chop.treeAudio.clip = AudioClip.Create("Falling", 44100, 1, 44100, false);
+        chop.torque = 5f;
+        Play.Do("frames 1");
+        chop.fallDown = true;
+        Play.Do("frames 2");
+        Assert.True(chop.treeAudio.isPlaying && !chop.parentCol.enabled && chop.treeCol.enabled && !chop.fallDown);
+        Assert.False(trunk.GetComponent<Rigidbody>().isKinematic);
+        Assert.NotEqual(Vector3.zero, trunk.GetComponent<Rigidbody>().angularVelocity);
+        Assert.NotNull(walker.AddComponent<EVROVIO.GroupPathing>());
+    }
+
+    [Fact]
+    public void Wood_carry_upgrade_lets_lumberjacks_carry_more()
+    {
+        Enconomy_Manager store = Start();
+        store.buildPoints = 1000;
+        Place("WorkShop", -25, 25);
+        JobAssign cutter = Hire(-15, 10, "-40 43");
+        Play.Do("button Tech Tree", "button Wood Carry", "button Tech Tree");
+        Assert.True(Until(() => cutter.lumberScript.load > 0, 15));
+        Assert.Equal(3, cutter.lumberScript.load);
+    }
+
+    [Fact]
+    public void A_full_workplace_refuses_a_worker_until_the_mill_workers_upgrade_opens_a_place()
+    {
+        Enconomy_Manager store = Start();
+        store.buildPoints = 1000;
+        Place("WorkShop", -25, 25);
+        JobAssign first = Hire(-15, 10, "-25 25"), second = Hire(-12, 10, "-25 25");
+        Assert.Equal("Lumber Mill", first.job);
+        Assert.Equal("Unemployed", second.job);
+        Assert.False(second.workShopScript.enabled);
+        Play.Do("button Tech Tree", "button Lumber Mill Workers", "button Tech Tree");
+        Assign(second, "-25 25");
+        Assert.Equal("Lumber Mill", second.job);
+        Play.Do("clickat -25 25", "wait 0.3");
+        Assert.Contains("Workers: 2 / 2", Text("Building Info Text"));
+    }
+
+    [Fact]
+    public void Workers_without_a_mill_or_warehouse_are_let_go_and_a_mill_worker_waits_for_a_warehouse()
+    {
+        Enconomy_Manager store = Start();
+        JobAssign cutter = Hire(-15, 10, "-40 43");
+        Play.Do("wait 1");
+        Assert.Equal("No Lumber Mill Built", Text("Hint"));
+        Assert.Equal("Unemployed", cutter.job);
+        Assert.False(cutter.lumberScript.enabled);
+        JobAssign digger = Hire(15, -15, "40 -35");
+        Assert.True(Until(() => Text("Hint") == "No Warehouse Built", 10));
+        Assert.Equal("Unemployed", digger.job);
+        Assert.Equal(0, GameObject.Find("Quarry").GetComponent<BuildingStats>().curWorkers);
+        Place("WorkShop", -25, 25);
+        JobAssign miller = Hire(-12, 10, "-25 25");
+        WorkShop mill = Object.FindObjectOfType<WorkShop>();
+        mill.lumber = 5;
+        Play.Do("wait 5");
+        Assert.Equal("Lumber Mill", miller.job);
+        Assert.Equal(5, mill.lumber);
+        Place("Warehouse", -5, 20);
+        int lumber = store.lumber;
+        Assert.True(Until(() => store.lumber == lumber + 5, 15));
+        Assert.Equal(0, mill.lumber);
+    }
+}
