@@ -388,6 +388,8 @@ public class WorkerTests
         Assert.Equal("Lumber Mill", second.job);
         Play.Do("clickat -25 25", "wait 0.3");
         Assert.Contains("Workers: 2 / 2", Text("Building Info Text"));
+        Place("WorkShop", 20, 25);
+        Assert.Equal(2, Nearest<WorkShop>(20, 25).GetComponent<BuildingStats>().maxWorkers);
     }
 
     [Fact]

@@ -24,6 +24,7 @@ public class WorkShop : MonoBehaviour
     void Start()
     {
         buildStats = GetComponent<BuildingStats>();
+        UpdateStats();
 
         if (addedLumberMill != null && gameObject.GetComponent<PhotonView>().viewID != 0)
         {
