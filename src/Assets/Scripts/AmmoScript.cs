@@ -52,7 +52,7 @@ public class AmmoScript : Photon.MonoBehaviour {
         }
         if (col.tag == "Brick" || col.tag == "Tree" || col.tag == "Terrain" || col.tag == "NPC" || col.tag == "Flag" || col.tag == "WareHouse" || col.tag == "Mine" || col.tag == "Ammo Depot" || col.tag == "BombDepot" || col.tag == "Fletcher" || col.tag == "Weapon" || col.tag == "WorkShop")
         {
-            Vector3 explodePos = col.transform.position;
+            Vector3 explodePos = transform.position;
 
             //Instantiate explosionPrefab if set
             if (explosionPrefab != null && !exploded)

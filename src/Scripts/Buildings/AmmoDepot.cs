@@ -59,6 +59,7 @@ public class AmmoDepot : MonoBehaviour
                 {
                     ammoCat++;
                 }
+                UpdateAmmo();
             }
 
             if(reload.enabled)

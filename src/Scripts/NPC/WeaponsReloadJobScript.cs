@@ -109,15 +109,12 @@ public class WeaponsReloadJobScript : MonoBehaviour
         {
             destination = point;
             navAgent.SetDestination(point);
-            atWeapon = false;
-            atDepot = false;
         }
     }
 
-    //- Take one ammo of the weapon's kind from the depot
+    //- Take one ammo of the weapon's kind from the depot (or wait there for it); only a new arrival at the weapon loads it
     void TakeAmmo()
     {
-        atDepot = false;
         if (weaponGO.name == "Ballista")
         {
             if (ammoDepot.ammoBallista <= 0)
@@ -134,11 +131,14 @@ public class WeaponsReloadJobScript : MonoBehaviour
         }
         ammoDepot.UpdateAmmo();
         hasAmmo = true;
+        atDepot = false;
+        atWeapon = false;
     }
 
     void LoadWeapon()
     {
         hasAmmo = false;
+        atDepot = false;
         carryScript.DropLoad();
         catScript.isLoaded = true;
         catScript.canFire = true;

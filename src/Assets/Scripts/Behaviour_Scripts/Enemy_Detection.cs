@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class Enemy_Detection : MonoBehaviour
 {
-    // enemy units inside the detection bubble that are still alive
+    // enemy workers (the units an archer aims at) inside the detection bubble that are still alive
     public List<GameObject> targetList = new List<GameObject>();
 
     void OnTriggerEnter(Collider other)
@@ -26,7 +26,7 @@ public class Enemy_Detection : MonoBehaviour
 
     bool IsEnemy(GameObject unit)
     {
-        if (unit.tag != "NPC" && unit.tag != "Weapon")
+        if (unit.tag != "NPC")
         {
             return false;
         }
