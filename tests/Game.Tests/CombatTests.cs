@@ -23,8 +23,6 @@ public class CombatTests
     static string ClickOn(Component unit) { return "clickat " + unit.transform.position.x + " " + (unit.transform.position.z + 0.3f); }
     static GameObject[] Clones(string name) { return Object.FindObjectsOfType<Transform>().Where(t => t.name == name + "(Clone)").Select(t => t.gameObject).ToArray(); }
 
-    // the map's click on the bare ground before any unit exists throws in NotificationsManager (issue 12's)
-    static void NoExceptions() { Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception") && !l.Contains("ClickToSelectUnit")); }
 
     /// <summary>A weapon at (-5, -20), an AmmoDepot at (10, -30), a worker sent to crew the weapon; returns it loaded.</summary>
     static CatapultScript Crewed(string weapon)
@@ -90,7 +88,7 @@ public class CombatTests
         Play.Do("clickat -5 -20", "button Stop");
         Assert.Empty(cat.targetLocations);
         Assert.All(cat.targetMarkerList, m => Assert.False(m.marker.activeSelf));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -114,7 +112,7 @@ public class CombatTests
         Play.Do("wait 4");
         Assert.True(ballista.isLoaded);
         Assert.Equal(5, depot.ammoCat);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -147,7 +145,7 @@ public class CombatTests
         Assert.Single(cat.targetLocations);
         Play.Do("button Move", "clickat 40 -40", "frames 2");
         Assert.False(move.waiting);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -175,7 +173,7 @@ public class CombatTests
         Assert.All(bricks.Where(b => before[bricks.IndexOf(b)].y < 0.5f), b => Assert.Equal(before[bricks.IndexOf(b)], b.transform.position));
         Play.Do("wait 3");
         Assert.Empty(Clones("Explosion"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -202,7 +200,7 @@ public class CombatTests
         Assert.Equal(new[] { 2, 2 }, new[] { depot.ammoCat, depot.ammoBallista });
         Play.Do("clickat 10 -30", "wait 1.1");
         Assert.Contains("Catapult Ammo : 2", Play.Obj("Building Info Text").GetComponent<UnityEngine.UI.Text>().text);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -241,7 +239,7 @@ public class CombatTests
         Assert.All(archers, a => Assert.Equal(Archer_Job.ArcherState.guard, a.archerState));
         Play.Do("wait 6");
         Assert.Empty(Clones("Arrow"));
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -268,7 +266,7 @@ public class CombatTests
         Assert.Equal(3, depot.bombList.Count(b => b.activeSelf));
         Play.Do("clickat 0 -30", "wait 1.1");
         Assert.Contains("Bombs : 3", Play.Obj("Building Info Text").GetComponent<UnityEngine.UI.Text>().text);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -304,7 +302,7 @@ public class CombatTests
         Assert.Single(Object.FindObjectsOfType<FlagRange>());
         Play.Do("wait 5");
         Assert.True(bomber.hasBomb);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -336,7 +334,7 @@ public class CombatTests
         Play.Do("wait 2");
         Assert.True(flag == null);
         Assert.Single(Object.FindObjectsOfType<FlagRange>());
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     static Rigidbody Loose(string name, Vector3 at)
@@ -377,7 +375,7 @@ public class CombatTests
         Play.Do("wait 1");
         Assert.True(Vector3.Distance(crate.position, was) > 1);
         Assert.True(Vector3.Angle(hinge.axis, Vector3.Cross(Vector3.up, hinge.transform.position - rock.position)) < 10);
-        NoExceptions();
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -435,7 +433,7 @@ public class CombatTests
         Assert.True(carrier.hasBomb);
         Assert.Equal(4, depot.numBombs);
 
-        NoExceptions();
+        Play.NoExceptions();
         Play.Do("load Main Menu");
         Assert.NotNull(Play.Obj("Launcher"));
     }
