@@ -69,6 +69,23 @@ public static partial class Scenes
         return go;
     }
 
+    /// <summary>A placeholder body standing on the ground (a solid box, kinematic) and its larger trigger zone, an
+    /// Ignore Raycast child where the workers it receives are met.</summary>
+    static void SolidWithZone(GameObject go, Vector3 size, Vector3 zoneSize)
+    {
+        go.AddComponent<MeshRenderer>();
+        BoxCollider solid = go.AddComponent<BoxCollider>();
+        solid.center = new Vector3(0f, size.y / 2f, 0f);
+        solid.size = size;
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        GameObject zone = Point("Zone", go.transform, Vector3.zero);
+        zone.layer = 2;
+        BoxCollider trigger = zone.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.center = solid.center;
+        trigger.size = zoneSize;
+    }
+
     static Inventory Item(string name) { return new Inventory { itemName = name }; }
 
     /// <summary>A building: a solid box with its trigger zone (an Ignore Raycast child, for the workers it receives),
@@ -79,17 +96,7 @@ public static partial class Scenes
         return Engine.Prefab(name, b =>
         {
             b.tag = tag;
-            b.AddComponent<MeshRenderer>();
-            BoxCollider solid = b.AddComponent<BoxCollider>();
-            solid.center = new Vector3(0f, size.y / 2f, 0f);
-            solid.size = size;
-            b.AddComponent<Rigidbody>().isKinematic = true;
-            GameObject zone = Point("Zone", b.transform, Vector3.zero);
-            zone.layer = 2;
-            BoxCollider trigger = zone.AddComponent<BoxCollider>();
-            trigger.isTrigger = true;
-            trigger.center = solid.center;
-            trigger.size = size + new Vector3(6f, 0f, 6f);
+            SolidWithZone(b, size, size + new Vector3(6f, 0f, 6f));
             b.AddComponent<PhotonView>();
             BuildingStats stats = b.AddComponent<BuildingStats>();
             stats.thisType = type;

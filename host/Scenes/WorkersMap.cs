@@ -45,17 +45,7 @@ public static partial class Scenes
     {
         GameObject quarry = new GameObject("Quarry");
         quarry.transform.position = at;
-        quarry.AddComponent<MeshRenderer>();
-        BoxCollider rock = quarry.AddComponent<BoxCollider>();
-        rock.center = new Vector3(0f, 1f, 0f);
-        rock.size = new Vector3(8f, 2f, 8f);
-        quarry.AddComponent<Rigidbody>().isKinematic = true;
-        GameObject zone = Point("Zone", quarry.transform, Vector3.zero);
-        zone.layer = 2;
-        BoxCollider trigger = zone.AddComponent<BoxCollider>();
-        trigger.isTrigger = true;
-        trigger.center = rock.center;
-        trigger.size = new Vector3(14f, 2f, 14f);
+        SolidWithZone(quarry, new Vector3(8f, 2f, 8f), new Vector3(14f, 2f, 14f));
         for (int i = 0; i < 3; i++) Point("Gathering Point", quarry.transform, new Vector3(4f * i - 4f, 0f, 5f));
         quarry.AddComponent<PhotonView>().viewID = QuarryView;
         BuildingStats stats = quarry.AddComponent<BuildingStats>();

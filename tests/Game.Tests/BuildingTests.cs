@@ -13,9 +13,7 @@ public class BuildingTests
         return Enconomy_Manager.singleton;
     }
 
-    static void Place(string asset, float x, float z) { Play.Do("button " + asset, "clickat " + x + " " + z, "wait 0.3"); }
     /// <summary>The placed (registered) buildings, weapons and workers of that name.</summary>
-    static GameObject[] Built(string name) { return Object.FindObjectsOfType<RegisterBuild>().Select(r => r.gameObject).Where(g => g.name == name).ToArray(); }
     static string Text(string name) { return Play.Obj(name).GetComponent<Text>().text; }
     static string Info { get { return Text("Building Info Text"); } }
     static string Hint { get { return Text("Hint"); } }
@@ -32,22 +30,22 @@ public class BuildingTests
         RegisterBuild.addedBuilding += registered;
         try
         {
-            Place("Barracks", -45, 30);
-            Assert.Empty(Built("Barracks"));
+            Play.Place("Barracks", -45, 30);
+            Assert.Empty(Play.Built("Barracks"));
             Play.Do("wait 1");
             Assert.Equal("Not Close Enough to a Flag", Hint);
             Play.Do("click right");
-            Place("Warehouse", -27, 30);
-            GameObject warehouse = Built("Warehouse").Single();
+            Play.Place("Warehouse", -27, 30);
+            GameObject warehouse = Play.Built("Warehouse").Single();
             Assert.True(Near(warehouse, -27, 30, 0.01f));
             Assert.NotEqual(0, warehouse.GetComponent<PhotonView>().viewID);
             Assert.Equal(600 - 30, store.lumber);
             Assert.Contains(warehouse, UI_BuildingManager.singleton.buildingList);
             string[] assets = { "WorkShop", "AmmoDepot", "BombDepot", "Fletcher", "Barracks", "Construction Yard", "CampFire",
                 "Fire Trap", "Plague Trap", "Catapult", "Ballista", "NPC", "Flag" };
-            for (int i = 0; i < assets.Length; i++) Place(assets[i], -36 + (i % 5) * 18, -14 + (i / 5) * 20);
+            for (int i = 0; i < assets.Length; i++) Play.Place(assets[i], -36 + (i % 5) * 18, -14 + (i / 5) * 20);
             Assert.Equal(new[] { "Warehouse" }.Concat(assets), added);
-            Assert.All(assets.Take(9), a => Assert.Contains(Built(a).Single().GetComponent<BuildingStats>(), Stats_Manager.singleton.buildingStatsList));
+            Assert.All(assets.Take(9), a => Assert.Contains(Play.Built(a).Single().GetComponent<BuildingStats>(), Stats_Manager.singleton.buildingStatsList));
             Assert.Equal("NPC", Assert.Single(NPCManager.singleton.npcList).name);
             Assert.Equal("Job : Unemployed", Text("NPC Button(Clone)/Job"));
             Assert.Equal(new[] { "Catapult", "Ballista" }, UI_WeaponManager.singleton.weaponList.Select(w => w.name));
@@ -62,35 +60,35 @@ public class BuildingTests
     {
         Start();
         Play.Do("button CampFire", "hold LeftControl", "clickat 10 10", "clickat 15 10", "clickat 20 10", "release LeftControl", "wait 0.3");
-        Assert.Equal(3, Built("CampFire").Length);
+        Assert.Equal(3, Play.Built("CampFire").Length);
         Assert.True(Play.Shown("CampFire"));
         Play.Do("click right");
         Assert.False(Play.Shown("CampFire"));
         Play.Do("button Warehouse", "mouseat 20 0", "hold LeftShift", "scroll -1", "scroll -1", "release LeftShift");
         Assert.Equal(20f, Play.Obj("Warehouse").transform.eulerAngles.y, 1);
         Play.Do("clickat 20 0", "wait 0.3");
-        Assert.Equal(20f, Built("Warehouse").Single().transform.eulerAngles.y, 1);
+        Assert.Equal(20f, Play.Built("Warehouse").Single().transform.eulerAngles.y, 1);
         Play.Do("button Warehouse", "press Escape", "clickat -20 0");
-        Assert.Single(Built("Warehouse"));
+        Assert.Single(Play.Built("Warehouse"));
     }
 
     [Fact]
     public void B3_Ghost_turns_red_and_is_refused_where_it_overlaps_something()
     {
         Start();
-        Place("Warehouse", 20, 0);
+        Play.Place("Warehouse", 20, 0);
         PlacementFeedback ghost = Play.Obj("Warehouse").GetComponent<PlacementFeedback>();
         Play.Do("button Warehouse", "mouseat 24 2", "frames 2");
         Assert.True(ghost.redMR.enabled);
         Assert.False(ghost.orgMR.enabled);
         Play.Do("clickat 24 2", "wait 0.3");
-        Assert.Single(Built("Warehouse"));
+        Assert.Single(Play.Built("Warehouse"));
         Play.Do("clickat 0 0", "wait 0.3");
-        Assert.Single(Built("Warehouse"));
+        Assert.Single(Play.Built("Warehouse"));
         Play.Do("mouseat 20 25", "frames 2");
         Assert.False(ghost.redMR.enabled);
         Play.Do("clickat 20 25", "wait 0.3");
-        Assert.Equal(2, Built("Warehouse").Length);
+        Assert.Equal(2, Play.Built("Warehouse").Length);
     }
 
     [Fact]
@@ -102,12 +100,12 @@ public class BuildingTests
         Assert.DoesNotContain(points, p => p.transform.Find("Mine Outline").gameObject.activeSelf);
         Play.Do("button Build Menu", "frames 2");
         Assert.All(points, p => Assert.True(p.transform.Find("Mine Outline").gameObject.activeSelf));
-        Place("Mine", 0, -30);
-        Assert.Empty(Built("Mine"));
+        Play.Place("Mine", 0, -30);
+        Assert.Empty(Play.Built("Mine"));
         Play.Do("wait 1");
         Assert.Equal("Mines can only be placed at specific points", Hint);
         Play.Do("clickat 26 20", "wait 0.3");
-        GameObject mine = Assert.Single(Built("Mine"));
+        GameObject mine = Assert.Single(Play.Built("Mine"));
         Assert.Equal(new Vector3(30, 0, 25), mine.transform.position);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("BuildPt").Length);
         Assert.Equal(2, AssetPlacement.singleton.buildPtList.Count);
@@ -119,8 +117,8 @@ public class BuildingTests
     public void B5_Selecting_a_building_shows_its_panel()
     {
         Start();
-        Place("Warehouse", 20, 0);
-        Place("WorkShop", -20, 0);
+        Play.Place("Warehouse", 20, 0);
+        Play.Place("WorkShop", -20, 0);
         Assert.False(Play.Shown("Selected Building Menu"));
         Play.Do("clickat 20 0", "wait 0.3");
         Assert.True(Play.Shown("Selected Building Menu"));
@@ -142,10 +140,10 @@ public class BuildingTests
     public void B6_Panel_adds_the_nearest_unemployed_worker_and_lets_it_go()
     {
         Start();
-        Place("Construction Yard", 20, 0);
-        Place("NPC", -30, 0);
-        Place("NPC", 10, -10);
-        Place("NPC", -35, 0);
+        Play.Place("Construction Yard", 20, 0);
+        Play.Place("NPC", -30, 0);
+        Play.Place("NPC", 10, -10);
+        Play.Place("NPC", -35, 0);
         Play.Do("clickat 20 0", "wait 0.3", "button Bldg Button 1", "wait 0.3");
         JobAssign near = Workers.Single(w => w.job != "Unemployed");
         Assert.Equal("Weapon Builder", near.job);
@@ -154,7 +152,7 @@ public class BuildingTests
         Assert.Contains("Workers: 1 / 2", Info);
         Assert.Same(near.gameObject, NPCManager.singleton.npcJobList.Single(j => j.workPlace != null).npc);
         Play.Do("button Bldg Button 1", "wait 0.3", "button Bldg Button 1", "wait 0.3");
-        Assert.Equal(2, Built("Construction Yard").Single().GetComponent<BuildingStats>().curWorkers);
+        Assert.Equal(2, Play.Built("Construction Yard").Single().GetComponent<BuildingStats>().curWorkers);
         Assert.Single(Workers, w => w.job == "Unemployed");
         Play.Do("button Bldg Button 2", "wait 0.3", "button Bldg Button 2", "wait 0.3");
         Assert.All(Workers, w => Assert.Equal("Unemployed", w.job));
@@ -167,11 +165,11 @@ public class BuildingTests
     public void B7_Fletcher_Barracks_and_BombDepot_recruit_archers_swordsmen_and_bombers()
     {
         Start();
-        Place("Warehouse", -25, -25);
-        Place("Fletcher", 20, 0);
-        Place("Barracks", -20, 0);
-        Place("BombDepot", 0, 25);
-        for (int i = 0; i < 3; i++) Place("NPC", -5 + 5 * i, -10);
+        Play.Place("Warehouse", -25, -25);
+        Play.Place("Fletcher", 20, 0);
+        Play.Place("Barracks", -20, 0);
+        Play.Place("BombDepot", 0, 25);
+        for (int i = 0; i < 3; i++) Play.Place("NPC", -5 + 5 * i, -10);
         Play.Do("clickat 20 0", "wait 0.3");
         Assert.Equal("Recruit Archer", Text("Bldg Button 3 Text"));
         Play.Do("button Bldg Button 3", "wait 0.3", "clickat -20 0", "wait 0.3", "button Bldg Button 3", "wait 0.3");
@@ -189,8 +187,8 @@ public class BuildingTests
     public void B8_Damage_shows_smoke_and_self_destruct_drains_the_building_until_it_is_removed()
     {
         Start();
-        Place("Warehouse", 20, 0);
-        BuildingStats warehouse = Built("Warehouse").Single().GetComponent<BuildingStats>();
+        Play.Place("Warehouse", 20, 0);
+        BuildingStats warehouse = Play.Built("Warehouse").Single().GetComponent<BuildingStats>();
         warehouse.HitByExplosion(450);
         Play.Do("wait 1");
         Assert.Equal(55, warehouse.hitPoints);
@@ -206,9 +204,9 @@ public class BuildingTests
         Assert.True(fire.smoke7.activeSelf);
         Play.Do("wait 2.5");
         Assert.True(warehouse.hitPoints <= 0);
-        Assert.Single(Built("Warehouse"));
+        Assert.Single(Play.Built("Warehouse"));
         Play.Do("wait 3");
-        Assert.Empty(Built("Warehouse"));
+        Assert.Empty(Play.Built("Warehouse"));
         Assert.DoesNotContain(warehouse, Stats_Manager.singleton.buildingStatsList.Where(b => b != null));
     }
 
@@ -216,8 +214,8 @@ public class BuildingTests
     public void B8_A_selected_building_left_without_an_own_flag_destructs()
     {
         Start();
-        Place("Fire Trap", 20, 0);
-        BuildingStats trap = Built("Fire Trap").Single().GetComponent<BuildingStats>();
+        Play.Place("Fire Trap", 20, 0);
+        BuildingStats trap = Play.Built("Fire Trap").Single().GetComponent<BuildingStats>();
         Play.Do("clickat 20 0", "wait 0.3");
         Object.Destroy(Object.FindObjectOfType<FlagRange>().gameObject);
         Play.Do("wait 2.5");
@@ -228,12 +226,12 @@ public class BuildingTests
     public void B9_Construction_Yard_builds_queued_catapults_and_ballistas_and_sends_them_to_its_move_point()
     {
         Start();
-        Place("Construction Yard", 20, 0);
+        Play.Place("Construction Yard", 20, 0);
         Play.Do("button Tech Tree", "button Catapults", "button Ballistas", "button Tech Tree");
         Play.Do("clickat 20 0", "wait 0.3", "button Bldg Button 3", "wait 1");
         Assert.Equal("No Workers Assigned to Construction Yard", Hint);
-        Place("NPC", 10, -10);
-        Place("NPC", 12, -10);
+        Play.Place("NPC", 10, -10);
+        Play.Place("NPC", 12, -10);
         Play.Do("clickat 20 0", "button Bldg Button 1", "wait 0.3", "button Bldg Button 1", "wait 0.3");
         Play.Do("button Bldg Button 3", "wait 0.3", "button Bldg Button 4", "wait 5");
         ConstructionYard yard = Object.FindObjectOfType<ConstructionYard>();
@@ -254,8 +252,8 @@ public class BuildingTests
     public void B10_Tech_tree_spends_growing_BP_on_unlocked_upgrades_that_reach_buildings_flags_and_units()
     {
         Enconomy_Manager store = Start();
-        Place("Barracks", 20, 0);
-        Place("NPC", 10, -10);
+        Play.Place("Barracks", 20, 0);
+        Play.Place("NPC", 10, -10);
         store.buildPoints = 1000;
         Play.Do("button Tech Tree");
         Assert.True(Play.Shown("Tech Tree Panel"));
@@ -267,10 +265,10 @@ public class BuildingTests
         Assert.Equal("245 BP", Text("Upgrade Cost"));
         Assert.Equal(UpgradeNode.isPurchased, Play.Obj("Flag Range").GetComponent<Image>().color);
         Assert.Equal(UpgradeNode.canPurchase, Play.Obj("Worker Run").GetComponent<Image>().color);
-        Assert.True(Built("Barracks").Single().GetComponent<BuildingStats>().canRecruit1);
+        Assert.True(Play.Built("Barracks").Single().GetComponent<BuildingStats>().canRecruit1);
         Assert.Equal(75, Object.FindObjectOfType<FlagRange>().flagRange);
         Assert.Equal(6, Object.FindObjectOfType<Flag_BP>().BPtsPerTime);
-        Assert.Equal(4.2f, Built("NPC").Single().GetComponent<NPCStats>().carrySpeed, 3);
+        Assert.Equal(4.2f, Play.Built("NPC").Single().GetComponent<NPCStats>().carrySpeed, 3);
         store.buildPoints = 200;
         Play.Do("button Flag Range", "button Worker Run", "button Tech Tree");
         Assert.Equal(200, store.buildPoints);
@@ -286,7 +284,7 @@ public class BuildingTests
     public void B11_Flags_pay_build_points_over_time()
     {
         Enconomy_Manager store = Start();
-        Place("Flag", 40, 0);
+        Play.Place("Flag", 40, 0);
         float bp = store.buildPoints;
         Play.Do("wait 10");
         Assert.Equal(bp + 10, store.buildPoints);
@@ -321,9 +319,9 @@ public class BuildingTests
         store.lumber = 5;
         Play.Do("button Warehouse", "clickat 20 0", "wait 0.3");
         Assert.False(Play.Shown("Warehouse"));
-        Assert.Empty(Built("Warehouse"));
+        Assert.Empty(Play.Built("Warehouse"));
         store.lumber = 100;
-        Place("Flag", 20, 0);
+        Play.Place("Flag", 20, 0);
         Assert.Single(Object.FindObjectsOfType<FlagRange>());
         Assert.Equal(100, store.lumber);
         Play.Do("wait 1");
@@ -334,11 +332,11 @@ public class BuildingTests
     public void B12_Unemployed_workers_idle_around_an_own_campfire()
     {
         Start();
-        Place("NPC", -20, -20);
+        Play.Place("NPC", -20, -20);
         JobAssign worker = Workers.Single();
         Play.Do("wait 5");
         Assert.True(Near(worker, -20, -20, 0.5f));
-        Place("CampFire", 20, 10);
+        Play.Place("CampFire", 20, 10);
         Play.Do("wait 32");
         Assert.True(worker.campfireScript.enabled);
         Assert.True(Near(worker, 20, 10, 11));

@@ -14,10 +14,8 @@ public class CombatTests
         Play.Do("press Return", "type addall", "press Return");
     }
 
-    static void Place(string asset, float x, float z) { Play.Do("button " + asset, "clickat " + x + " " + z, "wait 0.3"); }
-    static GameObject[] Built(string name) { return Object.FindObjectsOfType<RegisterBuild>().Select(r => r.gameObject).Where(g => g.name == name).ToArray(); }
-    static T One<T>(string name) { return Built(name).Single().GetComponentInChildren<T>(true); }
-    static T[] Workers<T>() { return Built("NPC").Select(n => n.GetComponentInChildren<T>(true)).ToArray(); }
+    static T One<T>(string name) { return Play.Built(name).Single().GetComponentInChildren<T>(true); }
+    static T[] Workers<T>() { return Play.Built("NPC").Select(n => n.GetComponentInChildren<T>(true)).ToArray(); }
     static float Flat(Vector3 a, Vector3 b) { return new Vector2(a.x - b.x, a.z - b.z).magnitude; }
     /// <summary>A click on the ground just in front of a unit, where the camera's ray meets its body.</summary>
     static string ClickOn(Component unit) { return "clickat " + unit.transform.position.x + " " + (unit.transform.position.z + 0.3f); }
@@ -28,9 +26,9 @@ public class CombatTests
     static CatapultScript Crewed(string weapon)
     {
         Start();
-        Place("AmmoDepot", 10, -30);
-        Place(weapon, -5, -20);
-        Place("NPC", 0, -10);
+        Play.Place("AmmoDepot", 10, -30);
+        Play.Place(weapon, -5, -20);
+        Play.Place("NPC", 0, -10);
         Play.Do("clickat 0 -10", "clickat -5 -20 right", "wait 9");
         return One<CatapultScript>(weapon);
     }
@@ -58,7 +56,7 @@ public class CombatTests
     public void C1_Selected_weapon_turns_and_fires_lofted_shots_at_single_queued_and_continuous_targets()
     {
         CatapultScript cat = Crewed("Catapult");
-        Place("WorkShop", 15, 5);
+        Play.Place("WorkShop", 15, 5);
         BuildingStats target = One<BuildingStats>("WorkShop");
         Play.Do("clickat -5 -20", "clickat 15 5 right", "frames 2");
         Vector3 to = target.transform.position - cat.transform.position;
@@ -119,7 +117,7 @@ public class CombatTests
     public void C3_Move_order_drives_the_weapon_along_the_clicked_waypoints_and_it_takes_no_targets_meanwhile()
     {
         Start();
-        Place("Catapult", -5, -20);
+        Play.Place("Catapult", -5, -20);
         Weapon_Move move = One<Weapon_Move>("Catapult");
         CatapultScript cat = move.GetComponent<CatapultScript>();
         Play.Do("clickat -5 -20", "button Move");
@@ -152,9 +150,9 @@ public class CombatTests
     public void C4_A_shot_explodes_where_it_lands_hurting_buildings_workers_and_weapons_in_range_and_pushing_loose_bricks()
     {
         Start();
-        Place("Warehouse", 20, 0);
-        Place("Ballista", 21, -7);
-        Place("NPC", 25, -5);
+        Play.Place("Warehouse", 20, 0);
+        Play.Place("Ballista", 21, -7);
+        Play.Place("NPC", 25, -5);
         Play.Do("button Build Wall", "clickat 5 10", "clickat 15 10", "click right", "clickat 9 10", "button Add Level", "frames 2");
         Shoot("Ammo_1", new Vector3(22.5f, 6, -4.5f), Vector3.down * 10);
         Play.Do("wait 1");
@@ -180,9 +178,9 @@ public class CombatTests
     public void C5_AmmoDepot_worker_turns_warehouse_stone_and_lumber_into_catapult_and_ballista_ammo()
     {
         Start();
-        Place("Warehouse", -15, -25);
-        Place("AmmoDepot", 10, -30);
-        Place("NPC", 5, -10);
+        Play.Place("Warehouse", -15, -25);
+        Play.Place("AmmoDepot", 10, -30);
+        Play.Place("NPC", 5, -10);
         Enconomy_Manager store = Enconomy_Manager.singleton;
         int stone = store.stone, lumber = store.lumber;
         AmmoDepot depot = One<AmmoDepot>("AmmoDepot");
@@ -207,9 +205,9 @@ public class CombatTests
     public void C6_Archers_collect_arrows_move_as_a_group_find_enemies_and_shoot_arrows_that_stick_and_hurt()
     {
         JoinAnnasGame();
-        Place("Fletcher", 30, -25);
-        Place("NPC", 20, -10);
-        Place("NPC", 22, -10);
+        Play.Place("Fletcher", 30, -25);
+        Play.Place("NPC", 20, -10);
+        Play.Place("NPC", 22, -10);
         Play.Do("clickat 30 -25", "wait 0.3", "button Bldg Button 3", "wait 6");
         Archer_Job first = Workers<Archer_Job>().Single(a => a.enabled);
         Assert.True(first.archerReady && first.bowGO.activeSelf);
@@ -246,9 +244,9 @@ public class CombatTests
     public void C7_BombDepot_worker_fetches_minerals_from_the_warehouse_and_makes_bombs()
     {
         Start();
-        Place("Warehouse", -15, -30);
-        Place("BombDepot", 0, -30);
-        Place("NPC", 5, -10);
+        Play.Place("Warehouse", -15, -30);
+        Play.Place("BombDepot", 0, -30);
+        Play.Place("NPC", 5, -10);
         BombDepotScript depot = One<BombDepotScript>("BombDepot");
         depot.numBombs = 2;
         int minerals = Enconomy_Manager.singleton.minerals;
@@ -273,11 +271,11 @@ public class CombatTests
     public void C8_Bomber_picks_up_a_bomb_marks_the_spot_with_the_drop_key_and_a_right_click_and_the_dropped_bomb_explodes()
     {
         Start();
-        Place("Warehouse", -15, -30);
-        Place("BombDepot", 0, -30);
-        Place("Flag", 20, -20);
-        Place("CampFire", 24, -15);
-        Place("NPC", 5, -10);
+        Play.Place("Warehouse", -15, -30);
+        Play.Place("BombDepot", 0, -30);
+        Play.Place("Flag", 20, -20);
+        Play.Place("CampFire", 24, -15);
+        Play.Place("NPC", 5, -10);
         Play.Do("clickat 0 -30", "wait 0.3", "button Bldg Button 3", "wait 5");
         BombDeliver_Apex bomber = Workers<BombDeliver_Apex>().Single();
         Assert.Equal("Bomber", bomber.GetComponent<JobAssign>().job);
@@ -309,7 +307,7 @@ public class CombatTests
     public void C9_Flags_show_the_team_colour_and_range_stand_on_physics_grow_with_upgrades_and_are_lost_when_knocked_over()
     {
         Start();
-        Place("Flag", 30, -10);
+        Play.Place("Flag", 30, -10);
         GameObject flag = Object.FindObjectsOfType<FlagRange>().Single(f => f.transform.position.x > 1).gameObject;
         Flag_Area_Color colors = flag.GetComponent<Flag_Area_Color>();
         GameObject mine = new[] { colors.redColor, colors.blueColor, colors.yellowColor, colors.purpleColor }[SP_Start.singleton.teamNumber - 1];
@@ -347,7 +345,7 @@ public class CombatTests
     public void C10_Blasts_push_loose_bodies_and_turn_hinges_the_fire_trap_light_glows_then_fades_and_effects_clean_up()
     {
         Start();
-        Place("Fire Trap", 15, -15);
+        Play.Place("Fire Trap", 15, -15);
         Light light = One<Light>("Fire Trap");
         Play.Do("wait 3");
         Assert.InRange(light.range, 8, 10);
@@ -422,7 +420,7 @@ public class CombatTests
         GameVariables.explodeDamMod = 2;
         Assert.Equal(2, GameVariables.ExlodeDamMod);
 
-        Place("BombDepot", 0, -30);
+        Play.Place("BombDepot", 0, -30);
         BombDepotScript depot = One<BombDepotScript>("BombDepot");
         depot.gameObject.AddComponent<BombDepotTrigger>();
         Rigidbody cart = Loose("Bomb Cart", new Vector3(20, 0.5f, -30));
@@ -478,8 +476,8 @@ public class CombatTests
     public void Detection_keeps_living_enemy_workers_in_its_radius_only()
     {
         PhotonPlayer anna = JoinAnnasGame();
-        Place("NPC", 20, -10);
-        Place("NPC", 22, -10);
+        Play.Place("NPC", 20, -10);
+        Play.Place("NPC", 22, -10);
         Enemy_Detection eyes = Workers<Enemy_Detection>()[0];
         eyes.GetComponent<SphereCollider>().radius = 10;
         GameObject dead = PhotonServer.Instantiate(anna, "NPC_Blue", new Vector3(20, 0, -2), Quaternion.identity);
@@ -504,8 +502,8 @@ public class CombatTests
     public void Group_move_lays_the_selected_units_out_in_rows_around_the_point()
     {
         Start();
-        Place("Barracks", -20, 0);
-        for (int i = 0; i < 5; i++) Place("NPC", -10 + 3 * i, -10);
+        Play.Place("Barracks", -20, 0);
+        for (int i = 0; i < 5; i++) Play.Place("NPC", -10 + 3 * i, -10);
         Play.Do("clickat -20 0", "wait 0.3");
         for (int i = 0; i < 5; i++) Play.Do("button Bldg Button 3", "wait 0.3");
         Swordsman[] swords = Workers<Swordsman>();

@@ -13,12 +13,10 @@ public class InterfaceTests
         Play.Do("press Return", "type addall", "press Return", "press Escape");
     }
 
-    static void Place(string asset, float x, float z) { Play.Do("button " + asset, "clickat " + x + " " + z, "wait 0.3"); }
-    static GameObject[] Built(string name) { return Object.FindObjectsOfType<RegisterBuild>().Select(r => r.gameObject).Where(g => g.name == name).ToArray(); }
     /// <summary>The placed worker (its body) nearest the ground point.</summary>
     static ClickToSelect Unit(string name, float x, float z)
     {
-        return Built(name).OrderBy(g => (g.transform.position - new Vector3(x, 0, z)).magnitude).First().GetComponent<ClickToSelect>();
+        return Play.Built(name).OrderBy(g => (g.transform.position - new Vector3(x, 0, z)).magnitude).First().GetComponent<ClickToSelect>();
     }
     static string At(string verb, Component c) { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2}", verb, c.transform.position.x, c.transform.position.z); }
     static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.05f, expected + " != " + actual); }
@@ -34,9 +32,9 @@ public class InterfaceTests
     public void U1_Click_shift_click_and_box_select_with_ring_glow_and_sound()
     {
         Start();
-        Place("NPC", 10, -10);
-        Place("NPC", 14, -10);
-        Place("NPC", -20, 20);
+        Play.Place("NPC", 10, -10);
+        Play.Place("NPC", 14, -10);
+        Play.Place("NPC", -20, 20);
         ClickToSelect a = Unit("NPC", 10, -10), b = Unit("NPC", 14, -10), c = Unit("NPC", -20, 20);
         Play.Do("clickat 10 -10", "frames 2");
         Assert.Equal(new[] { a.gameObject }, Nm.selectedGOList);
@@ -61,8 +59,8 @@ public class InterfaceTests
         Start();
         Play.Do("clickat 0 20", "frames 2");
         Play.NoExceptions();
-        Place("NPC", 10, -10);
-        Place("NPC", 14, -10);
+        Play.Place("NPC", 10, -10);
+        Play.Place("NPC", 14, -10);
         ClickToSelect a = Unit("NPC", 10, -10), b = Unit("NPC", 14, -10);
         Play.Do(At("clickat", a), "hold LeftShift", At("clickat", b), At("clickat", a), "release LeftShift", "frames 2");
         Assert.Equal(new[] { b.gameObject }, Nm.selectedGOList);
@@ -75,8 +73,8 @@ public class InterfaceTests
     public void U2_Shift_digit_stores_a_group_digit_and_group_button_select_it_and_bring_the_camera()
     {
         Start();
-        Place("NPC", 10, -10);
-        Place("NPC", 14, -10);
+        Play.Place("NPC", 10, -10);
+        Play.Place("NPC", 14, -10);
         ClickToSelect a = Unit("NPC", 10, -10), b = Unit("NPC", 14, -10);
         Play.Do("clickat 10 -10", "hold LeftShift", "press 1", "release LeftShift");
         Play.Do("mouseat 5 -5", "hold Mouse0", "mouseat 20 -15", "frames 2", "release Mouse0", "hold LeftShift", "press 2", "release LeftShift");
@@ -97,8 +95,8 @@ public class InterfaceTests
     public void U3_Worker_and_weapon_lists_select_their_unit()
     {
         Start();
-        Place("NPC", 10, -10);
-        Place("Catapult", -15, 10);
+        Play.Place("NPC", 10, -10);
+        Play.Place("Catapult", -15, 10);
         ClickToSelect worker = Unit("NPC", 10, -10), catapult = Unit("Catapult", -15, 10);
         Assert.Equal("Job : Unemployed", Play.Obj("NPC Button(Clone)/Job").GetComponent<Text>().text);
         Assert.Equal(" Damage \n0%", Play.Obj("Weapon Button(Clone)/Damage").GetComponent<Text>().text);
@@ -114,9 +112,9 @@ public class InterfaceTests
     public void U4_Selected_unit_menu_orders_reach_the_selected_worker_or_weapon()
     {
         Start();
-        Place("Construction Yard", 20, 0);
-        Place("NPC", 10, -10);
-        Place("Catapult", -15, 10);
+        Play.Place("Construction Yard", 20, 0);
+        Play.Place("NPC", 10, -10);
+        Play.Place("Catapult", -15, 10);
         JobAssign worker = Unit("NPC", 10, -10).GetComponent<JobAssign>();
         foreach (string order in new[] { "Quit Job", "Retreat" })
         {
@@ -145,7 +143,7 @@ public class InterfaceTests
         Start();
         UI_Hint_Tracker tracker = UI_Hint_Tracker.singleton;
         Assert.False(Play.Shown("Hint Box"));
-        Place("Barracks", -45, 30);
+        Play.Place("Barracks", -45, 30);
         Play.Do("click right", "wait 1");
         Assert.True(Play.Shown("Hint Box"));
         Assert.Equal("Not Close Enough to a Flag", Play.Obj("Hint").GetComponent<Text>().text);
@@ -154,7 +152,7 @@ public class InterfaceTests
         Play.Do("wait 2");
         Assert.True(Play.Shown("Hint Box"));
         Assert.Equal("Start with a Warehouse and Lumbermill", Play.Obj("Hint").GetComponent<Text>().text);
-        Place("Warehouse", 20, 0);
+        Play.Place("Warehouse", 20, 0);
         Play.Do("button Build Menu");
         Assert.True(tracker.builtWarehouse && tracker.buildMenuOpened && !tracker.builtLumberMill);
         Play.NoExceptions();
@@ -231,7 +229,7 @@ public class InterfaceTests
     public void U8_Minimap_double_click_moves_the_camera_and_billboards_follow_it()
     {
         Start();
-        Place("NPC", 10, -10);
+        Play.Place("NPC", 10, -10);
         ClickToSelect worker = Unit("NPC", 10, -10);
         Transform rig = GameObject.Find("PlayerCamera").transform, cam = Camera.main.transform;
         Play.Do("mouseat 12 7");

@@ -29,6 +29,12 @@ public static class Play
         return output;
     }
 
+    /// <summary>Places an asset from the build menu at a ground point of the map.</summary>
+    public static void Place(string asset, float x, float z) { Do("button " + asset, "clickat " + x + " " + z, "wait 0.3"); }
+
+    /// <summary>The placed assets of that name (their RegisterBuild objects).</summary>
+    public static GameObject[] Built(string name) { return Object.FindObjectsOfType<RegisterBuild>().Select(r => r.gameObject).Where(g => g.name == name).ToArray(); }
+
     public static GameObject Obj(string path) { return Commands.Find(path, true); }
     public static bool Shown(string path) { return Obj(path).activeInHierarchy; }
     public static bool Logged(string text) { return Debug.lines.Any(l => l.Contains(text)); }

@@ -16,7 +16,6 @@ public class WorkerTests
         return Enconomy_Manager.singleton;
     }
 
-    static void Place(string asset, float x, float z) { Play.Do("button " + asset, "clickat " + x + " " + z, "wait 0.3"); }
     static T Nearest<T>(float x, float z) where T : Component
     {
         return Object.FindObjectsOfType<T>().OrderBy(c => (c.transform.position - new Vector3(x, 0, z)).sqrMagnitude).First();
@@ -35,7 +34,7 @@ public class WorkerTests
     /// <summary>Places a worker at (x, z) and sends it to the workplace at "at".</summary>
     static JobAssign Hire(float x, float z, string at)
     {
-        Place("NPC", x, z);
+        Play.Place("NPC", x, z);
         JobAssign worker = Nearest<JobAssign>(x, z);
         Assign(worker, at);
         return worker;
@@ -51,16 +50,16 @@ public class WorkerTests
     public void N1_Right_clicking_a_workplace_puts_the_selected_worker_to_its_job_and_the_panel_counts_it()
     {
         Start();
-        Place("Warehouse", -5, 20);
-        Place("WorkShop", -25, 25);
-        Place("AmmoDepot", 20, 0);
-        Place("BombDepot", 20, 15);
-        Place("Fletcher", -20, 0);
-        Place("Construction Yard", -20, -20);
-        Place("Catapult", 10, -25);
-        Place("Mine", 26, 20);
+        Play.Place("Warehouse", -5, 20);
+        Play.Place("WorkShop", -25, 25);
+        Play.Place("AmmoDepot", 20, 0);
+        Play.Place("BombDepot", 20, 15);
+        Play.Place("Fletcher", -20, 0);
+        Play.Place("Construction Yard", -20, -20);
+        Play.Place("Catapult", 10, -25);
+        Play.Place("Mine", 26, 20);
         string[] at = { "-40 43", "-25 25", "40 -35", "30 25", "20 0", "20 15", "10 -25", "-20 0", "-20 -20" };
-        for (int i = 0; i < at.Length; i++) Place("NPC", -12 + 3 * i, -8);
+        for (int i = 0; i < at.Length; i++) Play.Place("NPC", -12 + 3 * i, -8);
         JobAssign[] w = Object.FindObjectsOfType<JobAssign>().OrderBy(j => j.transform.position.x).ToArray();
         for (int i = 0; i < at.Length; i++) Assign(w[i], at[i]);
         Assert.Equal(new[] { "Lumber", "Lumber Mill", "Stone", "Miner", "Ammo Depot", "Bomb Maker", "Weapons", "Fletcher", "Weapon Builder" },
@@ -79,8 +78,8 @@ public class WorkerTests
     public void N2_Lumberjack_brings_lumber_to_the_mill_and_the_mill_worker_carries_it_to_the_warehouse()
     {
         Enconomy_Manager store = Start("Lumber");
-        Place("Warehouse", -5, 20);
-        Place("WorkShop", -25, 25);
+        Play.Place("Warehouse", -5, 20);
+        Play.Place("WorkShop", -25, 25);
         JobAssign cutter = Hire(-15, 10, "-40 43"), miller = Hire(-12, 10, "-25 25");
         WorkShop mill = Object.FindObjectOfType<WorkShop>();
         int lumber = store.lumber;
@@ -101,7 +100,7 @@ public class WorkerTests
     public void N3_Stone_worker_mines_the_quarry_and_carries_stone_to_the_warehouse()
     {
         Enconomy_Manager store = Start("Stone");
-        Place("Warehouse", 25, -25);
+        Play.Place("Warehouse", 25, -25);
         int stone = store.stone;
         JobAssign worker = Hire(15, -15, "40 -35");
         Assert.Equal("Stone", worker.job);
@@ -118,8 +117,8 @@ public class WorkerTests
     public void N4_Miner_loads_at_the_mine_and_carries_minerals_to_the_warehouse()
     {
         Enconomy_Manager store = Start("Minerals");
-        Place("Warehouse", 15, 5);
-        Place("Mine", 26, 20);
+        Play.Place("Warehouse", 15, 5);
+        Play.Place("Mine", 26, 20);
         int minerals = store.minerals;
         JobAssign miner = Hire(10, -5, "30 25");
         Assert.Equal("Miner", miner.job);
@@ -135,8 +134,8 @@ public class WorkerTests
     public void N5_Warehouse_shows_its_stock_and_a_destroyed_one_loses_a_share_while_workers_turn_to_the_next()
     {
         Enconomy_Manager store = Start("Stone");
-        Place("Warehouse", 25, -25);
-        Place("Warehouse", 5, -35);
+        Play.Place("Warehouse", 25, -25);
+        Play.Place("Warehouse", 5, -35);
         JobAssign worker = Hire(15, -15, "40 -35");
         int stone = store.stone;
         Assert.True(Until(() => store.stone > stone, 20));
@@ -158,7 +157,7 @@ public class WorkerTests
     public void N6_A_cut_tree_shrinks_grows_back_and_registers_once_again()
     {
         Start();
-        Place("WorkShop", -25, 25);
+        Play.Place("WorkShop", -25, 25);
         TreeScript tree = Nearest<TreeScript>(-30, 38), sapling = Nearest<TreeScript>(-25, 53);
         Tree_List trees = Tree_List.singleton;
         Assert.False(sapling.registered);
@@ -198,7 +197,7 @@ public class WorkerTests
     public void N7_Worker_body_follows_its_agent_runs_free_walks_loaded_shows_its_load_and_is_knocked_down()
     {
         Start();
-        Place("WorkShop", -25, 25);
+        Play.Place("WorkShop", -25, 25);
         JobAssign worker = Hire(-15, 10, "-40 43");
         NPC_Carry carry = worker.GetComponent<NPC_Carry>();
         NavMeshAgent agent = worker.GetComponent<NPC_Follow>().navAgent;
@@ -229,7 +228,7 @@ public class WorkerTests
     public void N8_Worker_is_hurt_knocked_down_and_dies_leaving_its_job_and_is_removed_after_ten_seconds()
     {
         Start();
-        Place("Warehouse", 25, -25);
+        Play.Place("Warehouse", 25, -25);
         JobAssign worker = Hire(15, -15, "40 -35");
         NPCStats stats = worker.GetComponent<NPCStats>();
         NPC_Audio voice = worker.GetComponent<NPC_Audio>();
@@ -258,7 +257,7 @@ public class WorkerTests
     public void N9_Workers_are_placed_and_painted_in_the_team_colour()
     {
         Start();
-        Place("NPC", 10, -10);
+        Play.Place("NPC", 10, -10);
         int team = SP_Start.singleton.teamNumber;
         string color = Scenes.TeamColors[team - 1];
         Assert.Equal("NPC_" + color, NPC_Color_Selection.singleton.NPCToPlace.name);
@@ -287,8 +286,8 @@ public class WorkerTests
     {
         Enconomy_Manager store = Start();
         store.buildPoints = 1000;
-        Place("Barracks", 20, 0);
-        Place("NPC", 10, -10);
+        Play.Place("Barracks", 20, 0);
+        Play.Place("NPC", 10, -10);
         Play.Do("button Tech Tree", "button Swordsmen", "button Tech Tree", "clickat 20 0", "wait 0.3", "button Bldg Button 1", "wait 0.3");
         Swordsman unit = Object.FindObjectOfType<Swordsman>();
         Assert.True(unit.enabled && Until(() => Near(unit, 20, 5, 1.5f), 8));
@@ -366,7 +365,7 @@ public class WorkerTests
     {
         Enconomy_Manager store = Start();
         store.buildPoints = 1000;
-        Place("WorkShop", -25, 25);
+        Play.Place("WorkShop", -25, 25);
         JobAssign cutter = Hire(-15, 10, "-40 43");
         Play.Do("button Tech Tree", "button Wood Carry", "button Tech Tree");
         Assert.True(Until(() => cutter.lumberScript.load > 0, 15));
@@ -378,7 +377,7 @@ public class WorkerTests
     {
         Enconomy_Manager store = Start();
         store.buildPoints = 1000;
-        Place("WorkShop", -25, 25);
+        Play.Place("WorkShop", -25, 25);
         JobAssign first = Hire(-15, 10, "-25 25"), second = Hire(-12, 10, "-25 25");
         Assert.Equal("Lumber Mill", first.job);
         Assert.Equal("Unemployed", second.job);
@@ -388,7 +387,7 @@ public class WorkerTests
         Assert.Equal("Lumber Mill", second.job);
         Play.Do("clickat -25 25", "wait 0.3");
         Assert.Contains("Workers: 2 / 2", Text("Building Info Text"));
-        Place("WorkShop", 20, 25);
+        Play.Place("WorkShop", 20, 25);
         Assert.Equal(2, Nearest<WorkShop>(20, 25).GetComponent<BuildingStats>().maxWorkers);
     }
 
@@ -405,14 +404,14 @@ public class WorkerTests
         Assert.True(Until(() => Text("Hint") == "No Warehouse Built", 10));
         Assert.Equal("Unemployed", digger.job);
         Assert.Equal(0, GameObject.Find("Quarry").GetComponent<BuildingStats>().curWorkers);
-        Place("WorkShop", -25, 25);
+        Play.Place("WorkShop", -25, 25);
         JobAssign miller = Hire(-12, 10, "-25 25");
         WorkShop mill = Object.FindObjectOfType<WorkShop>();
         mill.lumber = 5;
         Play.Do("wait 5");
         Assert.Equal("Lumber Mill", miller.job);
         Assert.Equal(5, mill.lumber);
-        Place("Warehouse", -5, 20);
+        Play.Place("Warehouse", -5, 20);
         int lumber = store.lumber;
         Assert.True(Until(() => store.lumber == lumber + 5, 15));
         Assert.Equal(0, mill.lumber);
