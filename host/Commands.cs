@@ -147,9 +147,6 @@ public class Commands
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
-    /// <summary>The named object a player can see (path suffixes such as "Quit Panel/Yes" allowed).</summary>
-    public static GameObject Visible(string path) { return Find(path, false, true); }
-
     /// <summary>Not under a switched-off Canvas (which hides its UI).</summary>
     static bool Drawn(Transform t)
     {
@@ -158,10 +155,13 @@ public class Commands
         return true;
     }
 
-    public static GameObject Find(string path, bool includeInactive, bool drawn = false)
+    /// <summary>The named object (path suffixes such as "Quit Panel/Yes" allowed), an active one first; drawn: one a
+    /// player can see; has: one that holds what is asked for (a control).</summary>
+    public static GameObject Find(string path, bool includeInactive, bool drawn = false, Func<GameObject, bool> has = null)
     {
         string[] parts = path.Split('/');
-        foreach (Transform t in Engine.Live().Where(g => (includeInactive || g.activeInHierarchy) && (!drawn || Drawn(g.transform))).Select(g => g.transform))
+        foreach (Transform t in Engine.Live().Where(g => (includeInactive || g.activeInHierarchy) && (!drawn || Drawn(g.transform)) && (has == null || has(g)))
+            .OrderBy(g => !g.activeInHierarchy).Select(g => g.transform))
         {
             Transform p = t;
             int i = parts.Length - 1;
@@ -174,7 +174,7 @@ public class Commands
     static T Ui<T>(string[] words) where T : Component
     {
         string name = string.Join(" ", words);
-        GameObject go = Visible(name);
+        GameObject go = Find(name, false, true, g => g.GetComponent<T>() != null);
         T c = go == null ? null : go.GetComponent<T>();
         if (c == null) throw new ArgumentException("no visible " + typeof(T).Name + " named '" + name + "'");
         return c;

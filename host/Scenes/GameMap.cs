@@ -212,6 +212,9 @@ public static partial class Scenes
         ghost.name = prefab.name;
         foreach (Component c in ghost.GetComponentsInChildren<Component>(true))
             if (!(c is Transform) && !(c is Renderer)) Object.DestroyImmediate(c);
+        // it keeps only the tags AssetPlacement reads, so no script takes it for a placed building
+        foreach (Transform t in ghost.GetComponentsInChildren<Transform>(true))
+            if (t != ghost.transform || (t.tag != "NPC" && t.tag != "Flag" && t.tag != "Mine")) t.tag = "Untagged";
         ghost.AddComponent<Rigidbody>().isKinematic = true;
         GameObject child = new GameObject("Footprint");
         child.layer = 2;

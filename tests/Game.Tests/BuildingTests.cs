@@ -61,11 +61,11 @@ public class BuildingTests
         Start();
         Play.Do("button CampFire", "hold LeftControl", "clickat 10 10", "clickat 15 10", "clickat 20 10", "release LeftControl", "wait 0.3");
         Assert.Equal(3, Play.Built("CampFire").Length);
-        Assert.True(Play.Shown("CampFire"));
+        Assert.True(AssetPlacement.singleton.campFire.activeSelf);
         Play.Do("click right");
-        Assert.False(Play.Shown("CampFire"));
+        Assert.False(AssetPlacement.singleton.campFire.activeSelf);
         Play.Do("button Warehouse", "mouseat 20 0", "hold LeftShift", "scroll -1", "scroll -1", "release LeftShift");
-        Assert.Equal(20f, Play.Obj("Warehouse").transform.eulerAngles.y, 1);
+        Assert.Equal(20f, AssetPlacement.singleton.warehouse.transform.eulerAngles.y, 1);
         Play.Do("clickat 20 0", "wait 0.3");
         Assert.Equal(20f, Play.Built("Warehouse").Single().transform.eulerAngles.y, 1);
         Play.Do("button Warehouse", "press Escape", "clickat -20 0");
@@ -77,7 +77,7 @@ public class BuildingTests
     {
         Start();
         Play.Place("Warehouse", 20, 0);
-        PlacementFeedback ghost = Play.Obj("Warehouse").GetComponent<PlacementFeedback>();
+        PlacementFeedback ghost = AssetPlacement.singleton.warehouse.GetComponent<PlacementFeedback>();
         Play.Do("button Warehouse", "mouseat 24 2", "frames 2");
         Assert.True(ghost.redMR.enabled);
         Assert.False(ghost.orgMR.enabled);
@@ -318,7 +318,7 @@ public class BuildingTests
         Enconomy_Manager store = Start();
         store.lumber = 5;
         Play.Do("button Warehouse", "clickat 20 0", "wait 0.3");
-        Assert.False(Play.Shown("Warehouse"));
+        Assert.False(AssetPlacement.singleton.warehouse.activeSelf);
         Assert.Empty(Play.Built("Warehouse"));
         store.lumber = 100;
         Play.Place("Flag", 20, 0);

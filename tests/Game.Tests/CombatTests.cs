@@ -171,6 +171,9 @@ public class CombatTests
         Assert.All(bricks.Where(b => before[bricks.IndexOf(b)].y < 0.5f), b => Assert.Equal(before[bricks.IndexOf(b)], b.transform.position));
         Play.Do("wait 3");
         Assert.Empty(Clones("Explosion"));
+        One<NPCStats>("Ballista").DoDamage(100);
+        Play.Do("wait 10.5");
+        Assert.DoesNotContain(Play.Do("views"), v => v.Contains("Ballista"));
         Play.NoExceptions();
     }
 

@@ -416,4 +416,46 @@ public class WorkerTests
         Assert.True(Until(() => store.lumber == lumber + 5, 15));
         Assert.Equal(0, mill.lumber);
     }
+
+    [Fact]
+    public void Workers_go_on_while_a_build_menu_ghost_is_out()
+    {
+        Start();
+        Play.Place("WorkShop", -25, 25);
+        Play.Place("Mine", 26, 20);
+        Play.Place("BombDepot", 20, 0);
+        Play.Place("Catapult", -5, -20);
+        Play.Place("NPC", -20, -5);
+        Hire(-15, 10, "-40 43");
+        Hire(-12, 10, "-25 25");
+        Hire(0, -10, "-5 -20");
+        // a warehouse and an AmmoDepot placed slowly, while the mill worker and the crew wait for them
+        Play.Do("button Warehouse", "mouseat 0 15", "wait 1", "clickat 5 10", "button AmmoDepot", "mouseat 5 -35", "wait 1", "clickat 10 -30");
+        Hire(15, -15, "40 -35");
+        Hire(10, -5, "30 25");
+        Hire(18, -8, "20 0");
+        Hire(5, -15, "10 -30");
+        Play.Do("wait 5");
+        int lumber = 0, stone = 0, minerals = 0;
+        WareHouse.Lumber onLumber = n => lumber += n;
+        WareHouse.Stone onStone = n => stone += n;
+        WareHouse.Minerals onMinerals = n => minerals += n;
+        WareHouse.dropOffLumber += onLumber;
+        WareHouse.dropOffStone += onStone;
+        WareHouse.dropOffMinerals += onMinerals;
+        AmmoDepot depot = Object.FindObjectOfType<AmmoDepot>();
+        BombDepotScript bombs = Object.FindObjectOfType<BombDepotScript>();
+        int ammo = depot.ammoCat + depot.ammoBallista, made = bombs.numBombs;
+        // a further warehouse by Ctrl+click (its ghost stays out), then a campfire's ghost by the unemployed worker
+        Play.Do("hold LeftControl", "button Warehouse", "clickat -30 -5", "wait 1", "release LeftControl", "click right");
+        Play.Do("button CampFire", "mouseat -25 -10", "wait 1", "press Escape", "wait 30");
+        WareHouse.dropOffLumber -= onLumber;
+        WareHouse.dropOffStone -= onStone;
+        WareHouse.dropOffMinerals -= onMinerals;
+        Assert.True(lumber > 0 && stone > 0 && minerals > 0);
+        Assert.True(Object.FindObjectOfType<CatapultScript>().isLoaded);
+        Assert.True(depot.ammoCat + depot.ammoBallista > ammo);
+        Assert.True(bombs.numBombs > made);
+        Play.NoExceptions();
+    }
 }

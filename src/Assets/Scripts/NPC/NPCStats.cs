@@ -167,11 +167,11 @@ public class NPCStats : Photon.MonoBehaviour
 
         if(PhotonNetwork.connected && GetComponent<PhotonView>().isMine)
         {
-            PhotonNetwork.Destroy(transform.parent.gameObject);
+            PhotonNetwork.Destroy(transform.root.gameObject);
         }
         else if(!PhotonNetwork.connected)
         {
-            Destroy(transform.parent.gameObject);
+            Destroy(transform.root.gameObject);
         }
 
         yield return null;
