@@ -315,6 +315,9 @@ public static partial class Scenes
         Func<string, string, int, string, object, UpgradeNode[], UpgradeNode> node = (name, hint, building, method, arg, after) =>
         {
             Button b = Ui.Button(name, panel.transform);
+            // a column a node, a row lower than the node before it, with its line to that node
+            b.transform.position = new Vector3(60f * panel.transform.childCount, after.Length == 0 ? 600f : after[0].transform.position.y - 120f, 0f);
+            if (after.Length > 0) BuildTechTreeLine(b.gameObject, after[0].gameObject);
             UpgradeNode n = b.gameObject.AddComponent<UpgradeNode>();
             n.updgradeName = name;
             n.hint = hint;

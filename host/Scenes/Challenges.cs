@@ -1,4 +1,5 @@
-// The main menu's single-player challenges: the kept ChallengeManager with one Resource_Challenge per resource, and their buttons.
+// The main menu's single-player challenges: the kept ChallengeManager with one Resource_Challenge per resource, and their
+// buttons: one picks the challenge, its "Add" button adds it to those played together.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -42,5 +43,6 @@ public static partial class Scenes
         button.onClick.AddPersistentListener(info, "LoadDescription");
         button.onClick.AddPersistentListener(info, "LoadBestTime", name);
         button.onClick.AddPersistentListener(manager, "SetChallenge", challenge);
+        Ui.Button("Add " + name, description.transform.parent, manager, "AddChallenge", challenge);
     }
 }

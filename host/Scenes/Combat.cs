@@ -1,5 +1,5 @@
 // Combat (issue 10): what the siege weapons shoot (stone, bolt, explosion, target marker) and their firing state, the
-// weapon crew's stop at the weapon, the archers' arrows and bow states, the bomber's marker and bomb.
+// weapon crew's stop at the weapon, the archers' arrows and bow states, the bomber's marker and bomb, a practice target.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,6 +8,8 @@ public static partial class Scenes
     static partial void AddCombat()
     {
         Engine.Prefab("Combat Parts", parts => ExtendForCombat());
+        // a practice target: a ballista bolt that hits it pays build points
+        Body("Target", null, new Vector3(15f, 1f, 45f), new Vector3(2f, 2f, 2f)).AddComponent<Assign_BP>().target = "Ballista Ammo";
     }
 
     // The parts added to the other builders' prefabs are made inside an asset builder, so they are asset parts too.

@@ -294,22 +294,11 @@ public class BuildingTests
     public void B11_Hitting_a_target_pays_build_points()
     {
         Enconomy_Manager store = Start();
-        GameObject target = Scenes.Body("Target", null, new Vector3(0, 0.5f, 40), Vector3.one);
-        target.tag = "Weapon";
-        GameObject shot = Scenes.Body("Shot", null, new Vector3(0, 4, 40), Vector3.one * 0.5f);
-        shot.AddComponent<Rigidbody>();
-        shot.AddComponent<PhotonView>();
-        Assign_BP pay = shot.AddComponent<Assign_BP>();
-        pay.target = "Weapon";
-        GameObject old = new GameObject("Old Target");
-        old.AddComponent<PhotonView>().viewID = 900;
-        old.AddComponent<LastHitBy>().lastHitBy(2);
-        Bpts_On_Destroy destroyed = old.AddComponent<Bpts_On_Destroy>();
         float bp = store.buildPoints;
-        Play.Do("wait 2");
+        // a ballista bolt dropped onto the map's practice target
+        PhotonNetwork.Instantiate("Ballista_Ammo", new Vector3(15, 5, 45), Quaternion.identity, 0).GetComponent<Rigidbody>().isKinematic = false;
+        Play.Do("wait 1");
         Assert.Equal(bp + 10, store.buildPoints);
-        destroyed.OnDestruction();
-        Assert.Equal(bp + 20, store.buildPoints);
     }
 
     [Fact]

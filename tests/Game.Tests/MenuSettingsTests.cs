@@ -332,19 +332,14 @@ public class MenuSettingsTests
         Assert.False(Get<UI_Snap>("Settings Window").enabled);
         Assert.Equal(Color.white, Get<Text>("Title").color);
 
-        Connector line = null;
-        Engine.Build(() =>
-        {
-            Transform canvas = Play.Obj("Canvas").transform;
-            GameObject towers = Ui.Node("Towers", canvas);
-            towers.transform.position = new Vector3(0f, 200f, 0f);
-            line = Scenes.BuildTechTreeLine(towers, Ui.Node("Walls", canvas));
-        });
-        Play.Do("frames 1");
+        // the tech tree's line from Catapults (120, 600) to Ballistas (180, 480), drawn between the nodes' rims when it opens
+        Play.Challenge();
+        Play.Do("button Tech Tree", "frames 1");
+        Connector line = Get<Connector>("Ballistas");
         RectTransform drawn = (RectTransform)line.connector.transform;
         Assert.False(line.enabled);
-        Assert.Equal(104.3f, drawn.sizeDelta.x, 1);
-        Assert.Equal(47.85f, drawn.position.y, 2);
-        Assert.Equal(90f, drawn.rotation.eulerAngles.z, 1);
+        Assert.Equal(134.16f - 2 * 47.85f, drawn.sizeDelta.x, 1);
+        Assert.True(Vector3.Distance(new Vector3(141.4f, 557.2f, 0), drawn.position) < 0.1f);
+        Assert.Equal(296.57f, drawn.rotation.eulerAngles.z, 1);
     }
 }

@@ -29,9 +29,11 @@ public class SinglePlayerTests
         Assert.Equal("Lumber", ChallengeManager.singleton.challengeName);
         Assert.Single(ChallengeManager.singleton.currentChallenge);
         Play.NoExceptions();
+        Play.Do("button Add Stone");
+        Assert.Equal(new[] { "Lumber", "Stone" }, ChallengeManager.singleton.currentChallenge.Select(c => c.challengeName));
         Play.Do("button Play", "frames 2");
         Assert.Equal(Scenes.ChallengeMap, Application.loadedLevel);
-        Assert.Equal("Lumber", ChallengeManager.singleton.challengeName);
+        Assert.Equal("Stone", ChallengeManager.singleton.challengeName);
     }
 
     [Fact]
