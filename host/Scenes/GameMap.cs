@@ -250,6 +250,7 @@ public static partial class Scenes
         chat.AddComponent<Animator>().AddState("Closed", 1f).Looping();
         chat.GetComponent<Animator>().AddState("Open", 1f).While("Open").Looping();
         script.inputField = nm.ChatInput = Map.cameraScript.chatInput = Ui.Node("Chat Input", chat.transform).AddComponent<InputField>();
+        script.inputField.lineType = InputField.LineType.MultiLineNewline;
         script.messageContainer = Ui.Node("Messages", chat.transform);
         script.scrollRect = chat.AddComponent<ScrollRect>();
         script.messagePrefab = Engine.Prefab("Chat Message", go => go.AddComponent<Text>());

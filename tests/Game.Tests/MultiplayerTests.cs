@@ -43,7 +43,7 @@ public class MultiplayerTests
         foreach (var stat in new[] { ("ELO", 1250), ("GamesStarted", 5), ("GamesWon", 3), ("PlayersBeat", 4), ("PlayersLostTo", 2) })
             SteamUserStats.SetStat(stat.Item1, stat.Item2);
         PhotonServer.playersOnMaster = 3;
-        Play.Do("room Cara 5", "room Dan 6", "room Eve 5 sql", "load Main Menu", "button Multiplayer", "wait 5");
+        Play.Do("room Cara 5", "room Dan 6", "room Eve 5 sql", "load Main Menu", "button Multiplayer", "button Cancel", "button Multiplayer", "wait 5");
         Assert.Equal("2", Text("Games"));
         Assert.Equal("2", Text("Open Games"));
         Assert.Equal("7", Text("Players Online"));
@@ -132,6 +132,10 @@ public class MultiplayerTests
         Assert.Equal(PhotonNetwork.player.ID, mine.ownerId);
         PhotonServer.Instantiate(anna, "Staged Player", Vector3.zero, Quaternion.identity);
         Assert.Equal(2, Object.FindObjectsOfType<PhotonView>().Count(v => v.name == "Staged Player(Clone)"));
+        Play.Boot();
+        Play.Do("room Cara 5", "button Multiplayer", "frames 2", "button Room 1", "button Join Room", "frames 3");
+        Assert.True(View(Play.Obj("Staged Player(Clone)")).isMine);
+        Assert.Single(Object.FindObjectsOfType<PhotonView>(), v => v.name == "Staged Player(Clone)");
     }
 
     [Fact]
@@ -176,8 +180,8 @@ public class MultiplayerTests
     {
         Play.Boot();
         Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Open Chat", "frames 3",
-            "press Return", "type hello all", "button Send", "frames 2", "say Global Zed hi", "frames 2");
-        Assert.Equal(new[] { "Changed to Global channel", "me : hello all", "Zed : hi" }, Lines("Channels/Global"));
+            "press Return", "type hello all", "button Send", "frames 2", "say Global Zed hi", "frames 2", "type on Return", "press Return", "frames 2");
+        Assert.Equal(new[] { "Changed to Global channel", "me : hello all", "Zed : hi", "me : on Return" }, Lines("Channels/Global"));
         Play.Do("button Battle Map", "button Find Game", "frames 4", "say Anna Anna welcome", "frames 2");
         UI_Chat chat = Object.FindObjectOfType<UI_Chat>();
         Assert.Equal(Scenes.BattleMap, Application.loadedLevel);
@@ -188,6 +192,10 @@ public class MultiplayerTests
         Assert.False(Play.Shown("Channels/Anna"));
         Play.Do("button Room", "press Return", "type gl hf", "button Send", "frames 2");
         Assert.Equal("me : gl hf", Lines("Channels/Anna").Last());
+        Play.Do("button Close Chat", "press Return", "type in game", "press Return", "type again", "press Return");
+        UI_EVROVIO_Chat inGame = UI_EVROVIO_Chat.singleton;
+        Assert.Equal(new[] { "Player : in game", "Player : again" }, inGame.textList.Select(t => t.text));
+        Assert.True(inGame.inputField.isFocused);
     }
 
     [Fact]
@@ -253,6 +261,10 @@ public class MultiplayerTests
         Play.Do("button Back To Lobby", "frames 3");
         Assert.Equal("1 - 0", Text("Wins - Losses"));
         Assert.Equal("1", Text("Players Beaten"));
+        Assert.Equal("1027", Text("ELO"));
+        Assert.True(SteamUserStats.GetStat("ELO", out int elo) && elo == 1027);
+        Play.Do("button Battle Map", "button Find Game", "frames 3", "wait 3");
+        Assert.Contains("Ranking Updated. Score : 1027", Text("Steam Update Text"));
     }
 
     [Fact]

@@ -8,10 +8,12 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        public enum LineType { SingleLine, MultiLineNewline }
 
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public Text textComponent;
+        public LineType lineType;
         string textValue = "";
         [EngineState] bool focused;
 
@@ -49,10 +51,10 @@ namespace UnityEngine.UI
             onEndEdit.Invoke(textValue);
         }
 
-        // Escape ends editing, as the field's own key handling does in Unity.
+        // Escape ends editing, as the field's own key handling does in Unity; so does Return on a single-line field.
         void LateUpdate()
         {
-            if (focused && Input.GetKeyDown(KeyCode.Escape)) DeactivateInputField();
+            if (focused && (Input.GetKeyDown(KeyCode.Escape) || (lineType == LineType.SingleLine && Input.GetKeyDown(KeyCode.Return)))) DeactivateInputField();
         }
 
         /// <summary>Host side: the player clicks into the field and types this text.</summary>

@@ -30,6 +30,7 @@ public class SteamStatsAndAchievements : MonoBehaviour
 
     // ELO of the players met in the current game
     private int m_TotalELO;
+    private int m_PlayersMet;
 
     void Awake()
     {
@@ -90,6 +91,7 @@ public class SteamStatsAndAchievements : MonoBehaviour
     public void AddTotalELO(int elo)
     {
         m_TotalELO += elo;
+        m_PlayersMet++;
     }
 
     public void BeatPlayer(int players)
@@ -113,6 +115,14 @@ public class SteamStatsAndAchievements : MonoBehaviour
     public void WinGame()
     {
         m_GamesWon++;
+        // Elo Gain (K = 32) Against The Average ELO Of The Players Met
+        if (m_PlayersMet > 0)
+        {
+            float expected = 1f / (1f + Mathf.Pow(10f, ((float)m_TotalELO / m_PlayersMet - m_ELO) / 400f));
+            m_ELO += Mathf.RoundToInt(32f * (1f - expected));
+        }
+        m_TotalELO = 0;
+        m_PlayersMet = 0;
         StoreStats();
     }
 

@@ -11,4 +11,8 @@ public class UI_AddStagedPLayer : Photon.MonoBehaviour {
         }
 	}
 
+	void OnJoinedRoom () {
+		Start ();
+	}
+
 }

@@ -15,7 +15,7 @@ public class UI_NumberPlayers_Network : Photon.MonoBehaviour
 
     private WaitForSeconds wait = new WaitForSeconds(5f);
 
-    private void Start()
+    private void OnEnable()
     {
         GetStats();
         StartCoroutine("UpdateStats");
