@@ -99,6 +99,7 @@ public static partial class Scenes
             height.wallUI.enabled = false;
             height.numLayers = Ui.Text("Levels", height.wallUI.transform);
             height.addLayer = Ui.Button("Add Level", height.wallUI.transform);
+            Ui.Button("Draw Line", height.wallUI.transform, wall.GetComponent<WallParent>(), "AddNode");
         });
     }
 }

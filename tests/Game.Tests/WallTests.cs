@@ -192,49 +192,19 @@ public class WallTests
         NoWallExceptions();
     }
 
-    // ---------- W8: the older wall builders, each arranged alone on the map (the Wall Manager switched off) ----------
+    // ---------- W8: the older wall builders, in the Old Walls scene, each switched on by its button ----------
 
-    /// <summary>The map without WallBuilder_3, with a flat Terrain (named as WallBuilder_2_0 looks it up) and a brick prefab.</summary>
-    static GameObject OldBuilders(string brickName, System.Action<GameObject> more = null)
+    static T OldWalls<T>() where T : MonoBehaviour
     {
-        Map();
-        Play.Obj("Wall Manager").SetActive(false);
-        GameObject terrain = new GameObject("Terrain");
-        terrain.layer = Scenes.GroundLayer;
-        terrain.AddComponent<Terrain>();
-        return Engine.Prefab(brickName, b =>
-        {
-            b.tag = "Brick";
-            b.transform.localScale = new Vector3(1, 1, 2);
-            b.AddComponent<MeshRenderer>();
-            b.AddComponent<BoxCollider>();
-            b.AddComponent<Rigidbody>().isKinematic = true;
-            if (more != null) more(b);
-        });
-    }
-
-    static T Builder<T>(System.Action<T> setUp) where T : MonoBehaviour
-    {
-        GameObject go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        T builder = go.AddComponent<T>();
-        setUp(builder);
-        go.SetActive(true);
-        return builder;
+        Play.Boot();
+        Play.Do("load Old Walls", "button " + typeof(T).Name);
+        return Object.FindObjectOfType<T>();
     }
 
     [Fact]
     public void W8_WallBuilder_2_0_drags_a_segment_of_network_bricks_in_wall_mode()
     {
-        GameObject brick = OldBuilders("BrickPreFab", b => { b.AddComponent<PhotonView>(); b.AddComponent<BrickRepair>(); b.AddComponent<BrickScript>(); });
-        Engine.Prefab("WallSegment", s => { s.AddComponent<PhotonView>(); s.AddComponent<WallLayerScript>(); s.AddComponent<BrickStreaming>(); });
-        WallBuilder_2_0 builder = Builder<WallBuilder_2_0>(b =>
-        {
-            b.gameObject.AddComponent<PhotonView>().viewID = 900;
-            b.gameObject.AddComponent<WallBuilderEvents>();
-            b.nm = NotificationsManager.singleton;
-            b.brickGO = brick;
-        });
+        WallBuilder_2_0 builder = OldWalls<WallBuilder_2_0>();
         Play.Do("button Build Wall", "mouseat 5 5", "hold Mouse0", "mouseat 13 5", "release Mouse0", "frames 2");
         Assert.True(Play.Logged("Starting Wall Build") && Play.Logged("Turning Off Build Mode"));
         Assert.False(builder.buildMode || NotificationsManager.singleton.wallBuildMode);
@@ -255,17 +225,13 @@ public class WallTests
     [Fact]
     public void W8_WallBuilder_lays_dragged_courses_drops_crossing_bricks_and_BrickSelection_marks_bricks()
     {
-        GameObject brick = OldBuilders("Old Brick", b => { b.AddComponent<OverLap>(); b.AddComponent<BrickSelection>(); });
-        GameObject first = Scenes.Body("Ghost Brick", null, Vector3.zero, new Vector3(1, 1, 2));
-        first.AddComponent<FirstBrickScript>();
-        WallBuilder builder = Builder<WallBuilder>(b => { b.brick = brick; b.firstBrick = first; });
-        brick.GetComponent<OverLap>().wallBuildScript = builder;
+        WallBuilder builder = OldWalls<WallBuilder>();
         Play.Do("press B", "mouseat 5 5", "frames 2");
-        Assert.Equal("First Brick", first.name);
-        Near(new Vector3(5, 0.525f, 5), first.transform.position);
+        Transform first = Play.Obj("First Brick").transform;
+        Near(new Vector3(5, 0.525f, 5), first.position);
         Play.Do("hold Mouse0", "mouseat 13 5", "release Mouse0", "frames 2");
         Assert.False(builder.buildMode);
-        Assert.Equal(-1000f, first.transform.position.y);
+        Assert.Equal(-1000f, first.position.y);
         Transform course = Play.Obj("Layer_0").transform;
         Assert.Equal(new[] { 5f, 7.1f, 9.2f, 11.3f }, course.Cast<Transform>().Select(b => Mathf.Round(b.position.x * 10) / 10));
         Assert.All(course.Cast<Transform>(), b =>
@@ -289,22 +255,18 @@ public class WallTests
     [Fact]
     public void W8_WallBuilder_PM_lays_a_course_from_its_button()
     {
-        GameObject brick = OldBuilders("PM Brick");
-        GameObject first = Scenes.Body("Ghost Brick", null, Vector3.zero, new Vector3(1, 1, 2));
-        WallBuilder_PM builder = Builder<WallBuilder_PM>(b => { b.brick = brick; b.firstBrick = first; });
-        builder.StartWallMode();
+        OldWalls<WallBuilder_PM>();
         Play.Do("mouseat 5 5", "hold Mouse0", "mouseat 13 5", "release Mouse0", "frames 2");
         Assert.False(WallBuilder_PM.buildMode);
         Assert.Equal(4, Play.Obj("Layer_0").transform.childCount);
-        Assert.Equal(-1000f, first.transform.position.y);
+        Assert.Equal(-1000f, Play.Obj("First Brick").transform.position.y);
         NoWallExceptions();
     }
 
     [Fact]
     public void W8_WallBuilding_draws_its_line_and_lays_bricks_to_the_mouse()
     {
-        GameObject brick = OldBuilders("Line Brick", b => b.layer = Scenes.IgnoreRaycast);   // the line follows the ground
-        WallBuilding builder = Builder<WallBuilding>(b => { b.gameObject.AddComponent<LineRenderer>(); b.brick = brick; });
+        WallBuilding builder = OldWalls<WallBuilding>();
         Play.Do("press B", "clickat 5 5", "mouseat 13 5", "frames 2");
         Assert.Equal(8, builder.brickPos.Count);
         Near(new Vector3(13, 0, 5), builder.brickPos[0].position);
@@ -321,10 +283,8 @@ public class WallTests
     public void W8_WallParent_AddNode_draws_the_wall_line_through_the_nodes()
     {
         Map();
-        Play.Do("button Build Wall", "clickat 5 5", "clickat 15 5", "clickat 15 11");
-        WallParent wall = Wall.GetComponent<WallParent>();
-        wall.AddNode();
-        LineRenderer line = wall.GetComponent<LineRenderer>();
+        Play.Do("button Build Wall", "clickat 5 5", "clickat 15 5", "clickat 15 11", "click right", "clickat 9 5", "button Draw Line");
+        LineRenderer line = Wall.GetComponent<LineRenderer>();
         Assert.Equal(3, line.positionCount);
         Assert.Equal(new[] { new Vector3(5, 0, 5), new Vector3(15, 0, 5), new Vector3(15, 0, 11) }, Enumerable.Range(0, 3).Select(line.GetPosition));
     }
