@@ -14,6 +14,7 @@ public static partial class Scenes
         Engine.RegisterScene(MainMenu, "Main Menu", BuildMainMenu);
         Engine.RegisterScene(Islands, "Islands", BuildIslands);
         Engine.RegisterScene(Launchers, "Launchers", BuildLaunchers);
+        Engine.RegisterScene(Prototypes, "Prototypes", BuildPrototypes);
         Engine.RegisterScene(ChallengeMap, "Challenge Map", BuildChallengeMap);
         Engine.RegisterScene(BattleMap, "Battle Map", () => BuildMultiplayerMap("Battle Map", BattleMap, 2, new Vector3(-30, 0, 0), new Vector3(30, 0, 0)));
         Engine.RegisterScene(FourCorners, "Four Corners", () => BuildMultiplayerMap("Four Corners", FourCorners, 4, new Vector3(-30, 0, -15), new Vector3(30, 0, 15), new Vector3(30, 0, -15), new Vector3(-30, 0, 15)));

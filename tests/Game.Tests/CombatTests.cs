@@ -347,6 +347,18 @@ public class CombatTests
     [Fact]
     public void C10_Blasts_push_loose_bodies_and_turn_hinges_the_fire_trap_light_glows_then_fades_and_effects_clean_up()
     {
+        // the prototypes' blast corner: the dropped rock explodes where it lands (ExplosiveTest)
+        Play.Boot();
+        Play.Do("load Prototypes");
+        Rigidbody crate = Play.Obj("Crate").GetComponent<Rigidbody>();
+        HingeJoint hinge = Play.Obj("Gate").GetComponent<HingeJoint>();
+        Vector3 was = crate.position;
+        Play.Do("button Drop Rock", "wait 1");
+        Rigidbody rock = Play.Obj("Rock").GetComponent<Rigidbody>();
+        Assert.True(Vector3.Distance(crate.position, was) > 1);
+        Assert.True(Vector3.Angle(hinge.axis, Vector3.Cross(Vector3.up, hinge.transform.position - rock.position)) < 10);
+        Play.NoExceptions();
+
         Start();
         Play.Place("Fire Trap", 15, -15);
         Light light = One<Light>("Fire Trap");
@@ -356,8 +368,8 @@ public class CombatTests
         Assert.True(light.GetComponent<FireTrapLight>().startFade);
         Assert.InRange(light.range, 1, 8);
 
-        Rigidbody crate = Loose("Crate", new Vector3(-10, 0.5f, -10));
-        HingeJoint hinge = Scenes.Body("Gate", null, new Vector3(-12, 1, -10), Vector3.one).AddComponent<HingeJoint>();
+        crate = Loose("Crate", new Vector3(-10, 0.5f, -10));
+        hinge = Scenes.Body("Gate", null, new Vector3(-12, 1, -10), Vector3.one).AddComponent<HingeJoint>();
         hinge.gameObject.AddComponent<Rigidbody>().isKinematic = true;
         AmmoScript shot = Shoot("Ammo_1", new Vector3(-11, 5, -11), Vector3.down * 10);
         GameObject trail = shot.conTrail;
@@ -369,74 +381,48 @@ public class CombatTests
         Assert.Empty(Clones("Explosion"));
         Play.Do("wait 7");
         Assert.True(trail == null);
-
-        Rigidbody rock = Loose("Rock", new Vector3(0, 3, -25));
-        rock.gameObject.AddComponent<ExplosiveTest>();
-        Vector3 was = crate.position;
-        Play.Do("wait 1");
-        Assert.True(Vector3.Distance(crate.position, was) > 1);
-        Assert.True(Vector3.Angle(hinge.axis, Vector3.Cross(Vector3.up, hinge.transform.position - rock.position)) < 10);
         Play.NoExceptions();
     }
 
     [Fact]
     public void C11_Prototypes_fire_on_space_solve_trajectories_move_the_target_and_trade_bombs_at_the_depot()
     {
-        Start();
-        GameObject launcher = new GameObject("Launcher");
-        Animator anim = launcher.AddComponent<Animator>();
-        anim.AddState("Idle", 1).Looping();
-        anim.AddState("Firing", 1).While("Fire").Looping();
-        launcher.AddComponent<Catapult_Fire_Test>();
+        Play.Boot();
+        Play.Do("load Prototypes", "frames 1");
+        GameObject launcher = Play.Obj("Launcher");
+        Animator anim = launcher.GetComponent<Animator>();
         Play.Do("hold Space", "frames 2");
         Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Firing"));
         Play.Do("release Space", "frames 2");
         Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
 
-        TrajectoryCalculator calc = launcher.AddComponent<TrajectoryCalculator>();
-        calc.xDist = 30; calc.velocity = 20;
-        Play.Do("frames 1");
-        float high = calc.angle;
-        calc.loft = false;
-        Play.Do("frames 1");
-        Assert.True(high > Mathf.PI / 4 && calc.angle < Mathf.PI / 4);
-        Assert.All(new[] { high, calc.angle }, a => Assert.Equal(30, 400 * Mathf.Sin(2 * a) / 9.81f, 2));
+        TrajectoryCalculator calc = launcher.GetComponent<TrajectoryCalculator>();
+        Play.Do("toggle Solve Trajectory on", "toggle Solve Trajectory off");
+        float low = calc.CalculateAngle(calc.xDist, calc.yDist, calc.velocity, false);
+        Assert.True(calc.angle > Mathf.PI / 4 && low < Mathf.PI / 4);
+        Assert.All(new[] { calc.angle, low }, a => Assert.Equal(30, 400 * Mathf.Sin(2 * a) / 9.81f, 2));
 
-        TargetMotion motion = launcher.AddComponent<TargetMotion>();
-        motion.target = new GameObject("Target");
-        motion.activeLauncher = launcher;
-        Play.Do("mouseat 10 20");
-        motion.MoveTarget();
-        Assert.True(Vector3.Distance(motion.target.transform.position, new Vector3(10, 0.1f, 20)) < 0.01f);
-        Assert.InRange(Vector3.Angle(launcher.transform.forward, new Vector3(10, 0.1f, 20)), 0, 0.1f);
+        Play.Do("mouseat 10 20", "button Move Target");
+        Transform target = Play.Obj("Target").transform;
+        Assert.True(Vector3.Distance(target.position, new Vector3(10, 0.1f, 20)) < 0.01f);
+        Assert.InRange(Vector3.Angle(launcher.transform.forward, target.position - launcher.transform.position), 0, 0.1f);
 
-        Rigidbody box = Loose("Box", new Vector3(5, 2, -20));
-        box.gameObject.AddComponent<CenterOfMass>();
-        box.gameObject.AddComponent<CheckForMotion>();
-        box.gameObject.AddComponent<CollisionTest>();
-        RandomNumTest random = launcher.AddComponent<RandomNumTest>();
-        launcher.AddComponent<DontDestory>();
+        Rigidbody box = Play.Obj("Box").GetComponent<Rigidbody>();
         Play.Do("wait 2");
         Assert.Equal(new Vector3(5, 2, -20), box.centerOfMass);
         Assert.True(Play.Logged("I'm working"));
-        Assert.Equal(new[] { 0, 1, 2, 3 }, random.numberList.OrderBy(n => n));
+        Assert.Equal(new[] { 0, 1, 2, 3 }, Object.FindObjectOfType<RandomNumTest>().numberList.OrderBy(n => n));
         GameVariables.explodeDamMod = 2;
         Assert.Equal(2, GameVariables.ExlodeDamMod);
 
-        Play.Place("BombDepot", 0, -30);
-        BombDepotScript depot = One<BombDepotScript>("BombDepot");
-        depot.gameObject.AddComponent<BombDepotTrigger>();
-        Rigidbody cart = Loose("Bomb Cart", new Vector3(20, 0.5f, -30));
-        cart.isKinematic = true;
-        BombDropping carrier = cart.gameObject.AddComponent<BombDropping>();
-        cart.MovePosition(new Vector3(0, 0.5f, -25));
-        Play.Do("frames 3");
-        Assert.True(carrier.hasBomb);
-        Assert.Equal(4, depot.numBombs);
+        Play.Do("wait 3");
+        Assert.True(Play.Obj("Bomber").GetComponent<BombDropping>().hasBomb);
+        Assert.Equal(4, Play.Obj("Bomb Depot").GetComponent<BombDepotScript>().numBombs);
 
         Play.NoExceptions();
         Play.Do("load Main Menu");
-        Assert.NotNull(Play.Obj("Launcher"));
+        Assert.NotNull(Play.Obj("Dont Destroy"));
+        Assert.Null(Play.Obj("Launcher"));
     }
 
     // ---------- rules the jobs rest on ----------

@@ -308,56 +308,30 @@ public class WorkerTests
     [Fact]
     public void N12_Older_movers_walk_their_ways_and_the_chopped_tree_falls()
     {
-        Start();
-        GameObject walker = new GameObject("Enemy");
-        walker.AddComponent<NavMeshAgent>().speed = 5f;
-        EnemyMovementTest mover = walker.AddComponent<EnemyMovementTest>();
-        mover.wp1 = new GameObject("WP1");
-        mover.wp1.transform.position = new Vector3(10, 0, 0);
-        mover.wp2 = new GameObject("WP2");
-        mover.wp2.transform.position = new Vector3(-10, 0, 0);
-        Play.Do("frames 1");
+        Play.Boot();
+        Play.Do("load Prototypes", "frames 1");
+        GameObject bomber = Play.Obj("Bomber");
+        NPC_Animation animation = bomber.GetComponent<NPC_Animation>();
+        Assert.True(bomber.GetComponent<NPC_Carry>().bomb.activeSelf && bomber.GetComponent<NPC_Mecanim>().isCarrying);
+        Assert.Equal(Play.Obj("Bomb Depot").transform.position, bomber.GetComponent<NavMeshAgent>().destination);
+        Assert.Equal(NPC_Animation.MoveState.Walk, animation.moveState);
+        Assert.Equal(3f, bomber.GetComponent<Animator>().GetFloat("Speed"));
+
+        EnemyMovementTest mover = Play.Obj("Enemy").GetComponent<EnemyMovementTest>();
         Assert.True(Until(() => mover.navAgent.destination == mover.wp2.transform.position, 5));
         Assert.True(Until(() => mover.navAgent.destination == mover.wp1.transform.position, 6));
-
-        GameObject bomber = Object.Instantiate(Resources.Load("NPC_Red") as GameObject).transform.Find("NPC").gameObject;
-        bomber.AddComponent<NavMeshAgent>();
-        NPC_Move_To moveTo = bomber.AddComponent<NPC_Move_To>();
-        moveTo.destination = mover.wp2;
-        Play.Do("frames 2");
-        Assert.True(bomber.GetComponent<NPC_Carry>().bomb.activeSelf && bomber.GetComponent<NPC_Mecanim>().isCarrying);
-        Assert.Equal(mover.wp2.transform.position, bomber.GetComponent<NavMeshAgent>().destination);
-
-        GameObject animated = new GameObject("Animated");
-        animated.AddComponent<NavMeshAgent>().speed = 3f;
-        animated.AddComponent<Animator>().AddState("Move", 1f).Looping().rootMotion = new Vector3(0, 0, 3);
-        NPC_Animation animation = animated.AddComponent<NPC_Animation>();
-        Play.Do("frames 1");
-        animation.navAgent.SetDestination(new Vector3(0, 0, 6));
-        Play.Do("frames 2");
-        Assert.Equal(NPC_Animation.MoveState.Walk, animation.moveState);
-        Assert.Equal(3f, animated.GetComponent<Animator>().GetFloat("Speed"));
-        Play.Do("wait 3");
+        Assert.NotNull(mover.GetComponent<EVROVIO.GroupPathing>());
+        Assert.True(Near(bomber.transform, -40, 27, 1.5f));
         Assert.Equal(NPC_Animation.MoveState.Idle, animation.moveState);
-        Assert.Equal(0f, animated.GetComponent<Animator>().GetFloat("Speed"));
+        Assert.Equal(0f, bomber.GetComponent<Animator>().GetFloat("Speed"));
 
-        GameObject tree = Scenes.Body("Tree", null, new Vector3(0, 3, 30), new Vector3(1, 6, 1));
-        GameObject trunk = Scenes.Body("Trunk", tree.transform, Vector3.zero, Vector3.one);
-        ChopTreeDown chop = tree.AddComponent<ChopTreeDown>();
-        chop.parentCol = tree.GetComponent<Collider>();
-        chop.treeCol = trunk.GetComponent<Collider>();
-        chop.treeCol.enabled = false;
-        trunk.AddComponent<Rigidbody>().isKinematic = true;
-        chop.treeAudio = tree.AddComponent<AudioSource>();
-        chop.treeAudio.clip = AudioClip.Create("Falling", 44100, 1, 44100, false);
-        chop.torque = 5f;
-        Play.Do("frames 1");
-        chop.fallDown = true;
-        Play.Do("frames 2");
+        ChopTreeDown chop = Play.Obj("Tree").GetComponent<ChopTreeDown>();
+        Rigidbody trunk = chop.treeCol.GetComponent<Rigidbody>();
+        Play.Do("button Chop Tree", "frames 1");
         Assert.True(chop.treeAudio.isPlaying && !chop.parentCol.enabled && chop.treeCol.enabled && !chop.fallDown);
-        Assert.False(trunk.GetComponent<Rigidbody>().isKinematic);
-        Assert.NotEqual(Vector3.zero, trunk.GetComponent<Rigidbody>().angularVelocity);
-        Assert.NotNull(walker.AddComponent<EVROVIO.GroupPathing>());
+        Assert.False(trunk.isKinematic);
+        Assert.NotEqual(Vector3.zero, trunk.angularVelocity);
+        Play.NoExceptions();
     }
 
     [Fact]
