@@ -46,20 +46,15 @@ public static partial class Scenes
     static void BuildGameMap()
     {
         LayerMask.SetLayerName(GroundLayer, "Terrain");
-        Map.ground = new GameObject("Merged Landscape");
+        Map.ground = Ground("Merged Landscape", 400);
         Map.ground.tag = "Terrain";
         Map.ground.layer = GroundLayer;
-        BoxCollider ground = Map.ground.AddComponent<BoxCollider>();
-        ground.center = new Vector3(0, -0.5f, 0);
-        ground.size = new Vector3(400, 1, 400);
 
         // the rig RTS_Camera_1 moves and turns, with the camera it tilts as a child
-        GameObject rig = new GameObject("PlayerCamera"), cam = new GameObject("Main Camera");
+        GameObject rig = new GameObject("PlayerCamera");
         rig.transform.position = new Vector3(0, 40, -40);
-        cam.transform.SetParent(rig.transform, false);
-        cam.tag = "MainCamera";
+        GameObject cam = MainCamera(rig.transform);
         cam.transform.LookAt(Vector3.zero);
-        cam.AddComponent<Camera>();
         Map.cameraScript = rig.AddComponent<RTS_Camera_1>();
         Map.cameraScript.cameraGO = cam;
         Map.cameraScript.terrainLayer = int.MaxValue;

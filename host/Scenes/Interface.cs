@@ -90,10 +90,7 @@ public static partial class Scenes
     /// CameraModeToggle zone.</summary>
     static void BuildLaunchers()
     {
-        GameObject ground = new GameObject("Terrain");
-        BoxCollider box = ground.AddComponent<BoxCollider>();
-        box.center = new Vector3(0, -0.5f, 0);
-        box.size = new Vector3(200, 1, 200);
+        Ground("Terrain", 200);
         LauncherControl control = new GameObject("Launcher Control").AddComponent<LauncherControl>();
         control.gameObject.AddComponent<MouseSelection>().launcherControl = control;
         foreach (string name in new[] { "Launcher", "Launcher2" })
@@ -104,13 +101,11 @@ public static partial class Scenes
             Prop("Selected", launcher.transform);
         }
 
-        GameObject rig = new GameObject("PlayerCamera"), cam = new GameObject("Main Camera");
+        GameObject rig = new GameObject("PlayerCamera");
         rig.transform.position = new Vector3(0, 0, -10);
-        cam.transform.SetParent(rig.transform, false);
+        GameObject cam = MainCamera(rig.transform);
         cam.transform.localPosition = new Vector3(0, 15, -15);
         cam.transform.LookAt(rig.transform);
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
         cam.layer = 2;
         cam.AddComponent<SphereCollider>();
         cam.AddComponent<Rigidbody>().isKinematic = true;

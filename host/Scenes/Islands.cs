@@ -8,9 +8,7 @@ public static partial class Scenes
 
     static void BuildIslands()
     {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
+        GameObject cam = MainCamera(null);
         cam.transform.position = new Vector3(0f, 80f, 0f);
         cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 

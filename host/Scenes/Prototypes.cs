@@ -9,14 +9,8 @@ public static partial class Scenes
 
     static void BuildPrototypes()
     {
-        GameObject ground = new GameObject("Terrain");
-        ground.tag = "Terrain";
-        BoxCollider box = ground.AddComponent<BoxCollider>();
-        box.center = new Vector3(0, -0.5f, 0);
-        box.size = new Vector3(200, 1, 200);
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
+        Ground("Terrain", 200).tag = "Terrain";
+        GameObject cam = MainCamera(null);
         cam.transform.position = new Vector3(0, 50, -50);
         cam.transform.LookAt(Vector3.zero);
         Transform ui = Ui.Node("Canvas", null).transform;

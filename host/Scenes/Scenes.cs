@@ -21,6 +21,26 @@ public static partial class Scenes
         Engine.RegisterScene(FourCorners, "Four Corners", () => BuildMultiplayerMap("Four Corners", FourCorners, 4, new Vector3(-30, 0, -15), new Vector3(30, 0, 15), new Vector3(30, 0, -15), new Vector3(-30, 0, 15)));
     }
 
+    /// <summary>A flat ground: a box collider whose top is at y = 0, size by size.</summary>
+    static GameObject Ground(string name, float size)
+    {
+        GameObject ground = new GameObject(name);
+        BoxCollider box = ground.AddComponent<BoxCollider>();
+        box.center = new Vector3(0, -0.5f, 0);
+        box.size = new Vector3(size, 1, size);
+        return ground;
+    }
+
+    /// <summary>The camera Camera.main finds (tagged MainCamera), under a parent or at the root (null).</summary>
+    static GameObject MainCamera(Transform parent)
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.transform.SetParent(parent, false);
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        return cam;
+    }
+
     static void BuildBoot()
     {
         new GameObject("Scene Loader").AddComponent<NextScene>();
