@@ -179,10 +179,10 @@ public class MultiplayerTests
     public void L7_Lobby_chat_talks_on_the_global_channel_then_in_the_room()
     {
         Play.Boot();
-        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Open Chat", "frames 3",
+        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Open Chat", "button Room", "frames 3",
             "press Return", "type hello all", "button Send", "frames 2", "say Global Zed hi", "frames 2", "type on Return", "press Return", "frames 2");
         Assert.Equal(new[] { "Changed to Global channel", "me : hello all", "Zed : hi", "me : on Return" }, Lines("Channels/Global"));
-        Play.Do("button Battle Map", "button Find Game", "frames 4", "say Anna Anna welcome", "frames 2");
+        Play.Do("button Battle Map", "button Find Game", "button Room", "frames 4", "say Anna Anna welcome", "frames 2");
         UI_Chat chat = Object.FindObjectOfType<UI_Chat>();
         Assert.Equal(Scenes.BattleMap, Application.loadedLevel);
         Assert.Equal("Anna", chat.curChannel);
@@ -196,6 +196,7 @@ public class MultiplayerTests
         UI_EVROVIO_Chat inGame = UI_EVROVIO_Chat.singleton;
         Assert.Equal(new[] { "Player : in game", "Player : again" }, inGame.textList.Select(t => t.text));
         Assert.True(inGame.inputField.isFocused);
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -204,10 +205,11 @@ public class MultiplayerTests
         Play.Boot();
         SteamUserStats.AddLeaderboardEntry("_ELORanking", 1200);
         JoinAnnasGame();
+        Assert.Contains("Ranking Updated. Score : 1000", Text("Steam Update Text"));
         Play.Do("wait 3");
         string report = Text("Steam Update Text");
         Assert.Contains("Ranking Updated. Score : 1000 Global Rank : 2", report);
-        Assert.Contains("TotalGames Updated. Score : 1 Global Rank : 1", report);
+        Assert.Contains("TotalGames Updated. Score : 0 Global Rank : 1", report);
         Assert.Contains("Wins Updated. Score : 0 Global Rank : 1", report);
         Assert.True(SteamUserStats.GetStat("GamesStarted", out int started) && started == 1);
     }

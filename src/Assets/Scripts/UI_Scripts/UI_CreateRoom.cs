@@ -34,6 +34,7 @@ public class UI_CreateRoom : Photon.MonoBehaviour
 
 	public void CreateRoom ()
 	{
+		failCounter = 0;
 		if (UI_SetMapInfo.singleton.mapName.text == "--- None Selected ---" || UI_SetMapInfo.singleton.mapName.text == "Random Map") {
 			randomMap = true;
 			lookingForRoom.SetActive (true);
@@ -41,6 +42,7 @@ public class UI_CreateRoom : Photon.MonoBehaviour
 			JoinRandomRoom ();
 			Debug.Log ("Random Map");
 		} else {
+			randomMap = false;
 			lookingForRoom.SetActive (true);
 			gameInfo.SetActive (false);
 			JoinCustomRoom ();

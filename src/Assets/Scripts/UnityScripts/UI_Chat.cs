@@ -125,15 +125,19 @@ public class UI_Chat : MonoBehaviour,IChatClientListener {
 
 
 	public void ChangeChannel(string channel){
-        if(channel == "Room" && ChatChannels.ContainsKey(PhotonNetwork.room.name))
+        if(channel == "Room" && PhotonNetwork.inRoom && ChatChannels.ContainsKey(PhotonNetwork.room.name))
         {
             curChannel = PhotonNetwork.room.name;
             curChatTextArea = ChatChannels[curChannel];
         }
         else if(ChatChannels.ContainsKey("Global"))
         {
-            curChannel = channel;
+            curChannel = ChatChannels.ContainsKey(channel) ? channel : "Global";
             curChatTextArea = ChatChannels["Global"];
+        }
+        else
+        {
+            return;
         }
 
         foreach (string key in ChatChannels.Keys) {

@@ -34,8 +34,8 @@ public class UI_Connecting : MonoBehaviour {
             if (connectingText != null)
             {
                 connectingText.text = stg;
-                yield return new WaitForSeconds(timeDelay);
             }
+            yield return new WaitForSeconds(timeDelay);
         }
         StartCoroutine("DisplayText");
     }

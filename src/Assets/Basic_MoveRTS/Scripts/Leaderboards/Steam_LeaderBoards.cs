@@ -73,7 +73,6 @@ public class Steam_LeaderBoards : MonoBehaviour
         private void UpdateLeadboard()
         {
             GetLeaderBoard(GetLBType(lbType));
-            UploadLBData();
         }
 
         private string GetLBType(leaderBoard lbType)
@@ -139,6 +138,7 @@ public class Steam_LeaderBoards : MonoBehaviour
             if (pCallback.m_bLeaderboardFound != 0)
             {
                 m_leaderBoard = pCallback.m_hSteamLeaderboard;
+                UploadLBData();
             }
         }
 
@@ -156,6 +156,7 @@ public class Steam_LeaderBoards : MonoBehaviour
                 {
                     SteamStatsUpdateUI.singleton.AddUpdate(lbType.ToString() + " Updated. Score : " + pCallback.m_nScore + " Global Rank : " + pCallback.m_nGlobalRankNew);
                 }
+                Destroy(this);
             }
             else
             {

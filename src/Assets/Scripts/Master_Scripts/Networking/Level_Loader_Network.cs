@@ -50,8 +50,8 @@ public class UI_Load_Level : MonoBehaviour
             if(connectingText != null)
             {
                 connectingText.text = stg;
-                yield return new WaitForSeconds(timeDelay);
             }
+            yield return new WaitForSeconds(timeDelay);
         }
 
         StartCoroutine("DisplayText");

@@ -28,8 +28,8 @@ public class UI_LookingForRoom : Photon.PunBehaviour
             if (commentsText != null)
             {
                 commentsText.text = stg;
-                yield return new WaitForSeconds(timeDelay);
             }
+            yield return new WaitForSeconds(timeDelay);
         }
 
         StartCoroutine("DisplayText");

@@ -28,7 +28,7 @@ public class UI_PlayerGame_Stats : Photon.MonoBehaviour
         playersOnline.text = PhotonNetwork.countOfPlayersInRooms.ToString();
         numGames.text = PhotonNetwork.countOfRooms.ToString();
 
-        StartCoroutine(UpdateStats());
+        StartCoroutine("UpdateStats");
 
         if (Application.isEditor)
         {
@@ -38,7 +38,7 @@ public class UI_PlayerGame_Stats : Photon.MonoBehaviour
             }
         }
 
-        else
+        else if (resetButton != null)
         {
             resetButton.SetActive(false);
         }
@@ -46,7 +46,7 @@ public class UI_PlayerGame_Stats : Photon.MonoBehaviour
 
     private void OnDisable()
     {
-        StopCoroutine(UpdateStats());
+        StopCoroutine("UpdateStats");
     }
 
     private IEnumerator UpdateStats()
@@ -56,7 +56,7 @@ public class UI_PlayerGame_Stats : Photon.MonoBehaviour
 
         yield return wait;
 
-        StartCoroutine(UpdateStats());
+        StartCoroutine("UpdateStats");
 
         yield break;
     }
