@@ -57,7 +57,7 @@ public static partial class Scenes
         cam.transform.LookAt(Vector3.zero);
         Map.cameraScript = rig.AddComponent<RTS_Camera_1>();
         Map.cameraScript.cameraGO = cam;
-        Map.cameraScript.terrainLayer = int.MaxValue;
+        Map.cameraScript.terrainLayer = 1 << GroundLayer;
         Map.cameraScript.avoidRange = 20;
 
         Map.canvas = Ui.Node("Canvas", null).transform;
@@ -168,7 +168,7 @@ public static partial class Scenes
         GameObject events = new GameObject("Event Handler");
         events.SetActive(false);
         NotificationsManager nm = Map.notifications = events.AddComponent<NotificationsManager>();
-        nm.layersToMiss = int.MaxValue;
+        nm.layersToMiss = Physics.DefaultRaycastLayers;   // what a click may hit: all but Ignore Raycast
         nm.selectionBox = Ui.Node("Selection Box", Map.canvas, false).GetComponent<RectTransform>();
         nm.BldgInfo = Ui.Node("Building Info", Map.canvas);
         UI_Bldg_Hooks hooks = nm.BldgInfo.AddComponent<UI_Bldg_Hooks>();

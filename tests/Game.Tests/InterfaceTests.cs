@@ -88,6 +88,8 @@ public class InterfaceTests
         Assert.False(OnScreen(a));
         Play.Do("press 2");
         Assert.True(OnScreen(a) && OnScreen(b));
+        Play.Do(At("clickat", b), "press 3", "hold LeftShift", "press 4", "release LeftShift", "clickat 0 20", "frames 2", "press 4");
+        Assert.True(b.selected && !a.selected);
         Play.NoExceptions();
     }
 
@@ -177,6 +179,11 @@ public class InterfaceTests
         Assert.True(Play.Shown("Settings Window"));
         Play.Do("press F10", "press Return", "press F", "press T");
         Assert.False(Play.Shown("Settings Window") || Play.Shown("Tech Tree Panel") || menus.GetBool("OpenBuild"));
+        UI_Key_Bindings keys = Play.Obj("Key Bindings").GetComponent<UI_Key_Bindings>();
+        keys.ChangeKeyCode(KeyCode.F, KeyCode.H);
+        Play.Do("press Escape", "press H");
+        keys.ChangeKeyCode(KeyCode.H, KeyCode.F);
+        Assert.True(menus.GetBool("OpenBuild"));
         Play.NoExceptions();
     }
 
@@ -184,6 +191,7 @@ public class InterfaceTests
     public void U7_RTS_camera_moves_by_keys_screen_edge_and_wheel_turns_and_follows_its_settings()
     {
         Start();
+        Play.Place("Construction Yard", 0, -10);
         Transform rig = GameObject.Find("PlayerCamera").transform, cam = Camera.main.transform;
         Vector3 p = rig.position;
         Play.Do("hold W", "wait 0.5", "release W");
@@ -202,6 +210,8 @@ public class InterfaceTests
         p = rig.position;
         Play.Do("scroll 2");
         Assert.Equal(p.y - 4, rig.position.y, 2);
+        Play.Do("doubleclick MiniMap 1790 124", "hold Q", "wait 1", "release Q");
+        Assert.InRange(rig.position.y, 23f, 25f);   // its least height over the ground, under it the yard's roof
         Play.NoExceptions();
     }
 
@@ -279,6 +289,8 @@ public class InterfaceTests
         Play.Do("clickat 10 0");
         Assert.Equal("Launcher2", control.activeLauncher.name);
         Assert.True(Play.Shown("Launcher2/Selected") && !Play.Shown("Launcher/Selected"));
+        Play.Do("mouseat 10 0", "hold Mouse0", "mouseat 0 -20", "release Mouse0");
+        Assert.Equal("Launcher2", control.activeLauncher.name);
         Play.Do("clickat 0 -20");
         Assert.Null(control.activeLauncher);
         Assert.False(Play.Shown("Launcher2/Selected"));

@@ -138,7 +138,7 @@ public class PVPCameraMotion : MonoBehaviour
                 deltaMousePositionX = lastMousePosition.x - Input.mousePosition.x;
                 lastMousePosition = Input.mousePosition;
                 //checking to see if mouse is within the thrhashold
-                if (deltaMousePositionX > panThreshold || deltaMousePositionX < panThreshold)
+                if (deltaMousePositionX > panThreshold || deltaMousePositionX < -panThreshold)
                 {
                     if (deltaMousePositionX > 0)
                     {
@@ -165,7 +165,7 @@ public class PVPCameraMotion : MonoBehaviour
 
                 lastMousePosition = Input.mousePosition;
 
-                if (deltaMousePositionY > panThreshold || deltaMousePositionY < panThreshold)
+                if (deltaMousePositionY > panThreshold || deltaMousePositionY < -panThreshold)
                 {
                     baseVertRot = -cameraTrans.right;
                     var revVert = -1;
@@ -212,7 +212,7 @@ public class PVPCameraMotion : MonoBehaviour
 	    transform.LookAt(flatLookPos);
 	
 	    float dist = (flatPos-flatLookPos).magnitude;
-	    if (dist > moveToDist)
+	    if (dist > moveToDist + 0.01f) //allowing for float rounding, the same arguments would recurse forever
 	    {
 		    MoveToLocation(pos, lookAtPos);	
 	    }

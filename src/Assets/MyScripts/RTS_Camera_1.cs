@@ -87,9 +87,9 @@ public class RTS_Camera_1 : MonoBehaviour
         ray = new Ray(transform.position, -Vector3.up);
         RaycastHit hit = new RaycastHit();
         //Using raycast to calc distance between terrain and camera
-        if (Physics.Raycast(ray, out hit,terrainLayer))
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity, terrainLayer))
         {
-            absHeight = transform.position.y - hit.transform.position.y;
+            absHeight = transform.position.y - hit.point.y;
         }
         #endregion
         #region Avoid Raycast

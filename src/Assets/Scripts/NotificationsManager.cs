@@ -132,7 +132,7 @@ public class NotificationsManager : MonoBehaviour {
             waiting = true;
             StartCoroutine("Waiting");
             ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            if (Physics.Raycast(ray, out hit, layersToMiss)) {
+            if (Physics.Raycast(ray, out hit, Mathf.Infinity, layersToMiss)) {
                 GameObject hitGO = hit.transform.gameObject;
                 if (hitGO.name == "Quarry" || hitGO.name == "BombDepot" || hitGO.tag == "Wall" || hitGO.name == "AmmoDepot" || hitGO.name == "Catapult" ||
                             hitGO.name == "Mine" || hitGO.tag == "Tree" || hitGO.name == "Ballista" || hitGO.name == "Fletcher" || hitGO.name == "WorkShop" ||
@@ -174,7 +174,7 @@ public class NotificationsManager : MonoBehaviour {
 
     void ClickToSelectUnit() {
         ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-        if (Physics.Raycast(ray, out hit, layersToMiss)) {
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity, layersToMiss)) {
             if (hit.transform.gameObject.GetComponent<ClickToSelect>()) {
                     if (hit.transform.tag != "Brick" && !hit.transform.GetComponent<PhotonView>().isMine) {
                         return;
@@ -226,7 +226,7 @@ public class NotificationsManager : MonoBehaviour {
     }
 
     public void MenuSelect(GameObject GO) {
-        ClickedOn(selectedGOList);
+        ClickedOn(GO != null ? new List<GameObject> { GO } : selectedGOList);
         GOSelected = GO;
     }
 
@@ -405,7 +405,7 @@ public class NotificationsManager : MonoBehaviour {
         if (ugb.GO == GOSelected && clickList[buttonNumber]) {
             ugb.GroupButtonClick();
         }
-        else {
+        else if (ugb.GOList.Count > 0) {
             GOSelected = ugb.GOList[0];
             MenuSelect(ugb.GOList);
         }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections.Generic;
 
 public class UI_Key_Bindings : MonoBehaviour
 {
@@ -18,7 +19,13 @@ public class UI_Key_Bindings : MonoBehaviour
 
 	public void ChangeKeyCode (KeyCode keyToChange, KeyCode newCode)
 	{
-		keyToChange = newCode;
+		foreach (keyType key in new List<keyType> (KeyBindingManager.keyBindings.Keys))
+		{
+			if (KeyBindingManager.keyBindings [key] == keyToChange)
+			{
+				KeyBindingManager.keyBindings [key] = newCode;
+			}
+		}
 	}
 
 }

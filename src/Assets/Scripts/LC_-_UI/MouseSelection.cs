@@ -30,7 +30,7 @@ public class MouseSelection : MonoBehaviour {
             }
 
             // when the mouse button comes up... and there is no drag
-            if (Input.GetMouseButtonUp(0) && DidUserClickLeftMouseButton(mouseDownPoint)){
+            if (Input.GetMouseButtonUp(0) && DidUserClickLeftMouseButton(hit.point)){
                 //if the raycast hits the terrain, do something, if it is a selectable object, do something else
 
                 // if you hit the terrain
