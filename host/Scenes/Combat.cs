@@ -10,6 +10,11 @@ public static partial class Scenes
         Engine.Prefab("Combat Parts", parts => ExtendForCombat());
         // a practice target: a ballista bolt that hits it pays build points
         Body("Target", null, new Vector3(15f, 1f, 45f), new Vector3(2f, 2f, 2f)).AddComponent<Assign_BP>().target = "Ballista Ammo";
+        // the older one (Bpts_On_Collision) beside it
+        GameObject old = Body("Old Target", null, new Vector3(25f, 1f, 45f), new Vector3(2f, 2f, 2f));
+        old.AddComponent<LastHitBy>();
+        old.AddComponent<PhotonView>().viewID = 91;
+        old.AddComponent<Bpts_On_Collision>().target = "Ballista Ammo";
     }
 
     // The parts added to the other builders' prefabs are made inside an asset builder, so they are asset parts too.

@@ -273,6 +273,9 @@ public class BuildingTests
         Play.Do("button Flag Range", "button Worker Run", "button Tech Tree");
         Assert.Equal(200, store.buildPoints);
         Assert.False(Play.Obj("Worker Run").GetComponent<UpgradeNode>().thisPurchased);
+        UpgradeNode root = Play.Obj("Wood Carry").GetComponent<UpgradeNode>();
+        root.PurchaseUpgrade();
+        Assert.True(root.thisPurchased);
         Assert.False(Play.Shown("Tech Tree Panel"));
         Play.Do("clickat 20 0", "wait 0.3");
         Assert.Equal("Recruit Swordsman", Text("Bldg Button 1 Text"));
@@ -299,6 +302,9 @@ public class BuildingTests
         PhotonNetwork.Instantiate("Ballista_Ammo", new Vector3(15, 5, 45), Quaternion.identity, 0).GetComponent<Rigidbody>().isKinematic = false;
         Play.Do("wait 1");
         Assert.Equal(bp + 10, store.buildPoints);
+        PhotonNetwork.Instantiate("Ballista_Ammo", new Vector3(25, 5, 45), Quaternion.identity, 0).GetComponent<Rigidbody>().isKinematic = false;
+        Play.Do("wait 1");
+        Assert.Equal(bp + 20, store.buildPoints);
     }
 
     [Fact]

@@ -69,6 +69,14 @@ public class SinglePlayerTests
     }
 
     [Fact]
+    public void S3_Win_panel_waits_for_every_challenge_played_together()
+    {
+        Play.Boot();
+        Play.Do("button Single Player", "button BP", "button Add Lumber", "button Play", "frames 3", "button Flag", "clickat 30 0", "wait 60");
+        Assert.False(Play.Shown("Single Player Win Lose"));
+    }
+
+    [Fact]
     public void S3_Medal_follows_the_time_limits()
     {
         Base_Challenge challenge = new GameObject("Challenge").AddComponent<Base_Challenge>();
@@ -98,7 +106,7 @@ public class SinglePlayerTests
         Assert.Equal(Scenes.MainMenu, Application.loadedLevel);
         Assert.Single(Object.FindObjectsOfType<ChallengeManager>());
         Assert.False(ChallengeManager.singleton.startChallenge);
-        Assert.False(PhotonNetwork.offlineMode);
+        Assert.False(PhotonNetwork.offlineMode || SP_Start.isSinglePlayer);
         Play.Do("button Single Player", "button BP");
         Assert.StartsWith("Best Time  0:", Text("BestTimeText"));
     }

@@ -130,6 +130,12 @@ public class UI_Hint_Tracker : MonoBehaviour {
 
     }
 
+    void OnDestroy()
+    {
+        BombDeliver_Apex.bombMakeAdded -= BombDeliveryJobAdded;
+        Campfire_Job.campFireJobAdded -= CampfireJobAdded;
+    }
+
     IEnumerator StartHint()
     {
         

@@ -62,14 +62,14 @@ public class ChallengeManager : MonoBehaviour
                 currentIsComplete[i] = currentChallenge[i].CheckForComplete();
             }
         }
-        complete = true;
+        complete = !currentIsComplete.Contains(CompleteType.incomplete);
         foreach (Base_Challenge challenge in currentChallenge)
         {
             if (challenge.CheckForComplete() == CompleteType.incomplete)
             {
                 complete = false;
             }
-            else
+            else if (complete)
             {
                 FinishedChallenge(challenge.CheckForComplete());
             }

@@ -67,6 +67,17 @@ public class Resource_Challenge : Base_Challenge
         }
     }
 
+    void OnDestroy()
+    {
+        if (resource == ResourceType.all)
+        {
+            WareHouse.dropOffLumber -= CollectResource;
+            WareHouse.dropOffMinerals -= CollectResource;
+            WareHouse.dropOffStone -= CollectResource;
+            Flag_BP.addBp -= CollectResource;
+        }
+    }
+
     void Update()
     {
         if (!start)

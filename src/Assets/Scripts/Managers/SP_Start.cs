@@ -66,6 +66,7 @@ public class SP_Start : MonoBehaviour
     void OnDestroy()
     {
         PhotonNetwork.offlineMode = false;
+        isSinglePlayer = false;
     }
 
     private IEnumerator StartGame()
@@ -77,7 +78,7 @@ public class SP_Start : MonoBehaviour
             winLossUI.SetActive(false);
         }
         //Find Counter Text For Resource Challenges
-        if (counterText == null)
+        if (counterText == null && GameObject.Find("Challenge Counter") != null)
         {
             counterText = GameObject.Find("Challenge Counter").GetComponent<Text>();
         }

@@ -5,7 +5,7 @@ public class Bpts_On_Collision : MonoBehaviour
     Stats_Manager sM;
     LastHitBy lastHitScript;
 
-    string target;
+    public string target;
 
     public int BPts = 10;
 

@@ -105,6 +105,6 @@ public class UpgradeNode : MonoBehaviour {
                     return true;
             }
         }
-        return false;
+        return nodeList.Count == 0;
     }
 }

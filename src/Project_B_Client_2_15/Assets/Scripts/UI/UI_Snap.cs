@@ -44,7 +44,7 @@ public class UI_Snap : MonoBehaviour {
 
     int RoundTo(float num, int roundAmount)
     {
-        if(num % roundAmount > roundAmount/2)
+        if(num % roundAmount > roundAmount/2f)
                 return Mathf.CeilToInt(num / roundAmount) * roundAmount;
             return Mathf.FloorToInt(num / roundAmount) * roundAmount;
     }
