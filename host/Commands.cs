@@ -40,7 +40,7 @@ public class Commands
         {
             return Execute(w[0].ToLowerInvariant(), w.Skip(1).ToArray());
         }
-        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException)
         {
             return new[] { "? " + e.Message + "  (" + Help + ")" };
         }

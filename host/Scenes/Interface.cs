@@ -46,6 +46,8 @@ public static partial class Scenes
         Camera view = mapCam.AddComponent<Camera>();
         view.orthographic = true;
         view.orthographicSize = 200;
+        view.rect = new Rect(1670f / 1920f, 10f / 1080f, 240f / 1920f, 240f / 1080f);
+        view.depth = 1;
         Image map = Ui.Image("MiniMap", Map.canvas);
         map.transform.position = new Vector3(1790, 130, 0);
         map.GetComponent<RectTransform>().sizeDelta = new Vector2(240, 240);
@@ -75,7 +77,7 @@ public static partial class Scenes
     {
         GameObject bar = Ui.Node("Health Bar", unit, false);
         bar.transform.localPosition = new Vector3(0, 3, 0);
-        bar.AddComponent<Canvas>();
+        bar.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
         bar.AddComponent<UI_Health_LookAt>();
         UI_HealthBar_Text health = bar.AddComponent<UI_HealthBar_Text>();
         health.healthSlider = Ui.Image("Health Fill", bar.transform);

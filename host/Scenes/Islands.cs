@@ -51,7 +51,6 @@ public static partial class Scenes
     {
         Island_Wabble wabble = Piece(name, null, position, new Vector3(size, 2f, size), Paint("Island", new Color(0.6f, 0.5f, 0.3f))).AddComponent<Island_Wabble>();
         wabble.wabbleSpeed = 2f;
-        wabble.stoppingDist = 0.1f;
     }
 
     static GameObject Piece(string name, Transform parent, Vector3 position, Vector3 scale, Material material, bool solid = true)

@@ -8,7 +8,7 @@ public class Island_Wabble: MonoBehaviour
 	public Vector3 targetLocation;
 	public float magWabble = 1;
 	public float wabbleSpeed = 10;
-	public float stoppingDist = 2;
+	public float stoppingDist = 0.1f;
 	public bool moveToNew = true;
 	
 	void Start () 

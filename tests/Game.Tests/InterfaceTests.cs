@@ -249,6 +249,8 @@ public class InterfaceTests
         Assert.True(Quaternion.Angle(rig.rotation, Play.Obj("Camera Icon").transform.rotation) < 0.1f);
         Play.Do("doubleclick MiniMap 1850 190");
         Near(new Vector3(100, 40, 100), rig.position);
+        // the minimap camera draws into the image: the ground point it went to shows where the player clicked
+        Near(new Vector3(1850, 190, 300), Play.Obj("MiniMap Camera").GetComponent<Camera>().WorldToScreenPoint(new Vector3(100, 0, 100)));
         Play.NoExceptions();
     }
 
