@@ -144,7 +144,10 @@ public class BuildingTests
         Play.Place("NPC", -30, 0);
         Play.Place("NPC", 10, -10);
         Play.Place("NPC", -35, 0);
-        Play.Do("clickat 20 0", "wait 0.3", "button Bldg Button 1", "wait 0.3");
+        Play.Place("Warehouse", -20, 20);
+        // the yard added to the selection while another building's self destruct waits unconfirmed: still one worker a click
+        Play.Do("clickat -20 20", "wait 0.3", "button Self Destruct", "hold LeftShift", "clickat 20 0", "release LeftShift");
+        Play.Do("wait 0.3", "button Bldg Button 1", "wait 0.3");
         JobAssign near = Workers.Single(w => w.job != "Unemployed");
         Assert.Equal("Weapon Builder", near.job);
         Assert.True(near.cyScript.enabled);
@@ -211,15 +214,16 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B8_A_selected_building_left_without_an_own_flag_destructs()
+    public void B8_A_building_left_without_an_own_flag_destructs_selected_or_not()
     {
         Start();
         Play.Place("Fire Trap", 20, 0);
-        BuildingStats trap = Play.Built("Fire Trap").Single().GetComponent<BuildingStats>();
+        Play.Place("Fire Trap", -20, 0);
+        BuildingStats[] traps = Play.Built("Fire Trap").Select(t => t.GetComponent<BuildingStats>()).ToArray();
         Play.Do("clickat 20 0", "wait 0.3");
         Object.Destroy(Object.FindObjectOfType<FlagRange>().gameObject);
         Play.Do("wait 2.5");
-        Assert.InRange(trap.hitPoints, 70, 80);
+        Assert.All(traps, trap => Assert.InRange(trap.hitPoints, 70, 80));
     }
 
     [Fact]
@@ -246,6 +250,10 @@ public class BuildingTests
         Assert.All(UI_WeaponManager.singleton.weaponList, w => Assert.True(Near(w, 20, 15, 1.5f)));
         Assert.Equal(0, yard.catToBuild + yard.balToBuild);
         Assert.All(Workers, w => Assert.Equal("Weapon Builder", w.job));
+        // another building's third button, once the yard is no longer selected, queues nothing at the yard
+        Play.Place("Barracks", -20, 0);
+        Play.Do("clickat -20 0", "wait 0.3", "button Bldg Button 3", "wait 0.3");
+        Assert.Equal(0, yard.catToBuild);
     }
 
     [Fact]

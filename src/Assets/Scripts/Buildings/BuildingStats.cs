@@ -122,7 +122,8 @@ public class BuildingStats : Photon.MonoBehaviour
             }
             if (!nearFlag && !selfDestrct)
             {
-                SelfDestruct();
+                isDestructing = true;
+                StartCoroutine("Destruct");
                 selfDestrct = true;
             }
             if (hitPoints <= 0)
@@ -219,6 +220,7 @@ public class BuildingStats : Photon.MonoBehaviour
 		isSelected = selected;
         if (isSelected && bldgSelectScript != null)
         {
+            RemoveHooks();
 			if (gameObject.name == "WorkShop")
 			{
 				bldgSelectScript.UpdateName("Lumber Mill");
@@ -305,7 +307,7 @@ public class BuildingStats : Photon.MonoBehaviour
                 bldgSelectScript.but3Icon.sprite = button3Image;
                 bldgSelectScript.but3ToolTip.text = toolTip3;
             }
-            else
+            else if (!canRecruit3)
             {
                 bldgSelectScript.ShowRecruit3(false);
             }

@@ -70,6 +70,7 @@ public class ConstructionYard : MonoBehaviour {
 
     void ButtonControl()
     {
+        RemoveHooks();
         if (building.canBuild3)
         {
             UI_Bldg_Hooks.singleton.button3Event += AddCatapultQueue;

@@ -133,6 +133,9 @@ public class UI_Bldg_Hooks : MonoBehaviour {
 		if (button4Event != null) {
 			button4Event ();
 		}
+		if (addRecruit4 != null) {
+			addRecruit4 ();
+		}
 	}
 
 	public void Destruct(){
