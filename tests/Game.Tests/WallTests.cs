@@ -276,6 +276,14 @@ public class WallTests
         Near(new Vector3(13, 0, 5), line.GetPosition(1));
         Near(new Vector3(13, 0, 9), line.GetPosition(2));
         Near(new Vector3(13, 0, 9), builder.brickPos[0].position);
+        // shortened before the click: the bricks no longer needed go, the first segment's eight stay where they were
+        Play.Do("mouseat 13 7", "frames 2", "clickat 13 7", "frames 2");
+        GameObject[] bricks = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Line Brick(Clone)").Select(t => t.gameObject).ToArray();
+        Assert.Equal(10, bricks.Length);
+        Assert.Equal(8, bricks.Count(b => Mathf.Abs(b.transform.position.z - 5) < 0.01f));
+        // build mode off and on again: a new wall starts at the next click
+        Play.Do("press B", "press B", "clickat 20 5", "mouseat 24 5", "frames 2");
+        Assert.Equal(4, builder.brickPos.Count);
         NoWallExceptions();
     }
 

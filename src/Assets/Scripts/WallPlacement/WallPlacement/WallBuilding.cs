@@ -45,6 +45,7 @@ public class WallBuilding : MonoBehaviour {
             {
                 buildMode = !buildMode;
                 wallPoints.Clear();
+                i = 0;
             }
             if (buildMode && Input.GetMouseButtonDown(0))
             {
@@ -54,6 +55,7 @@ public class WallBuilding : MonoBehaviour {
                     for (int j = brickPoints.Count - 1; j >= numberOfBricks; j--)
                     {
                         brickPoints.RemoveAt(j);
+                        Destroy(brickPos[j].gameObject);
                         brickPos.RemoveAt(j);
                         Debug.Log("Destroy Bricks");
                         Debug.Log("j = " + j);
@@ -118,6 +120,8 @@ public class WallBuilding : MonoBehaviour {
             lineRender.SetPosition(i, hit.point);
             wallPoints.Add(hit.point);
             i++;
+            brickPoints.Clear();
+            brickPos.Clear();
         }
     }
 }
