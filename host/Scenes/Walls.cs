@@ -94,7 +94,6 @@ public static partial class Scenes
             height.brickPrefab_2 = bricks[1];
             height.brickPrefab_3 = bricks[2];
             height.halfBrickPrefab = half;
-            height.wallHeightDesired = 1;   // one level a click
             height.wallUI = Ui.Node("Wall UI", wall.transform).AddComponent<Canvas>();
             height.wallUI.enabled = false;
             height.numLayers = Ui.Text("Levels", height.wallUI.transform);

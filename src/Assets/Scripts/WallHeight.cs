@@ -62,6 +62,7 @@ public class WallHeight : Photon.MonoBehaviour
             {
                 wallUI.enabled = true;
                 numLayers.text = "Levels : " + wallHeightActual;
+                addLayer.onClick.RemoveListener(ButtonAddLevel);
                 addLayer.onClick.AddListener(ButtonAddLevel);
             }
             else
@@ -159,7 +160,7 @@ public class WallHeight : Photon.MonoBehaviour
     {
         if (updateWallHeight == false)
         {
-            wallHeightDesired++;
+            wallHeightDesired = wallHeightActual + 1;
             updateWallHeight = true;
         }
     }
