@@ -221,7 +221,7 @@ public static partial class Scenes
         toggle.isLocal = true;
         toggle.exceptCollider = trigger;
         PlacementFeedback feedback = ghost.AddComponent<PlacementFeedback>();
-        feedback.ignoreLayer = 2;
+        feedback.ignoreLayer = 1 << 2;   // Ignore Raycast
         feedback.orgMR = ghost.GetComponent<MeshRenderer>() ?? ghost.AddComponent<MeshRenderer>();
         feedback.redMR = new GameObject("Red").AddComponent<MeshRenderer>();
         feedback.redMR.transform.SetParent(ghost.transform, false);

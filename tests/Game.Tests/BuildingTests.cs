@@ -85,6 +85,8 @@ public class BuildingTests
         Assert.Single(Play.Built("Warehouse"));
         Play.Do("clickat 0 0", "wait 0.3");
         Assert.Single(Play.Built("Warehouse"));
+        Play.Do("mouseat 20 7.5", "frames 2");
+        Assert.False(ghost.redMR.enabled);   // only the placed warehouse's Ignore Raycast zone is met
         Play.Do("mouseat 20 25", "frames 2");
         Assert.False(ghost.redMR.enabled);
         Play.Do("clickat 20 25", "wait 0.3");

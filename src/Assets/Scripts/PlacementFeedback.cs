@@ -41,7 +41,7 @@ public class PlacementFeedback : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider other) {
-        if (other.gameObject.layer == ignoreLayer) {
+        if (((1 << other.gameObject.layer) & ignoreLayer) != 0) {
             return;
         }
 
@@ -51,7 +51,7 @@ public class PlacementFeedback : MonoBehaviour {
     }
 
     void OnTriggerExit(Collider other) {
-        if (other.gameObject.layer == ignoreLayer) {
+        if (((1 << other.gameObject.layer) & ignoreLayer) != 0) {
             return;
         }
         if (other.name != "CameraLimit" && collidedWith.Contains(other.gameObject)) {
