@@ -70,6 +70,11 @@ public class BuildingTests
         Assert.Equal(20f, Play.Built("Warehouse").Single().transform.eulerAngles.y, 1);
         Play.Do("button Warehouse", "press Escape", "clickat -20 0");
         Assert.Single(Play.Built("Warehouse"));
+        // placement works again once the placement manager is switched off and on
+        AssetPlacement.singleton.enabled = false;
+        AssetPlacement.singleton.enabled = true;
+        Play.Place("Warehouse", -20, 0);
+        Assert.Equal(2, Play.Built("Warehouse").Length);
     }
 
     [Fact]

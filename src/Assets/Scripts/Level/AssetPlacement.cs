@@ -76,11 +76,11 @@ public class AssetPlacement : Photon.MonoBehaviour
     private void Start()
     {
         GetBP();
-        StartCoroutine("UpdatePlacement");
     }
 
     private void OnEnable()
     {
+        StartCoroutine("UpdatePlacement");
         UI_HoverEvent.Hovering += CheckForHover;
     }
 
@@ -307,6 +307,10 @@ public class AssetPlacement : Photon.MonoBehaviour
         }
        
         asset = thingtoInstantiate;
+        if (asset == null)
+        {
+            return;
+        }
         asset.SetActive(true);
 
         assetRigidBody = asset.GetComponent<Rigidbody>();
@@ -449,6 +453,13 @@ public class AssetPlacement : Photon.MonoBehaviour
 
         if(dist < thresholdToSnap)
         {
+            for (int i = 0; i < bptScript.Count; i++)
+            {
+                if (bptScript[i] != closestMarker && bptScript[i].isSnapped)
+                {
+                    bptScript[i].isSnapped = false;
+                }
+            }
             if(asset.name == "Mine")
             {
                 asset.transform.position = closestMarker.mineOutline.transform.position;
