@@ -97,6 +97,11 @@ public class WallBuilder_3 : Photon.MonoBehaviour
             }
             if (modeToggle == false)
             {
+                if (wallParent != null && NodeList.Count < 2)
+                {
+                    PhotonNetwork.Destroy(wallParent);
+                    wallParent = null;
+                }
                 wallCursor.SetActive(false);
             }
 
@@ -143,6 +148,8 @@ public class WallBuilder_3 : Photon.MonoBehaviour
                             if (Mathf.Abs((newNodePosition.y - NodeList[0].transform.position.y)) > brickHeight / 2)
                                 yield break;
                             newNodePosition = new Vector3(newNodePosition.x, NodeList[0].transform.position.y, newNodePosition.z);
+                            if (newNodePosition == nodePosition)
+                                yield break;
                             GameObject tempGO = Instantiate(wallNode, newNodePosition, Quaternion.identity) as GameObject;
                             tempGO.transform.parent = wallParent.transform;
                             NodeList.Add(tempGO);

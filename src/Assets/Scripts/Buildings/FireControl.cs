@@ -22,6 +22,7 @@ public class FireControl : MonoBehaviour
         if (transform.parent.GetComponent<PhotonView>().viewID == 0)
         {
             enabled = false;
+            return;
         }
         StartCoroutine("CheckBurnState");
     }

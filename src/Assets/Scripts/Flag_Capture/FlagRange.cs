@@ -91,13 +91,13 @@ public class FlagRange : MonoBehaviour {
     }
     public void SetRange()
     {
+        flagRange = Stats_Manager.singleton.flagRange;
         if (rangeBubble == null)
         {
             StartCoroutine("WaitForBubble");
         }
         else
         {
-            flagRange = Stats_Manager.singleton.flagRange;
             rangeBubble.GetComponent<Projector>().orthographicSize = flagRange;
         }       
     }

@@ -47,11 +47,11 @@ public class BrickScript : Photon.MonoBehaviour
         GameObject temp = GameObject.Find("Stats");
         Stats_Manager statManager = temp.GetComponent<Stats_Manager>();
         rB = this.GetComponent<Rigidbody>();
-        wallSyncScript = transform.parent.GetComponent<WallSync>();
 
         // Change Stats Based With Walls & Flags
         if (transform.parent != null)
         {
+            wallSyncScript = transform.parent.GetComponent<WallSync>();
             if (transform.parent.tag == "Flag")
             {
                 gameObject.GetComponent<Rigidbody>().mass = statManager.flagBrickMass;
@@ -81,7 +81,7 @@ public class BrickScript : Photon.MonoBehaviour
     void FinishGameSetup()
     {
         gameSetup = false;
-        if (photonView.isMine && (bool)transform.parent.GetComponent<WallHeight>())
+        if (photonView.isMine && transform.parent != null && (bool)transform.parent.GetComponent<WallHeight>())
         {
             parentWallHeight.selected = false;
         }

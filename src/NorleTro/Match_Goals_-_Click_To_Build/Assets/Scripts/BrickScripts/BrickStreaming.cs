@@ -49,8 +49,8 @@ public class BrickStreaming : MonoBehaviour
                     {
                         Debug.Log(child.brickGO + " Is Moving!");
                         stream.SendNext(childIndex);
-                        stream.SendNext(child.velocity);
-                        stream.SendNext(child.position);
+                        stream.SendNext(child.brickGO.GetComponent<Rigidbody>().velocity);
+                        stream.SendNext(child.brickGO.GetComponent<Rigidbody>().position);
                     }
                     else
                     {
@@ -63,11 +63,14 @@ public class BrickStreaming : MonoBehaviour
             {
                 // Only is the Child sent a # in the 0 or greater range send the child's 
                 // data over
-                int childIndex = (int)stream.ReceiveNext();
-                if (childIndex != -1)
+                for (int i = 0; i < ChildData.Count; i++)
                 {
-                    ChildData[childIndex].brickGO.GetComponent<Rigidbody>().velocity = (Vector3)stream.ReceiveNext();
-                    ChildData[childIndex].brickGO.GetComponent<Rigidbody>().position = (Vector3)stream.ReceiveNext();
+                    int childIndex = (int)stream.ReceiveNext();
+                    if (childIndex != -1)
+                    {
+                        ChildData[childIndex].brickGO.GetComponent<Rigidbody>().velocity = (Vector3)stream.ReceiveNext();
+                        ChildData[childIndex].brickGO.GetComponent<Rigidbody>().position = (Vector3)stream.ReceiveNext();
+                    }
                 }
             }
         }
