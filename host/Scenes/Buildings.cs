@@ -29,7 +29,7 @@ public static partial class Scenes
         ap.bombDepot = BuildButton("BombDepot", BombDepot());
         ap.fletcher = BuildButton("Fletcher", Fletcher());
         ap.barracks = BuildButton("Barracks", Building("Barracks", "Untagged", new Vector3(6f, 4f, 6f), buildingType.barracks, 0,
-            "Recruit Swordsman", (b, s) => s.toolTip1 = "Recruit Swordsman"));
+            "Recruit Swordsman", (b, s) => s.toolTip1 = s.toolTip4 = "Recruit Swordsman"));
         ap.constructionYard = BuildButton("Construction Yard", ConstructionYard(catapult, ballista));
         ap.campFire = BuildButton("CampFire", CampFire());
         Vector3 trap = new Vector3(2f, 0.5f, 2f);
@@ -338,6 +338,7 @@ public static partial class Scenes
         node("Siege Accuracy", "Siege weapons shoot straighter", -1, "UpgradeSeigeAccuracy", null, new[] { siege });
         UpgradeNode swords = node("Swordsmen", "Recruit swordsmen at the Barracks", 0, "AddUnit", 1, none);
         node("Melee Armor", "Swordsmen take less damage", -1, "UpgradeMeleeArmor", null, new[] { swords });
+        node("Swordsmen Squads", "Recruit swordsmen from a fourth button at the Barracks", 0, "AddUnit", 4, new[] { swords });
         node("Melee Weapons", "Swordsmen hit harder", -1, "UpgradeMeleeWeapon", null, new[] { swords });
         UpgradeNode range = node("Ranged Distance", "Archers shoot further", -1, "UpgradeRangedDistance", null, none);
         node("Ranged Armor", "Archers take less damage", -1, "UpgradeRangedArmor", null, none);

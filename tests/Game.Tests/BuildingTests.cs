@@ -293,6 +293,10 @@ public class BuildingTests
         Assert.Equal("Recruit Swordsman", Text("Bldg Button 1 Text"));
         Play.Do("button Bldg Button 1", "wait 0.3");
         Assert.Equal("Swordman", Workers.Single().job);
+        Play.Place("NPC", 12, -10);
+        store.buildPoints = 1000;
+        Play.Do("button Tech Tree", "button Swordsmen Squads", "button Tech Tree", "clickat 0 -30", "clickat 20 0", "wait 0.3", "button Bldg Button 4", "wait 0.3");
+        Assert.Equal(new[] { "Swordman", "Swordman" }, Workers.Select(w => w.job));
     }
 
     [Fact]
