@@ -120,7 +120,7 @@ public class BuildingStats : Photon.MonoBehaviour
                     nearFlag = true;
                 }
             }
-            if (!nearFlag && !selfDestrct)
+            if (!nearFlag && !selfDestrct && nearFlags.Count > 0)
             {
                 isDestructing = true;
                 StartCoroutine("Destruct");
