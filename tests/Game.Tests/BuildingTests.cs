@@ -70,6 +70,11 @@ public class BuildingTests
         Assert.Equal(20f, Play.Built("Warehouse").Single().transform.eulerAngles.y, 1);
         Play.Do("button Warehouse", "press Escape", "clickat -20 0");
         Assert.Single(Play.Built("Warehouse"));
+        // placement works again once the placement manager is switched off and on
+        AssetPlacement.singleton.enabled = false;
+        AssetPlacement.singleton.enabled = true;
+        Play.Place("Warehouse", -20, 0);
+        Assert.Equal(2, Play.Built("Warehouse").Length);
     }
 
     [Fact]
@@ -85,6 +90,8 @@ public class BuildingTests
         Assert.Single(Play.Built("Warehouse"));
         Play.Do("clickat 0 0", "wait 0.3");
         Assert.Single(Play.Built("Warehouse"));
+        Play.Do("mouseat 20 7.5", "frames 2");
+        Assert.False(ghost.redMR.enabled);   // only the placed warehouse's Ignore Raycast zone is met
         Play.Do("mouseat 20 25", "frames 2");
         Assert.False(ghost.redMR.enabled);
         Play.Do("clickat 20 25", "wait 0.3");
@@ -144,7 +151,10 @@ public class BuildingTests
         Play.Place("NPC", -30, 0);
         Play.Place("NPC", 10, -10);
         Play.Place("NPC", -35, 0);
-        Play.Do("clickat 20 0", "wait 0.3", "button Bldg Button 1", "wait 0.3");
+        Play.Place("Warehouse", -20, 20);
+        // the yard added to the selection while another building's self destruct waits unconfirmed: still one worker a click
+        Play.Do("clickat -20 20", "wait 0.3", "button Self Destruct", "hold LeftShift", "clickat 20 0", "release LeftShift");
+        Play.Do("wait 0.3", "button Bldg Button 1", "wait 0.3");
         JobAssign near = Workers.Single(w => w.job != "Unemployed");
         Assert.Equal("Weapon Builder", near.job);
         Assert.True(near.cyScript.enabled);
@@ -211,15 +221,16 @@ public class BuildingTests
     }
 
     [Fact]
-    public void B8_A_selected_building_left_without_an_own_flag_destructs()
+    public void B8_A_building_left_without_an_own_flag_destructs_selected_or_not()
     {
         Start();
         Play.Place("Fire Trap", 20, 0);
-        BuildingStats trap = Play.Built("Fire Trap").Single().GetComponent<BuildingStats>();
+        Play.Place("Fire Trap", -20, 0);
+        BuildingStats[] traps = Play.Built("Fire Trap").Select(t => t.GetComponent<BuildingStats>()).ToArray();
         Play.Do("clickat 20 0", "wait 0.3");
         Object.Destroy(Object.FindObjectOfType<FlagRange>().gameObject);
         Play.Do("wait 2.5");
-        Assert.InRange(trap.hitPoints, 70, 80);
+        Assert.All(traps, trap => Assert.InRange(trap.hitPoints, 70, 80));
     }
 
     [Fact]
@@ -246,6 +257,10 @@ public class BuildingTests
         Assert.All(UI_WeaponManager.singleton.weaponList, w => Assert.True(Near(w, 20, 15, 1.5f)));
         Assert.Equal(0, yard.catToBuild + yard.balToBuild);
         Assert.All(Workers, w => Assert.Equal("Weapon Builder", w.job));
+        // another building's third button, once the yard is no longer selected, queues nothing at the yard
+        Play.Place("Barracks", -20, 0);
+        Play.Do("clickat -20 0", "wait 0.3", "button Bldg Button 3", "wait 0.3");
+        Assert.Equal(0, yard.catToBuild);
     }
 
     [Fact]
@@ -281,6 +296,10 @@ public class BuildingTests
         Assert.Equal("Recruit Swordsman", Text("Bldg Button 1 Text"));
         Play.Do("button Bldg Button 1", "wait 0.3");
         Assert.Equal("Swordman", Workers.Single().job);
+        Play.Place("NPC", 12, -10);
+        store.buildPoints = 1000;
+        Play.Do("button Tech Tree", "button Swordsmen Squads", "button Tech Tree", "clickat 0 -30", "clickat 20 0", "wait 0.3", "button Bldg Button 4", "wait 0.3");
+        Assert.Equal(new[] { "Swordman", "Swordman" }, Workers.Select(w => w.job));
     }
 
     [Fact]

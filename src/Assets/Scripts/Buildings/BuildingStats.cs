@@ -120,9 +120,10 @@ public class BuildingStats : Photon.MonoBehaviour
                     nearFlag = true;
                 }
             }
-            if (!nearFlag && !selfDestrct)
+            if (!nearFlag && !selfDestrct && nearFlags.Count > 0)
             {
-                SelfDestruct();
+                isDestructing = true;
+                StartCoroutine("Destruct");
                 selfDestrct = true;
             }
             if (hitPoints <= 0)
@@ -219,6 +220,7 @@ public class BuildingStats : Photon.MonoBehaviour
 		isSelected = selected;
         if (isSelected && bldgSelectScript != null)
         {
+            RemoveHooks();
 			if (gameObject.name == "WorkShop")
 			{
 				bldgSelectScript.UpdateName("Lumber Mill");
@@ -305,7 +307,7 @@ public class BuildingStats : Photon.MonoBehaviour
                 bldgSelectScript.but3Icon.sprite = button3Image;
                 bldgSelectScript.but3ToolTip.text = toolTip3;
             }
-            else
+            else if (!canRecruit3)
             {
                 bldgSelectScript.ShowRecruit3(false);
             }
