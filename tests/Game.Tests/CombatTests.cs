@@ -162,6 +162,10 @@ public class CombatTests
         Assert.InRange(One<NPCStats>("Ballista").health, 1, 99);
         Assert.Single(Clones("Explosion"));
         Assert.Empty(Object.FindObjectsOfType<AmmoScript>());
+        int hits = Debug.lines.Count(l => l.Contains("HitNPC"));
+        Shoot("Ammo_1", One<NPCStats>("NPC").transform.position + new Vector3(0.5f, 0.2f, 0), Vector3.down);   // at its feet: worker and ground at once
+        Play.Do("wait 1");
+        Assert.Equal(hits + 1, Debug.lines.Count(l => l.Contains("HitNPC")));
 
         List<Vector3> before = Object.FindObjectOfType<WallSync>().wallBricks.Select(b => b.transform.position).ToList();
         Shoot("Ballista_Ammo", new Vector3(10, 6, 11), Vector3.down * 10);
@@ -409,7 +413,7 @@ public class CombatTests
 
         Rigidbody box = Play.Obj("Box").GetComponent<Rigidbody>();
         Play.Do("wait 2");
-        Assert.Equal(new Vector3(5, 2, -20), box.centerOfMass);
+        Assert.Equal(box.transform.position, box.worldCenterOfMass);
         Assert.True(Play.Logged("I'm working"));
         Assert.Equal(new[] { 0, 1, 2, 3 }, Object.FindObjectOfType<RandomNumTest>().numberList.OrderBy(n => n));
         GameVariables.explodeDamMod = 2;
@@ -485,6 +489,39 @@ public class CombatTests
         enemies[0].transform.position = new Vector3(0, 0, -10);
         Play.Do("frames 2");
         Assert.Empty(eyes.targetList);
+    }
+
+    [Fact]
+    public void Patrolling_archer_stops_to_shoot_enemies_and_lets_go_of_one_gone_mid_shot()
+    {
+        JoinAnnasGame();
+        Play.Place("Fletcher", 30, -25);
+        Play.Place("NPC", 20, -10);
+        Play.Do("clickat 30 -25", "wait 0.3", "button Bldg Button 3", "wait 6");
+        Archer_Job archer = Workers<Archer_Job>().Single();
+        Play.Do(ClickOn(archer), "press P", "spawn Anna NPC_Blue 20 -10", "wait 0.5");
+        Assert.Equal(Archer_Job.ArcherState.attack, archer.archerState);   // patrol with no waypoints yet
+        Object.FindObjectsOfType<NPCStats>().Single(s => !s.photonView.isMine).DoDamage(100);   // dies before the first arrow
+        Play.Do("frames 2");
+        Assert.False(archer.NPCAnim.GetBool("ArcherFire"));
+        Play.Do("spawn Anna NPC_Blue 20 -12", "hold LeftShift", "clickat 10 -20 right", "clickat 20 -30 right", "release LeftShift", "wait 3");
+        Assert.Equal(2, archer.waypoints.Count);
+        Assert.True(archer.archerState == Archer_Job.ArcherState.attack && archer.navAgent.isStopped);
+        Assert.True(Play.Logged("Launching Projectile"));
+        System.Func<float> clip = () => archer.NPCAnim.GetCurrentAnimatorStateInfo(0).IsName("Archer Fire") ? archer.NPCAnim.GetCurrentAnimatorStateInfo(0).normalizedTime % 1 : 0;
+        for (int i = 0; i < 200 && (clip() < 0.485f || clip() >= 0.495f); i++) Engine.Frame();
+        Play.Do("leave Anna", "frames 5");   // Anna leaves just before the arrow is loosed
+        Play.NoExceptions();
+    }
+
+    [Fact]
+    public void Another_players_bomb_explodes_here_but_only_she_sends_its_explosion()
+    {
+        JoinAnnasGame();
+        Play.Do("spawn Anna Bomb 20 -10", "wait 3");
+        Assert.Null(Object.FindObjectOfType<BombScript>());
+        Assert.DoesNotContain(Play.Do("views"), v => v.Contains("Explosion"));
+        Play.NoExceptions();
     }
 
     [Fact]

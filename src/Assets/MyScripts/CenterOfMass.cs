@@ -4,7 +4,7 @@ public class CenterOfMass : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        GetComponent<Rigidbody>().centerOfMass = transform.position;
+        GetComponent<Rigidbody>().centerOfMass = Vector3.zero;
 	}
 	
 	// Update is called once per frame

@@ -50,16 +50,16 @@ public class AmmoScript : Photon.MonoBehaviour {
         {
             return;
         }
-        if (col.tag == "Brick" || col.tag == "Tree" || col.tag == "Terrain" || col.tag == "NPC" || col.tag == "Flag" || col.tag == "WareHouse" || col.tag == "Mine" || col.tag == "Ammo Depot" || col.tag == "BombDepot" || col.tag == "Fletcher" || col.tag == "Weapon" || col.tag == "WorkShop")
+        if (!exploded && (col.tag == "Brick" || col.tag == "Tree" || col.tag == "Terrain" || col.tag == "NPC" || col.tag == "Flag" || col.tag == "WareHouse" || col.tag == "Mine" || col.tag == "Ammo Depot" || col.tag == "BombDepot" || col.tag == "Fletcher" || col.tag == "Weapon" || col.tag == "WorkShop"))
         {
             Vector3 explodePos = transform.position;
 
             //Instantiate explosionPrefab if set
-            if (explosionPrefab != null && !exploded)
+            if (explosionPrefab != null)
             {
                 ParticleExplosion();
-                exploded = true;
             }
+            exploded = true;
 
             if (useExplosion)
             {

@@ -142,7 +142,7 @@ public class CatapultScript : MonoBehaviour {
     {
         if (selected)
         {
-            if (!moveScript.moving && !moveScript.waiting)
+            if (tag != "Weapon" || (!moveScript.moving && !moveScript.waiting))
             {
                 AddTargets();
             }

@@ -43,7 +43,7 @@ public class Weapon_Move : MonoBehaviour
             waiting = false;
         }
 
-        if (moving && navAgent.remainingDistance <= arriveDistance)
+        if (moving && !navAgent.pathPending && navAgent.remainingDistance <= arriveDistance)
         {
             waypoints.RemoveAt(0);
             if (waypoints.Count > 0)

@@ -153,7 +153,7 @@ public class WeaponsReloadJobScript : MonoBehaviour
 
         foreach (GameObject depot in GameObject.FindGameObjectsWithTag("Ammo Depot"))
         {
-            if (!depot.GetComponent<PhotonView>().isMine)
+            if (!depot.GetComponent<PhotonView>().isMine && PhotonNetwork.connected)
                 continue;
 
             float dist = Vector3.Magnitude(depot.transform.position - transform.position);

@@ -131,7 +131,7 @@ public class Archer_Job : BaseUnit {
                 {
                     archerState = ArcherState.moving;
                 }
-                else if (patrol)
+                else if (patrol && waypoints.Count > 1)
                 {
                     archerState = ArcherState.patrol;
 
@@ -198,7 +198,7 @@ public class Archer_Job : BaseUnit {
                 {
                     archerState = ArcherState.patrol;
                 }
-                else if (waypoints.Count >= 1 )
+                else if (waypoints.Count >= 1 && !patrol)
                 {
                     archerState = ArcherState.moving;
 
@@ -366,7 +366,7 @@ public class Archer_Job : BaseUnit {
             NPCAnim.SetBool("ArcherFire", true);
 
         }
-        else if (closestEnemy == null)
+        else
         {
             NPCAnim.SetBool("ArcherFire", false);
 
@@ -409,6 +409,7 @@ public class Archer_Job : BaseUnit {
 
         if (enemyUnits.Count == 0)
         {
+            closestEnemy = null;
             return;
         }
 
@@ -614,6 +615,10 @@ public class Archer_Job : BaseUnit {
     public void FireArrow()
     {
         Debug.Log("Firing");
+        if (closestEnemy == null)
+        {
+            return;
+        }
         float timeToImpact = TimeToImpact(closestEnemy.transform.position);
         Vector3 predictPos = PredictPosition(closestEnemy, timeToImpact);
         transform.LookAt(predictPos);

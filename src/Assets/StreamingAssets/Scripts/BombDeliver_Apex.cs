@@ -316,7 +316,7 @@ public class BombDeliver_Apex : MonoBehaviour {
                 dropBomb = !dropBomb;
                 bombCurser.SetActive(dropBomb);
 
-                NotificationsManager.singleton.droppingBomb = true;
+                NotificationsManager.singleton.droppingBomb = dropBomb;
 
                 if (bombDropped != null && bombHasDropped == false)
                 {
@@ -337,15 +337,15 @@ public class BombDeliver_Apex : MonoBehaviour {
 
                 if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
-                    if (lastWasBomb == false)
+                    if (lastWasBomb == false || wayPts.Count == 0)
                     {
                         wayPts.Add(tempV3);
                     }
                     else
                     {
                         wayPts [wayPts.Count - 1] = tempV3;
-                        lastWasBomb = false;
                     }
+                    lastWasBomb = false;
 
                     bombCurser.SetActive(false);
                     if (markerPoints.Count > 0)
@@ -357,11 +357,11 @@ public class BombDeliver_Apex : MonoBehaviour {
                 {
                     bombPos = tempV3;
 
-                    if (lastWasBomb == false)
+                    if (lastWasBomb == false || wayPts.Count == 0)
                     {
                         wayPts.Add(tempV3);
                     }
-                    else if (wayPts.Count > 0)
+                    else
                     {
                         wayPts[wayPts.Count - 1] = tempV3;
                     }

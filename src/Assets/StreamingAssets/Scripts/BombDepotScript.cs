@@ -126,6 +126,11 @@ public class BombDepotScript : MonoBehaviour {
     {
         yield return wait;
 
+        if (npc == null || !npc.GetComponent<BombDeliver_Apex>().enabled)
+        {
+            yield break;
+        }
+
         if (numBombs > 0)
         {
             BombDeliver_Apex bombDeliverScript = npc.gameObject.GetComponent<BombDeliver_Apex>();

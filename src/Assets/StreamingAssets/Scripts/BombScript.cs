@@ -83,7 +83,10 @@ public class BombScript : Photon.MonoBehaviour
 
         if (PhotonNetwork.inRoom)
         {
-            PhotonNetwork.Instantiate(explosionPreFab.name, transform.position, transform.rotation, 0);
+            if (photonView.isMine)
+            {
+                PhotonNetwork.Instantiate(explosionPreFab.name, transform.position, transform.rotation, 0);
+            }
 
         }
         else
