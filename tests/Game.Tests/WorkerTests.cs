@@ -392,6 +392,30 @@ public class WorkerTests
     }
 
     [Fact]
+    public void Online_an_ammo_worker_with_only_another_players_warehouse_or_depot_is_let_go()
+    {
+        Play.Boot();
+        Play.Do("button Settings", "toggle Show Hints on", "button Close");
+        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
+        Play.Do("press Return", "type addall", "press Return", "spawn Anna Warehouse 0 20");
+        Play.Place("AmmoDepot", 30, -25);
+        JobAssign worker = Hire(20, -10, "30 -25");
+        Assert.Equal("Unemployed", worker.job);
+        Assert.Equal("No Warehouse Built", Text("Hint"));
+        Assert.Equal(0, Nearest<AmmoDepot>(30, -25).GetComponent<BuildingStats>().curWorkers);
+        Play.Place("Warehouse", 20, -30);
+        Play.Do("wait 3");
+        Assert.True(Near(worker, 20, -10, 1));
+        Assign(worker, "30 -25");
+        Assert.Equal("Ammo Depot", worker.job);
+        Play.Do("spawn Anna AmmoDepot 0 -20", "wait 1");
+        Nearest<AmmoDepot>(30, -25).GetComponent<BuildingStats>().HitByExplosion(1000);
+        Play.Do("wait 4");
+        Assert.Equal("Unemployed", worker.job);
+        Play.NoExceptions();
+    }
+
+    [Fact]
     public void Workers_go_on_while_a_build_menu_ghost_is_out()
     {
         Start();

@@ -163,7 +163,10 @@ public class AmmoDepotJob : MonoBehaviour
             loadingPoint = ammoDepot.loadingPoint.transform.position;
         }
 
-        StartCoroutine("DoingJob");
+        if (enabled)
+        {
+            StartCoroutine("DoingJob");
+        }
     }
 
     //- Find the nearest warehouse
@@ -194,6 +197,14 @@ public class AmmoDepotJob : MonoBehaviour
                 warehouseList.Add(wh);
                 distanceList.Add(Vector3.Magnitude(wh.transform.position - transform.position));
             }
+        }
+
+        if (warehouseList.Count == 0)
+        {
+            jobAssignScript.Unemploy();
+            UI_HintPopUp.singleton.AddHint("No Warehouse Built", true);
+            nearestAmmoDepot.GetComponent<BuildingStats>().JobAddFailed(gameObject);
+            return;
         }
 
         int index = 0;
@@ -234,6 +245,12 @@ public class AmmoDepotJob : MonoBehaviour
                 AmmoDepotList.Add(st);
                 distanceList.Add(Vector3.Magnitude(st.transform.position - transform.position));
             }
+        }
+
+        if (AmmoDepotList.Count == 0)
+        {
+            jobAssignScript.Unemploy();
+            return;
         }
 
         int index = 0;
