@@ -128,6 +128,11 @@ public class WorkerTests
         Play.Do("frames 1");
         Assert.Equal(minerals + 2, store.minerals);
         Assert.Equal("Collected : 2 / 30", Text("Challenge Counter"));
+        store.buildPoints = 1000;
+        Play.Do("button Quit Job", "wait 1", "clickat 30 25 right", "wait 0.3");
+        Play.Do("button Tech Tree", "button Mineral Carry", "button Tech Tree");
+        Assert.True(Until(() => miner.mineralHavest.hasLoad, 15));
+        Assert.Equal(3, miner.mineralHavest.stoneAmount);
     }
 
     [Fact]
@@ -191,6 +196,21 @@ public class WorkerTests
             Assert.True(tree.registered && tree.GetComponent<Tree_Growth>().staticPrefab.activeSelf);
         }
         Assert.Equal(24, Tree_List.singleton.treeInfoList.Count);
+    }
+
+    [Fact]
+    public void A_lumberjack_finding_every_tree_cut_waits_for_one_to_grow_back()
+    {
+        Start();
+        Play.Place("WorkShop", -25, 25);
+        JobAssign cutter = Hire(-15, 10, "-40 43");
+        Assert.True(Until(() => cutter.lumberScript.load > 0, 15));
+        foreach (TreeScript tree in Object.FindObjectsOfType<TreeScript>()) tree.HarvestTree();
+        Assert.True(Until(() => cutter.lumberScript.load == 0, 15));
+        Play.Do("wait 2");
+        Assert.DoesNotContain(Object.FindObjectsOfType<TreeScript>(), t => t.registered);
+        Assert.True(Until(() => cutter.lumberScript.load > 0, 25));
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -341,6 +361,7 @@ public class WorkerTests
         store.buildPoints = 1000;
         Play.Place("WorkShop", -25, 25);
         JobAssign cutter = Hire(-15, 10, "-40 43");
+        Play.Do("button Quit Job", "wait 1", "clickat -40 43 right", "wait 0.3");
         Play.Do("button Tech Tree", "button Wood Carry", "button Tech Tree");
         Assert.True(Until(() => cutter.lumberScript.load > 0, 15));
         Assert.Equal(3, cutter.lumberScript.load);

@@ -35,6 +35,8 @@ public class Harvest_Lumber : MonoBehaviour {
     void OnEnable() {
         StartCoroutine("WatchForStuck");
         WorkShop.addedLumberMill += NewLumberMill;
+        UpdateStats();
+        Stats_Manager.woodStatsUpdate += UpdateStats;
     }
 
     void OnDisable() {
@@ -60,11 +62,10 @@ public class Harvest_Lumber : MonoBehaviour {
         }
 
         UpdateStats();
-        Stats_Manager.woodStatsUpdate += UpdateStats;
     }
 
     IEnumerator DoingJob() {
-        if (lookForLM) {
+        if (lookForLM && targetTree != null) {
             nearestWorkShop = FindnearestWS(targetTree.tree.transform.position);
             lookForLM = false;
         }
@@ -84,13 +85,18 @@ public class Harvest_Lumber : MonoBehaviour {
                     haveTarget = true;
                 }
             }
-            nearestWarehouse = FindnearestWS(targetTree.tree.transform.position);
+            if (targetTree == null) {
+                haveTarget = false;
+            } else {
+                nearestWarehouse = FindnearestWS(targetTree.tree.transform.position);
 
-            if (!navAgent.SetDestination(targetTree.tree.transform.position)) {
-                Tree_List.singleton.RemoveTree(targetTree);
-                navAgent.SetDestination(transform.position);
-                targetTree = FindNearestTree(transform.position);
-                Debug.Log("Can't get to tree");
+                if (!navAgent.SetDestination(targetTree.tree.transform.position)) {
+                    Tree_List.singleton.RemoveTree(targetTree);
+                    navAgent.SetDestination(transform.position);
+                    targetTree = FindNearestTree(transform.position);
+                    haveTarget = false;
+                    Debug.Log("Can't get to tree");
+                }
             }
         }
 
@@ -200,9 +206,11 @@ public class Harvest_Lumber : MonoBehaviour {
             navAgent.SetDestination(targetTree.tree.transform.position);
         } else {
             targetTree = FindNearestTree(tree.transform.position);
-            haveTarget = true;
-            nearestWarehouse = FindnearestWS(targetTree.tree.transform.position);
-            navAgent.SetDestination(targetTree.tree.transform.position);
+            haveTarget = targetTree != null;
+            if (haveTarget) {
+                nearestWarehouse = FindnearestWS(targetTree.tree.transform.position);
+                navAgent.SetDestination(targetTree.tree.transform.position);
+            }
         }
         StartCoroutine("DoingJob");
     }

@@ -28,7 +28,7 @@ public class Fletcher_Job : MonoBehaviour
     {
         if (navAgent.remainingDistance < brakingDist)
         {
-            int randPt = Random.Range(0, numWPts - 1);
+            int randPt = Random.Range(0, numWPts);
             if (destination != wanderPts[randPt])
             {
                 destination = wanderPts[randPt];
@@ -59,6 +59,7 @@ public class Fletcher_Job : MonoBehaviour
             archerScript.enabled = true;
             archerScript.StartJob(fletcher);
             this.enabled = false;
+            return;
         }
 
         wanderPts.Clear();

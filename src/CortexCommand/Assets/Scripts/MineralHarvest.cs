@@ -49,7 +49,6 @@ public class MineralHarvest : MonoBehaviour {
         }
 
         UpdateStats();
-        Stats_Manager.mineStatUpdate += UpdateStats;
     }
 
 
@@ -57,6 +56,8 @@ public class MineralHarvest : MonoBehaviour {
         hasLoad = false;
         waiting = false;
         WareHouse.addedWarehouse += NewWarehouse;
+        UpdateStats();
+        Stats_Manager.mineStatUpdate += UpdateStats;
     }
 
     void OnDisable() {
@@ -70,7 +71,7 @@ public class MineralHarvest : MonoBehaviour {
     }
 
     IEnumerator DoingJob() {
-        if (navAgent == null) { yield return null; }
+        if (navAgent == null) { yield return null; navAgent = followScript.navAgent; }
 
         if (lookForWH) {
             FindNearestWarehouse();

@@ -34,6 +34,8 @@ public class TreeScript : Photon.MonoBehaviour {
 
 		}else{
 			treeListScript.treeList.Remove(gameObject);
+			transform.localScale = Vector3.one * startScale;
+			treeGrowScript.scale = startScale;
 			treeGrowScript.enabled = true;
 			treeGrowScript.registered = false;
 		}

@@ -74,7 +74,7 @@ public class Tree_Growth : Photon.MonoBehaviour {
 				
 				
 				
-				treeScript.lumberAmount = Mathf.RoundToInt(Random.Range (minLumber + 1, maxLumber)); //this gets different amounts of lumber for each tree.
+				treeScript.lumberAmount = Mathf.RoundToInt(Random.Range (minLumber, maxLumber + 1)); //this gets different amounts of lumber for each tree.
 				registered = true;
 				treeScript.checkedOut = false;
 			}
