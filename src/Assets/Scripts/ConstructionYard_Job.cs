@@ -27,6 +27,9 @@ public class ConstructionYard_Job : MonoBehaviour {
         if (speedScript != null) {
             speedScript.onTheJob = false;
         }
+        if (cyScript != null && cyScript.jp[jobPoint].worker == gameObject) {
+            ClearJP(jobPoint);
+        }
         StopAllCoroutines();
     }
 
@@ -36,16 +39,19 @@ public class ConstructionYard_Job : MonoBehaviour {
         if (!cyScript.jp[randInt].occupied) {
             cyScript.jp[randInt].occupied = true;
             cyScript.jp[randInt].worker = this.gameObject;
+            jobPoint = randInt;
             if (CheckDistance()) {
                 speedScript.onTheJob = true;
             }
             if (navAgent.destination != cyScript.jp[randInt].location) {
                 navAgent.destination = cyScript.jp[randInt].location;
             }
-            ClearJP(randInt);
         }
 
         yield return jobWait;
+        if (cyScript.jp[randInt].worker == gameObject) {
+            ClearJP(randInt);
+        }
         StartCoroutine(DoingJob());
     }
 

@@ -30,6 +30,7 @@ public class NPC_Optimization : MonoBehaviour
             if(isMine == false)
             {
                 TurnOffComponents();
+                StartCoroutine(DoOptimization());
             }
         }
         else
@@ -40,11 +41,15 @@ public class NPC_Optimization : MonoBehaviour
 
     void OnEnable()
     {
+        if (_animator != null && !isMine)
+        {
+            StartCoroutine(DoOptimization());
+        }
     }
 
     void OnDisable()
     {
-        StopCoroutine(DoOptimization());
+        StopAllCoroutines();
     }
 
     void TurnOffComponents()

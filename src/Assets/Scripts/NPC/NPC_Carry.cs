@@ -47,6 +47,9 @@ public class NPC_Carry : Photon.MonoBehaviour {
 
             stream.SendNext(sword.GetActive());
             stream.SendNext(shield.GetActive());
+
+            stream.SendNext(axe.GetActive());
+            stream.SendNext(pick.GetActive());
         }
         else{
 
@@ -65,6 +68,9 @@ public class NPC_Carry : Photon.MonoBehaviour {
 
             sword.SetActive((bool)stream.ReceiveNext());
             shield.SetActive((bool)stream.ReceiveNext());
+
+            axe.SetActive((bool)stream.ReceiveNext());
+            pick.SetActive((bool)stream.ReceiveNext());
         }
     }
 

@@ -22,6 +22,14 @@ public class SpeedMonitor : MonoBehaviour
         StartCoroutine("DoUpdate");
     }
 
+    void OnEnable()
+    {
+        if (navAgent != null)
+        {
+            StartCoroutine("DoUpdate");
+        }
+    }
+
     void OnDisable()
     {
         StopCoroutine("DoUpdate");
