@@ -128,6 +128,11 @@ public class WorkerTests
         Play.Do("frames 1");
         Assert.Equal(minerals + 2, store.minerals);
         Assert.Equal("Collected : 2 / 30", Text("Challenge Counter"));
+        store.buildPoints = 1000;
+        Play.Do("button Quit Job", "wait 1", "clickat 30 25 right", "wait 0.3");
+        Play.Do("button Tech Tree", "button Mineral Carry", "button Tech Tree");
+        Assert.True(Until(() => miner.mineralHavest.hasLoad, 15));
+        Assert.Equal(3, miner.mineralHavest.stoneAmount);
     }
 
     [Fact]
@@ -191,6 +196,21 @@ public class WorkerTests
             Assert.True(tree.registered && tree.GetComponent<Tree_Growth>().staticPrefab.activeSelf);
         }
         Assert.Equal(24, Tree_List.singleton.treeInfoList.Count);
+    }
+
+    [Fact]
+    public void A_lumberjack_finding_every_tree_cut_waits_for_one_to_grow_back()
+    {
+        Start();
+        Play.Place("WorkShop", -25, 25);
+        JobAssign cutter = Hire(-15, 10, "-40 43");
+        Assert.True(Until(() => cutter.lumberScript.load > 0, 15));
+        foreach (TreeScript tree in Object.FindObjectsOfType<TreeScript>()) tree.HarvestTree();
+        Assert.True(Until(() => cutter.lumberScript.load == 0, 15));
+        Play.Do("wait 2");
+        Assert.DoesNotContain(Object.FindObjectsOfType<TreeScript>(), t => t.registered);
+        Assert.True(Until(() => cutter.lumberScript.load > 0, 25));
+        Play.NoExceptions();
     }
 
     [Fact]
@@ -341,6 +361,7 @@ public class WorkerTests
         store.buildPoints = 1000;
         Play.Place("WorkShop", -25, 25);
         JobAssign cutter = Hire(-15, 10, "-40 43");
+        Play.Do("button Quit Job", "wait 1", "clickat -40 43 right", "wait 0.3");
         Play.Do("button Tech Tree", "button Wood Carry", "button Tech Tree");
         Assert.True(Until(() => cutter.lumberScript.load > 0, 15));
         Assert.Equal(3, cutter.lumberScript.load);
@@ -389,6 +410,30 @@ public class WorkerTests
         int lumber = store.lumber;
         Assert.True(Until(() => store.lumber == lumber + 5, 15));
         Assert.Equal(0, mill.lumber);
+    }
+
+    [Fact]
+    public void Online_an_ammo_worker_with_only_another_players_warehouse_or_depot_is_let_go()
+    {
+        Play.Boot();
+        Play.Do("button Settings", "toggle Show Hints on", "button Close");
+        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
+        Play.Do("press Return", "type addall", "press Return", "spawn Anna Warehouse 0 20");
+        Play.Place("AmmoDepot", 30, -25);
+        JobAssign worker = Hire(20, -10, "30 -25");
+        Assert.Equal("Unemployed", worker.job);
+        Assert.Equal("No Warehouse Built", Text("Hint"));
+        Assert.Equal(0, Nearest<AmmoDepot>(30, -25).GetComponent<BuildingStats>().curWorkers);
+        Play.Place("Warehouse", 20, -30);
+        Play.Do("wait 3");
+        Assert.True(Near(worker, 20, -10, 1));
+        Assign(worker, "30 -25");
+        Assert.Equal("Ammo Depot", worker.job);
+        Play.Do("spawn Anna AmmoDepot 0 -20", "wait 1");
+        Nearest<AmmoDepot>(30, -25).GetComponent<BuildingStats>().HitByExplosion(1000);
+        Play.Do("wait 4");
+        Assert.Equal("Unemployed", worker.job);
+        Play.NoExceptions();
     }
 
     [Fact]
