@@ -47,9 +47,9 @@ public class CombatTests
     static PhotonPlayer JoinAnnasGame()
     {
         Play.Boot();
-        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
+        PhotonPlayer anna = Play.JoinAnnasGame();
         Play.Do("press Return", "type addall", "press Return");
-        return PhotonServer.PlayersIn(PhotonNetwork.room)[0];
+        return anna;
     }
 
     [Fact]

@@ -10,14 +10,6 @@ public class MultiplayerTests
     static PhotonView View(GameObject go) { return go.GetComponent<PhotonView>(); }
     static string[] Lines(string parent) { return Play.Obj(parent).GetComponentsInChildren<Text>().Select(t => t.text).ToArray(); }
 
-    /// <summary>After Play.Boot: Anna's Battle Map game is open; the player goes online, picks the map, finds her game
-    /// and plays the start. Returns Anna.</summary>
-    static PhotonPlayer JoinAnnasGame()
-    {
-        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
-        return PhotonServer.PlayersIn(PhotonNetwork.room)[0];
-    }
-
     [Fact]
     public void L1_Multiplayer_button_connects_behind_the_overlay_and_cancel_returns_to_the_menu()
     {
@@ -126,7 +118,7 @@ public class MultiplayerTests
     public void L5_Staged_player_entry_is_made_for_the_local_player_in_the_room()
     {
         Play.Boot();
-        PhotonPlayer anna = JoinAnnasGame();
+        PhotonPlayer anna = Play.JoinAnnasGame();
         PhotonView mine = View(Play.Obj("Staged Player(Clone)"));
         Assert.True(mine.isMine);
         Assert.Equal(PhotonNetwork.player.ID, mine.ownerId);
@@ -153,7 +145,7 @@ public class MultiplayerTests
     {
         Play.Boot();
         SteamFriends.personaName = "Hero";
-        PhotonPlayer anna = JoinAnnasGame();
+        PhotonPlayer anna = Play.JoinAnnasGame();
         UI_EVROVIO_Chat chat = UI_EVROVIO_Chat.singleton;
         Animator open = chat.GetComponent<Animator>();
         Play.Do("press Return", "type hello", "press Return");
@@ -204,7 +196,7 @@ public class MultiplayerTests
     {
         Play.Boot();
         SteamUserStats.AddLeaderboardEntry("_ELORanking", 1200);
-        JoinAnnasGame();
+        Play.JoinAnnasGame();
         Assert.Contains("Ranking Updated. Score : 1000", Text("Steam Update Text"));
         Play.Do("wait 3");
         string report = Text("Steam Update Text");
@@ -218,7 +210,7 @@ public class MultiplayerTests
     public void L9_Losing_every_own_flag_shows_the_dead_screen_then_spectate_and_leave()
     {
         Play.Boot();
-        PhotonPlayer anna = JoinAnnasGame();
+        PhotonPlayer anna = Play.JoinAnnasGame();
         GameObject flag = Object.FindObjectOfType<MP_Start>().myFlag;
         Assert.Equal(new Vector3(30, 0, 0), flag.transform.position);
         Assert.True(flag.transform.Find("Blue").gameObject.activeSelf);
@@ -242,7 +234,7 @@ public class MultiplayerTests
     public void L9_Taking_every_other_flag_wins_counts_the_players_beaten_and_syncs_ELO()
     {
         Play.Boot();
-        PhotonPlayer anna = JoinAnnasGame();
+        PhotonPlayer anna = Play.JoinAnnasGame();
         Assert.True(Play.Logged("Joined Room"));
         PhotonServer.RPC(anna, View(Play.Obj("ELO Sync")), "SendELO", 1300);
         Assert.True(Play.Logged("Sending ELO"));
@@ -273,7 +265,7 @@ public class MultiplayerTests
     public void L9_A_player_who_leaves_is_beaten_once_and_the_win_counts_only_those_left()
     {
         Play.Boot();
-        PhotonPlayer anna = JoinAnnasGame();
+        PhotonPlayer anna = Play.JoinAnnasGame();
         Play.Do("player Ben");
         PhotonServer.Instantiate(anna, "Flag_Generic", new Vector3(-30, 0, 0), Quaternion.identity);
         Play.Do("wait 1.5", "leave Anna", "frames 1");

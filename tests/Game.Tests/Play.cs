@@ -29,6 +29,14 @@ public static class Play
         return output;
     }
 
+    /// <summary>After Boot: Anna's Battle Map game is open; the player goes online, picks the map, finds her game
+    /// and plays the start. Returns Anna.</summary>
+    public static PhotonPlayer JoinAnnasGame()
+    {
+        Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
+        return PhotonServer.PlayersIn(PhotonNetwork.room)[0];
+    }
+
     /// <summary>Places an asset from the build menu at a ground point of the map.</summary>
     public static void Place(string asset, float x, float z) { Do("button " + asset, "clickat " + x + " " + z, "wait 0.3"); }
 

@@ -291,7 +291,7 @@ public class WorkerTests
     public void N10_Another_players_worker_is_culled_to_its_look()
     {
         Play.Boot();
-        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
+        Play.JoinAnnasGame();
         Play.Do("spawn Anna NPC_Blue 30 5", "frames 2");
         JobAssign remote = Object.FindObjectOfType<JobAssign>();
         Assert.False(remote.photonView.isMine);
@@ -417,7 +417,7 @@ public class WorkerTests
     {
         Play.Boot();
         Play.Do("button Settings", "toggle Show Hints on", "button Close");
-        Play.Do("room Anna 5 sql", "button Multiplayer", "frames 2", "button Battle Map", "button Find Game", "frames 3", "wait 1");
+        Play.JoinAnnasGame();
         Play.Do("press Return", "type addall", "press Return", "spawn Anna Warehouse 0 20");
         Play.Place("AmmoDepot", 30, -25);
         JobAssign worker = Hire(20, -10, "30 -25");
