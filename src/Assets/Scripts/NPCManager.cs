@@ -73,11 +73,11 @@ public class NPCManager : MonoBehaviour {
 
     NPCJob CheckIfInList(GameObject npc)
     {
-        foreach (NPCJob corkerJob in npcJobList)
+        foreach (NPCJob workerJob in npcJobList)
         {
-            if (corkerJob.npc == npc)
+            if (workerJob.npc == npc)
             {
-                return corkerJob;
+                return workerJob;
             }
         }
 
