@@ -33,15 +33,15 @@ public class WallLayerScript : MonoBehaviour
             brickPositionList.Clear();
             brickRotationList.Clear();
             brickMoved.Clear();
-            int bricksMoved = 0;
+            int brickID = 0;
             foreach (Transform child in transform)
             {
                 brickPositionList.Add(child.transform.position);
                 brickRotationList.Add(child.transform.rotation);
                 brickMoved.Add(false);
-                BrickRepair brickRepairScfr = child.GetComponent<BrickRepair>();
-                brickRepairScfr.brickID = bricksMoved;
-                bricksMoved++;
+                BrickRepair brickRepairScript = child.GetComponent<BrickRepair>();
+                brickRepairScript.brickID = brickID;
+                brickID++;
             }
         }
     }
@@ -51,16 +51,16 @@ public class WallLayerScript : MonoBehaviour
         brickPositionList.Clear();
         brickRotationList.Clear();
         brickMoved.Clear();
-        int bricksMoved = 0;
+        int brickID = 0;
         foreach (Transform child in transform)
         {
-            BrickRepair brickRepairScfr = child.GetComponent<BrickRepair>();
-            brickRepairScfr.brickID = bricksMoved;
-            bricksMoved++;
+            BrickRepair brickRepairScript = child.GetComponent<BrickRepair>();
+            brickRepairScript.brickID = brickID;
+            brickID++;
             brickGOList.Add(child.gameObject);
             brickPositionList.Add(child.transform.position);
             brickRotationList.Add(child.transform.rotation);
-            brickMoved.Add(brickRepairScfr.moved);
+            brickMoved.Add(brickRepairScript.moved);
         }
     }
 }
