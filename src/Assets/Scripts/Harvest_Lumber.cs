@@ -6,14 +6,14 @@ public class Harvest_Lumber : MonoBehaviour {
 
     NavMeshAgent navAgent;
     public bool findNearest = true;
-    public bool nearestWorkShop;
+    public bool haveLumberMill;
     public int load;
     public int maxLoad = 2;
     public bool haveLoad;
     public bool haveTarget;
     public bool harvest;
     Tree_List treeManager;
-    public GameObject nearestWarehouse;
+    public GameObject nearestLumberMill;
     Vector3 firstTreePos;
 
     List<TreeInfo> treeList = new List<TreeInfo>();
@@ -66,7 +66,7 @@ public class Harvest_Lumber : MonoBehaviour {
 
     IEnumerator DoingJob() {
         if (lookForLM && targetTree != null) {
-            nearestWorkShop = FindnearestWS(targetTree.tree.transform.position);
+            haveLumberMill = FindnearestWS(targetTree.tree.transform.position);
             lookForLM = false;
         }
 
@@ -77,8 +77,8 @@ public class Harvest_Lumber : MonoBehaviour {
                 targetTree = FindNearestTree(transform.position);
                 haveTarget = true;
             } else {
-                if (nearestWorkShop) {
-                    targetTree = FindNearestTree(nearestWarehouse.transform.position);
+                if (haveLumberMill) {
+                    targetTree = FindNearestTree(nearestLumberMill.transform.position);
                     haveTarget = true;
                 } else {
                     targetTree = FindNearestTree(firstTreePos);
@@ -88,7 +88,7 @@ public class Harvest_Lumber : MonoBehaviour {
             if (targetTree == null) {
                 haveTarget = false;
             } else {
-                nearestWarehouse = FindnearestWS(targetTree.tree.transform.position);
+                nearestLumberMill = FindnearestWS(targetTree.tree.transform.position);
 
                 if (!navAgent.SetDestination(targetTree.tree.transform.position)) {
                     Tree_List.singleton.RemoveTree(targetTree);
@@ -101,11 +101,11 @@ public class Harvest_Lumber : MonoBehaviour {
         }
 
         if (haveLoad) {
-            if (nearestWarehouse == null) {
-                nearestWarehouse = FindnearestWS(transform.position);
+            if (nearestLumberMill == null) {
+                nearestLumberMill = FindnearestWS(transform.position);
             }
-            if (destination != nearestWarehouse.transform.position) {
-                destination = nearestWarehouse.transform.position;
+            if (destination != nearestLumberMill.transform.position) {
+                destination = nearestLumberMill.transform.position;
                 navAgent.SetDestination(destination);
             }
             if (!carryScript.lumber.GetActive()) {
@@ -202,13 +202,13 @@ public class Harvest_Lumber : MonoBehaviour {
        
         if (treeList.Contains(targetTree)) {
             haveTarget = true;
-            nearestWarehouse = FindnearestWS(targetTree.tree.transform.position);
+            nearestLumberMill = FindnearestWS(targetTree.tree.transform.position);
             navAgent.SetDestination(targetTree.tree.transform.position);
         } else {
             targetTree = FindNearestTree(tree.transform.position);
             haveTarget = targetTree != null;
             if (haveTarget) {
-                nearestWarehouse = FindnearestWS(targetTree.tree.transform.position);
+                nearestLumberMill = FindnearestWS(targetTree.tree.transform.position);
                 navAgent.SetDestination(targetTree.tree.transform.position);
             }
         }
