@@ -24,11 +24,10 @@ public class Q_M_Placment : MonoBehaviour {
         if (placing) {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            LayerMask camera = 1 << 2;
-            camera = ~camera;
-            if (Physics.Raycast(ray, out hit, Mathf.Infinity, camera)) {
+            LayerMask raycastMask = Physics.IgnoreRaycastLayer;
+            raycastMask = ~raycastMask;
+            if (Physics.Raycast(ray, out hit, Mathf.Infinity, raycastMask)) {
                 if (hit.transform.gameObject.layer == terrainLayer || hit.transform.gameObject.layer == 2) {       //layer 2 = ignore raycast
-                    Vector3 mousePos = hit.point;
                     CheckDistances(hit.point);
                 }
             }
