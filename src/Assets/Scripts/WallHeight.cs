@@ -267,17 +267,17 @@ public class WallHeight : Photon.MonoBehaviour
     [PunRPC]
     void AddLevel(int[] layerParameters)
     {
-        int List;
+        int patternOrder;
         if (layerParameters[0] == 2)
         {
-            List = layerParameters[0];
+            patternOrder = layerParameters[0];
         }
         else
         {
-            List = 1;
+            patternOrder = 1;
         }
         List<GameObject> tempList;
-        if (List == 2)
+        if (patternOrder == 2)
         {
             tempList = secondLayer;
         }
@@ -352,12 +352,12 @@ public class WallHeight : Photon.MonoBehaviour
 
     Quaternion RotateBricks(Transform rot)
     {
-        float flag = UnityEngine.Random.Range(0, 3);
-        if (flag >= 2)
+        float randNum = UnityEngine.Random.Range(0, 3);
+        if (randNum >= 2)
         {
             rot.Rotate(0, 180, 0);
         }
-        else if (flag >= 1)
+        else if (randNum >= 1)
         {
             rot.Rotate(0, 0, 180);
         }
