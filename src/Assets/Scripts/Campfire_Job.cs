@@ -88,7 +88,7 @@ public class Campfire_Job : Photon.MonoBehaviour {
         NavMeshHit hit;
 
         if (NavMesh.SamplePosition(dest, out hit, 2.0f, NavMesh.AllAreas)) {
-            dest = (Vector3)hit.position;
+            dest = hit.position;
         }
         return dest;
 

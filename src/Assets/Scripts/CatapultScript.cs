@@ -171,7 +171,7 @@ public class CatapultScript : MonoBehaviour {
             GameObject newProjectile;
             if (PhotonNetwork.connected)
             {
-                newProjectile = (GameObject)PhotonNetwork.Instantiate(projectilePrefab.name, launchLocation.transform.position, Quaternion.identity, 0);
+                newProjectile = PhotonNetwork.Instantiate(projectilePrefab.name, launchLocation.transform.position, Quaternion.identity, 0);
             }
             else
             {
@@ -369,7 +369,7 @@ public class CatapultScript : MonoBehaviour {
         canFire = false;
         Debug.Log("Making Projectile");
         //Fire the projectile
-        GameObject newProjectile = (GameObject)Instantiate(projectilePrefab, launchLocation.transform.position, Quaternion.identity) as GameObject;
+        GameObject newProjectile = Instantiate(projectilePrefab, launchLocation.transform.position, Quaternion.identity) as GameObject;
         newProjectile.transform.rotation = launchLocation.transform.rotation;
         newProjectile.GetComponent<Rigidbody>().isKinematic = false;
         newProjectile.GetComponent<Rigidbody>().velocity = velVector;

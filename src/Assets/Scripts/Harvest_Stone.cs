@@ -139,7 +139,7 @@ public class Harvest_Stone : MonoBehaviour {
 
     public void CollectStone() {
         npcMecanim.pickUp = true;
-        load = Mathf.RoundToInt(Random.Range(1, maxLoad + 1));
+        load = Random.Range(1, maxLoad + 1);
         npcMecanim.hasLoad = true;
     }
 

@@ -403,7 +403,7 @@ public class WallBuilder_3 : Photon.MonoBehaviour
     {
         GameObject randomBrick;
 
-        int randNum = Mathf.FloorToInt(UnityEngine.Random.Range(0, 3));
+        int randNum = UnityEngine.Random.Range(0, 3);
 
         switch (randNum)
         {

@@ -330,7 +330,7 @@ public class WallHeight : Photon.MonoBehaviour
     {
         GameObject randomBrick;
 
-        int randNum = Mathf.FloorToInt(UnityEngine.Random.Range(0, 3));
+        int randNum = UnityEngine.Random.Range(0, 3);
 
         switch (randNum)
         {
