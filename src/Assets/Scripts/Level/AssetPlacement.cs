@@ -345,18 +345,18 @@ public class AssetPlacement : Photon.MonoBehaviour
     {
         asset.SetActive(false);
         
-        string assetToLower = networkAsset.tag;
+        string assetTag = networkAsset.tag;
 
         if (PhotonNetwork.connected && networkAsset != null)
         {
-            GameObject temporary = PhotonNetwork.Instantiate(networkAsset.name, networkAsset.transform.position, assetRotation, 0);
+            GameObject placedAsset = PhotonNetwork.Instantiate(networkAsset.name, networkAsset.transform.position, assetRotation, 0);
             MakePurhcase(networkAsset);
-            if (assetToLower == "NPC")
+            if (assetTag == "NPC")
             {
                 Build_Costs.singleton.RegisterNum("NPC", 1);
                 networkAsset.name = "NPC";
             }
-            else if(assetToLower == "Flag")
+            else if(assetTag == "Flag")
             {
                 Build_Costs.singleton.RegisterNum("Flag", 1);
                 networkAsset.name = "Flag";
@@ -366,16 +366,16 @@ public class AssetPlacement : Photon.MonoBehaviour
                 Build_Costs.singleton.RegisterNum(networkAsset.name, 1);
             }
 
-            temporary.name = networkAsset.name;
+            placedAsset.name = networkAsset.name;
             
-            temporary.layer = 0;
-            if (temporary.tag == "WareHouse" || temporary.tag == "Mine" || temporary.tag == "Fletcher" 
-                || temporary.tag == "Ammo Depot" || temporary.tag == "BombDepot" || temporary.tag == "WorkShop")
+            placedAsset.layer = 0;
+            if (placedAsset.tag == "WareHouse" || placedAsset.tag == "Mine" || placedAsset.tag == "Fletcher" 
+                || placedAsset.tag == "Ammo Depot" || placedAsset.tag == "BombDepot" || placedAsset.tag == "WorkShop")
             {
-				buildingsList.Add (temporary);
+				buildingsList.Add (placedAsset);
             }
 
-            if (temporary.tag == "Mine" && minePlaced != null)
+            if (placedAsset.tag == "Mine" && minePlaced != null)
             {
                 minePlaced();
             }
@@ -389,7 +389,7 @@ public class AssetPlacement : Photon.MonoBehaviour
 
     public bool FlagNear(Vector3 pos)
     {
-        bool mytrue = false;
+        bool flagNear = false;
         foreach (GameObject fr in myFlagList)
         {
             if(fr != null)
@@ -405,7 +405,7 @@ public class AssetPlacement : Photon.MonoBehaviour
 
                     if (dist < range)
                     {
-                        mytrue = true;
+                        flagNear = true;
                     }
 
                     //Generic Flag Extra Check:
@@ -419,7 +419,7 @@ public class AssetPlacement : Photon.MonoBehaviour
                 }
             }
         }
-        return mytrue;
+        return flagNear;
     }   
 
     private void GetBP()
