@@ -90,8 +90,8 @@ public class UI_Menu_Select : MonoBehaviour {
             }
 
             statsScript.menuButton = this;
-            int dummyHealth = Mathf.CeilToInt(100 - statsScript.health);
-            weaponDamage.text = " Damage \n" + dummyHealth + "%";
+            int damage = Mathf.CeilToInt(100 - statsScript.health);
+            weaponDamage.text = " Damage \n" + damage + "%";
 
             if(GO.name == "Catapult")
             {
@@ -134,8 +134,8 @@ public class UI_Menu_Select : MonoBehaviour {
             return;
         }
 
-        int dummyHealth = Mathf.CeilToInt(100 - statsScript.health);
-        weaponDamage.text = " Damage \n" + dummyHealth + "%";
+        int damage = Mathf.CeilToInt(100 - statsScript.health);
+        weaponDamage.text = " Damage \n" + damage + "%";
     }
 
     private IEnumerator CheckForGO()
