@@ -158,15 +158,15 @@ public class UI_CreateRoom : Photon.MonoBehaviour
 	{
 		if (randomMap) {
 
-			string pString = PhotonNetwork.room.customProperties ["C0"].ToString ();
+			string mapProperty = PhotonNetwork.room.customProperties ["C0"].ToString ();
 
 
-			int pInt = int.Parse (pString);
+			int sceneNumber = int.Parse (mapProperty);
 
 			Debug.Log ("Custom Room Property " + PhotonNetwork.room.customProperties ["C0"].ToString ());
 
 			// sceneNumber in the mapInfoList - load that scene
-			LoadScene (pInt);
+			LoadScene (sceneNumber);
 		} else {
 			// single room selected, load mapNumber
 			LoadScene (mapNumber);
