@@ -21,38 +21,38 @@ public class UI_MiniMap_Camera : MonoBehaviour, IPointerEnterHandler, IPointerEx
         mapCam = GameObject.Find("MiniMap Camera").GetComponent<Camera>();
     }
 
-    public void OnPointerEnter(PointerEventData dataName)
+    public void OnPointerEnter(PointerEventData eventData)
     {
         hover = true;
     }
 
-    public void OnPointerExit(PointerEventData dataName)
+    public void OnPointerExit(PointerEventData eventData)
     {
         hover = false;
     }
 
-    public void OnPointerClick(PointerEventData dataName)
+    public void OnPointerClick(PointerEventData eventData)
     {
-        if(hover == true && dataName.clickCount == 2)
+        if(hover == true && eventData.clickCount == 2)
         {
             Debug.Log("Clicked");
 
-            GetPosition(dataName);
+            GetPosition(eventData);
             MoveCamera();
         }
     }
 
-    private void GetPosition(PointerEventData dataName)
+    private void GetPosition(PointerEventData eventData)
     {
-        clickPos = dataName.pressPosition;
+        clickPos = eventData.pressPosition;
 
-        Vector3 imagePosition = dataName.pointerPressRaycast.gameObject.transform.position;
+        Vector3 imagePosition = eventData.pointerPressRaycast.gameObject.transform.position;
         mapPos = new Vector2(imagePosition.x, imagePosition.y);
 
         localClickPos = clickPos - mapPos;
 
         Vector3[] corners = new Vector3[4];
-        dataName.pointerPressRaycast.gameObject.GetComponent<RectTransform>().GetWorldCorners(corners);
+        eventData.pointerPressRaycast.gameObject.GetComponent<RectTransform>().GetWorldCorners(corners);
 
         float ratio = (corners[0] - corners[3]).magnitude;
         float mapSize = mapCam.orthographicSize * 2f;
