@@ -224,7 +224,7 @@ public class WallBuilder : MonoBehaviour
         wallLength = Vector3.Magnitude(point2 - point1);
         wallVector = point2 - point1;
         Vector3 oneBrickVector = brickLength * Vector3.Normalize(wallVector);
-        float hypotenuse;
+        float brickY;
         Vector3 mousePoint;
 
         if (staggerBrick)
@@ -241,16 +241,16 @@ public class WallBuilder : MonoBehaviour
             {
                 mousePoint = point1 + oneBrickVector * (i - 1 + stagFloat);
                 mousePoint = new Vector3(mousePoint.x, 0, mousePoint.z);
-                hypotenuse = Terrain.activeTerrain.SampleHeight(mousePoint) + (brickHeight / 2) + stackHeight;
-                mousePoint = new Vector3(mousePoint.x, hypotenuse, mousePoint.z);
+                brickY = Terrain.activeTerrain.SampleHeight(mousePoint) + (brickHeight / 2) + stackHeight;
+                mousePoint = new Vector3(mousePoint.x, brickY, mousePoint.z);
                 brickPoints.Add(mousePoint);
             }
             else
             {
                 mousePoint = point1 + oneBrickVector * (i - 1 + stagFloat);
                 mousePoint = new Vector3(mousePoint.x, 0, mousePoint.z);
-                hypotenuse = Terrain.activeTerrain.SampleHeight(mousePoint) + (brickHeight / 2) + stackHeight;
-                mousePoint = new Vector3(mousePoint.x, hypotenuse, mousePoint.z);
+                brickY = Terrain.activeTerrain.SampleHeight(mousePoint) + (brickHeight / 2) + stackHeight;
+                mousePoint = new Vector3(mousePoint.x, brickY, mousePoint.z);
                 brickPoints[i] = mousePoint;
             }
         }
