@@ -80,7 +80,7 @@ public class UI_Bldg_Hooks : MonoBehaviour {
 	}
 
 	public void UpdateName(string title){
-		bldgName.text = title.ToString();
+		bldgName.text = title;
 	}
 
 	public void UpdateDamage(float damage){
@@ -96,7 +96,7 @@ public class UI_Bldg_Hooks : MonoBehaviour {
 	}
 
 	public void UpdateInventory(string info){
-		bldgInfo.text += info.ToString ();
+		bldgInfo.text += info;
 	}
 
 	public void Button1Action(){

@@ -24,7 +24,7 @@ public class UI_CostChecker : MonoBehaviour {
 
         if (itemName == string.Empty)
         {
-            itemName = gameObject.name.ToString();
+            itemName = gameObject.name;
         }
         buildCosts = Build_Costs.singleton;
         if (costText != null)
