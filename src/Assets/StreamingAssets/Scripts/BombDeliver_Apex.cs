@@ -333,17 +333,17 @@ public class BombDeliver_Apex : MonoBehaviour {
             }
             else if (Input.GetKeyUp(KeyCode.Mouse1))
 			{
-				Vector3 tempV3 = GetMousePoint();
+				Vector3 mousePoint = GetMousePoint();
 
                 if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
                 {
                     if (lastWasBomb == false || wayPts.Count == 0)
                     {
-                        wayPts.Add(tempV3);
+                        wayPts.Add(mousePoint);
                     }
                     else
                     {
-                        wayPts [wayPts.Count - 1] = tempV3;
+                        wayPts [wayPts.Count - 1] = mousePoint;
                     }
                     lastWasBomb = false;
 
@@ -355,15 +355,15 @@ public class BombDeliver_Apex : MonoBehaviour {
                 }
                 else if (dropBomb)
                 {
-                    bombPos = tempV3;
+                    bombPos = mousePoint;
 
                     if (lastWasBomb == false || wayPts.Count == 0)
                     {
-                        wayPts.Add(tempV3);
+                        wayPts.Add(mousePoint);
                     }
                     else
                     {
-                        wayPts[wayPts.Count - 1] = tempV3;
+                        wayPts[wayPts.Count - 1] = mousePoint;
                     }
 
                     lastWasBomb = true;
@@ -531,9 +531,9 @@ public class BombDeliver_Apex : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (0.1f);
         
-        GameObject tempGO = Instantiate(bombMarker, bombPos, bombMarker.transform.rotation) as GameObject;
-		tempGO.GetComponent<BombTrigger> ().myNPC = this.gameObject;
-        markerPoints.Add(tempGO);
+        GameObject marker = Instantiate(bombMarker, bombPos, bombMarker.transform.rotation) as GameObject;
+		marker.GetComponent<BombTrigger> ().myNPC = this.gameObject;
+        markerPoints.Add(marker);
 		yield return null;
 	}
 

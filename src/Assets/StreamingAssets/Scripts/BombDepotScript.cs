@@ -66,27 +66,27 @@ public class BombDepotScript : MonoBehaviour {
 
 	public void UpdateAmmo()
 	{
-		int newNum;
+		int shownBombs;
 
 		if (numBombs > maxBombs)
 		{
-			newNum = maxBombs;
+			shownBombs = maxBombs;
 		}
 		else if (numBombs < 0)
 		{
-			newNum = 0;
+			shownBombs = 0;
 		}
 		else
 		{
-			newNum = numBombs;
+			shownBombs = numBombs;
 		}
 
-		for (int i = 0; i < newNum; i++)
+		for (int i = 0; i < shownBombs; i++)
 		{
 			bombList [i].SetActive (true);
 		}
 
-		for (int i = newNum; i < maxBombs; i++)
+		for (int i = shownBombs; i < maxBombs; i++)
 		{
             bombList[i].SetActive(false);
 		}

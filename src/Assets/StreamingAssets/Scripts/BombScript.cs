@@ -71,11 +71,11 @@ public class BombScript : Photon.MonoBehaviour
             }
             else if (hit.GetComponent<HingeJoint>())
             {
-                Vector3 tempV3 = hit.transform.position - this.transform.position;
-                tempV3 = Vector3.Cross(Vector3.up, tempV3);
-                tempV3 = Vector3.Normalize(tempV3);
+                Vector3 hingeAxis = hit.transform.position - this.transform.position;
+                hingeAxis = Vector3.Cross(Vector3.up, hingeAxis);
+                hingeAxis = Vector3.Normalize(hingeAxis);
 
-                hit.GetComponent<HingeJoint>().axis = tempV3;
+                hit.GetComponent<HingeJoint>().axis = hingeAxis;
             }
         }
 
