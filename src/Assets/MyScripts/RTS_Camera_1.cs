@@ -188,8 +188,7 @@ public class RTS_Camera_1 : MonoBehaviour
         //avoidance collider code
         if (seeObstacle)
         {
-            float avoidHeightMotion = 0;
-            avoidHeightMotion = Time.deltaTime * panSpeed;
+            float avoidHeightMotion = Time.deltaTime * panSpeed;
             panTranslation = new Vector3(0, avoidHeightMotion, 0);
             transform.Translate(panTranslation, Space.World);
             return;

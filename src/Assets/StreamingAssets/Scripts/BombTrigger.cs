@@ -50,6 +50,6 @@ public class BombTrigger : MonoBehaviour
 	public void CreateBomb(Vector3 bombPos)
 	{
 		Debug.Log ("Called RPC!");
-		GameObject bomb = Instantiate(bombPrefab, bombPos, Quaternion.identity) as GameObject;
+		Instantiate(bombPrefab, bombPos, Quaternion.identity);
 	}
 }

@@ -47,8 +47,7 @@ public class UI_Graphics_Settings : MonoBehaviour
 		List<string> displayOptions = new List<string> ();
 
 		for (int i = 0; i < Display.displays.Length; i++) {
-			int m = i + 1;
-			displayOptions.Add ("Monitor " + m);
+			displayOptions.Add ("Monitor " + (i + 1));
 		}
 		displayDropDown.AddOptions (displayOptions);
 
