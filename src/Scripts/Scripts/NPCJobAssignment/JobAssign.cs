@@ -117,8 +117,8 @@ public class JobAssign : Photon.MonoBehaviour
 
             if (workPlace.tag != "Tree" && workPlace.tag != "Weapon")
             {
-                bool hadWorker = workPlaceStats.CheckForOpening(gameObject);
-                if (!hadWorker)
+                bool hasOpening = workPlaceStats.CheckForOpening(gameObject);
+                if (!hasOpening)
                 {
                     NPCManager.singleton.EmployeeNPC(gameObject, "Unemployed", null);
                     return;
