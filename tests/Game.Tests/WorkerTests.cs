@@ -132,7 +132,7 @@ public class WorkerTests
         Play.Do("button Quit Job", "wait 1", "clickat 30 25 right", "wait 0.3");
         Play.Do("button Tech Tree", "button Mineral Carry", "button Tech Tree");
         Assert.True(Until(() => miner.mineralHavest.hasLoad, 15));
-        Assert.Equal(3, miner.mineralHavest.stoneAmount);
+        Assert.Equal(3, miner.mineralHavest.mineralAmount);
     }
 
     [Fact]

@@ -22,7 +22,7 @@ public class MineralHarvest : MonoBehaviour {
 
     public bool hasLoad;
 
-    public int stoneAmount;
+    public int mineralAmount;
 
     bool waiting;
 
@@ -119,7 +119,7 @@ public class MineralHarvest : MonoBehaviour {
     public void PlayLoadingAnimation() {
         waiting = true;
         hasLoad = false;
-        stoneAmount = 0;
+        mineralAmount = 0;
         npcMecanim.hasLoad = false;
         waiting = false;
     }
@@ -128,7 +128,7 @@ public class MineralHarvest : MonoBehaviour {
         waiting = true;
         FindNearestWarehouse();
         hasLoad = true;
-        stoneAmount = maxMineralCarry;
+        mineralAmount = maxMineralCarry;
         if (!carryScript.minerals.GetActive()) {
             carryScript.DropLoad();
             carryScript.PickUpLoad("minerals");

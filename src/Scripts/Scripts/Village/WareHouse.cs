@@ -122,7 +122,7 @@ public class WareHouse : MonoBehaviour
             else if (col.gameObject.GetComponent<MineralHarvest>().enabled == true)
             {
                 MineralHarvest mineralWorker = col.gameObject.GetComponent<MineralHarvest>();
-                int dropMinerals = mineralWorker.stoneAmount;
+                int dropMinerals = mineralWorker.mineralAmount;
                 if (dropOffMinerals!=null)
                 {
                     dropOffMinerals(dropMinerals);
