@@ -5,8 +5,8 @@ public class Water_Waves: MonoBehaviour
 {
 	public Vector3 scaleV3;
 	public Vector3 orgScale;
-	public float maxScale = 0.95f;
-	public float minScale = 1.05f;
+	public float minScale = 0.95f;
+	public float maxScale = 1.05f;
 	public float timeDelay = 1f;
 	bool resize = true;
 	
@@ -31,9 +31,9 @@ public class Water_Waves: MonoBehaviour
 		resize = false;
 		
 		scaleV3 = new Vector3
-			(Random.Range(maxScale,minScale) * orgScale.x, 
-			Random.Range(maxScale,minScale) * orgScale.y, 
-			Random.Range(maxScale,minScale) * orgScale.z);
+			(Random.Range(minScale,maxScale) * orgScale.x, 
+			Random.Range(minScale,maxScale) * orgScale.y, 
+			Random.Range(minScale,maxScale) * orgScale.z);
 		
 		yield return new WaitForSeconds(timeDelay);
 		resize = true;
