@@ -39,11 +39,11 @@ public class RoomListView : Photon.MonoBehaviour
             int i = 0;
             foreach (RoomInfo room in tempList)
             {
-                string n = room.name;
-                string p = room.maxPlayers.ToString();
-                string c = room.playerCount.ToString();
-                int m = (int)room.customProperties["C0"];
-                if (i < roomList.Count) roomList[i++].SetRoomInfo(n, p, c, m);
+                string roomName = room.name;
+                string maxPlayers = room.maxPlayers.ToString();
+                string playerCount = room.playerCount.ToString();
+                int mapIndex = (int)room.customProperties["C0"];
+                if (i < roomList.Count) roomList[i++].SetRoomInfo(roomName, maxPlayers, playerCount, mapIndex);
             }
             while (i < roomList.Count) roomList[i++].gameObject.SetActive(false);
 

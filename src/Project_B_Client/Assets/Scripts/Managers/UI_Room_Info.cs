@@ -12,13 +12,13 @@ public class UI_Room_Info : MonoBehaviour
     public string room;
     public int mapNumber;
 
-    public void SetRoomInfo(string n, string p, string c, int m)
+    public void SetRoomInfo(string roomTitle, string maxPlayers, string playerCount, int mapIndex)
     {
-        room = n;
-        mapNumber = m;
-        roomName.text = n;
-        players.text = c + " / " + p;
-        map.text = m.ToString();
+        room = roomTitle;
+        mapNumber = mapIndex;
+        roomName.text = roomTitle;
+        players.text = playerCount + " / " + maxPlayers;
+        map.text = mapIndex.ToString();
         gameObject.SetActive(true);
     }
 
