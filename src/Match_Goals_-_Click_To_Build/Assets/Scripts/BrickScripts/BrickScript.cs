@@ -81,7 +81,7 @@ public class BrickScript : Photon.MonoBehaviour
     void FinishGameSetup()
     {
         gameSetup = false;
-        if (photonView.isMine && transform.parent != null && (bool)transform.parent.GetComponent<WallHeight>())
+        if (photonView.isMine && transform.parent != null && transform.parent.GetComponent<WallHeight>())
         {
             parentWallHeight.selected = false;
         }

@@ -134,7 +134,7 @@ public class WallBuilder_2_0 : MonoBehaviour
                 else
                 {
                     wallPoint1 = hit.transform.position;
-                    if ((bool)hit.transform.gameObject.GetComponent<Renderer>())
+                    if (hit.transform.gameObject.GetComponent<Renderer>())
                     {
                         wallPoint1.y = hit.transform.gameObject.GetComponent<Renderer>().bounds.max.y;
                     }
@@ -163,7 +163,7 @@ public class WallBuilder_2_0 : MonoBehaviour
                 else
                 {
                     wallPoint2 = hit.transform.position;
-                    if ((bool)hit.transform.gameObject.GetComponent<Renderer>())
+                    if (hit.transform.gameObject.GetComponent<Renderer>())
                     {
                         wallPoint2.y = hit.transform.gameObject.GetComponent<Renderer>().bounds.max.y;
                     }
@@ -244,7 +244,7 @@ public class WallBuilder_2_0 : MonoBehaviour
         {
             for (int i = bricks.Count; i < numOfBricks; i++)
             {
-                GameObject tempBrick = PhotonNetwork.Instantiate("BrickPreFab", Vector3.zero, Quaternion.identity, 0) as GameObject;
+                GameObject tempBrick = PhotonNetwork.Instantiate("BrickPreFab", Vector3.zero, Quaternion.identity, 0);
 
                 int[] toggleData = { tempBrick.GetComponent<PhotonView>().viewID, 0 };
                 GetComponent<PhotonView>().RPC("ToggleIsKinematic", PhotonTargets.All, toggleData);
