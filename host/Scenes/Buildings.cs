@@ -1,4 +1,4 @@
-// Building (issue 8): the building and siege weapon prefabs AssetPlacement spawns with their ghosts and build menu
+// Building: the building and siege weapon prefabs AssetPlacement spawns with their ghosts and build menu
 // buttons, the mine build points, the building panel, the tech tree, and the managers and lists placed units join.
 using System;
 using UnityEngine;

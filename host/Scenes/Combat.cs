@@ -1,4 +1,4 @@
-// Combat (issue 10): what the siege weapons shoot (stone, bolt, explosion, target marker) and their firing state, the
+// Combat: what the siege weapons shoot (stone, bolt, explosion, target marker) and their firing state, the
 // weapon crew's stop at the weapon, the archers' arrows and bow states, the bomber's marker and bomb, a practice target.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Selection, camera and in-game UI (issue 12, jobs U1-U10): on the game map the rig's group mover (PVPCameraMotion),
+// Selection, camera and in-game UI: on the game map the rig's group mover (PVPCameraMotion),
 // the control group buttons, the selected-unit menu, the tutorial tracker, the hotkeys, the minimap and its camera
 // marker, the mouse cursor, the units' health bars; and scene 10, the launcher prototype seen through the PvP camera.
 using UnityEngine;

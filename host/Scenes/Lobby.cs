@@ -1,4 +1,4 @@
-// Scene 1's multiplayer side (jobs L1-L4, L7): the Multiplayer button and its connecting overlay; the create-room
+// Scene 1's multiplayer side: the Multiplayer button and its connecting overlay; the create-room
 // menu with the lobby numbers, the player's stats, the maps and Find Game, the room browser; the lobby chat.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 // The multiplayer maps the lobby's UI_MapInfo entries name (scenes 5 and 6): the game map and what a match needs
-// online (jobs L5, L6, L8, L9): the players' start (MP_Start, a spawn point per team), the staged players, the chat's
+// online: the players' start (MP_Start, a spawn point per team), the staged players, the chat's
 // team colours and lock, the win/lose manager with the dead, spectating and winner screens, ELO sync, the score keeper.
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The menus and settings (jobs M3-M15): the settings window and what its settings reach, the Options button and
+// The menus and settings: the settings window and what its settings reach, the Options button and
 // panels, UI sounds, the bug report link, map info and small widgets. The main menu calls BuildMenuWidgets; the
 // game map calls the public builders (BuildSettingsWindow, BuildMenuBar, BuildMapInfo, BuildCameraIcon).
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Workers (issue 9): what the workers find on the map: the "TreeManager" with its grove (trees grow, register, are cut
+// Workers: what the workers find on the map: the "TreeManager" with its grove (trees grow, register, are cut
 // and grow back), the quarry the stone workers mine, the group mover and the "Patrol" input setting units read.
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-// Combat (issue 10): siege fire, the weapon crew, weapon movement, projectile hits, ammo and bomb making, bomb delivery,
+// Combat: siege fire, the weapon crew, weapon movement, projectile hits, ammo and bomb making, bomb delivery,
 // archers, flags, effects and the prototypes.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Walls (issue 11): wall mode, laying a wall node to node, the placeholder, levels, the brick pool, brick life,
+// Walls: wall mode, laying a wall node to node, the placeholder, levels, the brick pool, brick life,
 // the end of the setup, and the older wall builders.
 using System.Collections.Generic;
 using System.Linq;
