@@ -79,7 +79,7 @@ public static partial class Scenes
         solid.size = size;
         go.AddComponent<Rigidbody>().isKinematic = true;
         GameObject zone = Point("Zone", go.transform, Vector3.zero);
-        zone.layer = 2;
+        zone.layer = IgnoreRaycast;
         BoxCollider trigger = zone.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.center = solid.center;

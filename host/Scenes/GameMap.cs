@@ -212,7 +212,7 @@ public static partial class Scenes
             if (t != ghost.transform || (t.tag != "NPC" && t.tag != "Flag" && t.tag != "Mine")) t.tag = "Untagged";
         ghost.AddComponent<Rigidbody>().isKinematic = true;
         GameObject child = new GameObject("Footprint");
-        child.layer = 2;
+        child.layer = IgnoreRaycast;
         child.transform.SetParent(ghost.transform, false);
         BoxCollider footprint = prefab.GetComponent<BoxCollider>(), trigger = child.AddComponent<BoxCollider>();
         trigger.center = footprint != null ? footprint.center : Vector3.up;
@@ -221,7 +221,7 @@ public static partial class Scenes
         toggle.isLocal = true;
         toggle.exceptCollider = trigger;
         PlacementFeedback feedback = ghost.AddComponent<PlacementFeedback>();
-        feedback.ignoreLayer = 1 << 2;   // Ignore Raycast
+        feedback.ignoreLayer = 1 << IgnoreRaycast;
         feedback.orgMR = ghost.GetComponent<MeshRenderer>() ?? ghost.AddComponent<MeshRenderer>();
         feedback.redMR = new GameObject("Red").AddComponent<MeshRenderer>();
         feedback.redMR.transform.SetParent(ghost.transform, false);

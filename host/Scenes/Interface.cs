@@ -108,11 +108,11 @@ public static partial class Scenes
         GameObject cam = MainCamera(rig.transform);
         cam.transform.localPosition = new Vector3(0, 15, -15);
         cam.transform.LookAt(rig.transform);
-        cam.layer = 2;
+        cam.layer = IgnoreRaycast;
         cam.AddComponent<SphereCollider>();
         cam.AddComponent<Rigidbody>().isKinematic = true;
         GameObject zone = Point("Camera Mode Zone", null, new Vector3(0, 15, 0));
-        zone.layer = 2;
+        zone.layer = IgnoreRaycast;
         BoxCollider trigger = zone.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.size = new Vector3(40, 10, 20);

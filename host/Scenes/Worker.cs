@@ -130,7 +130,7 @@ public static partial class Scenes
             body.AddComponent<NPC_Optimization>().meshRend = skin;
 
             GameObject detect = new GameObject("Detect");
-            detect.layer = 2;
+            detect.layer = IgnoreRaycast;
             detect.transform.SetParent(t, false);
             SphereCollider bubble = detect.AddComponent<SphereCollider>();
             bubble.isTrigger = true;
