@@ -27,7 +27,7 @@ public class Commands
         Engine.Reset();
         hovered = null;
         Scenes.Register();
-        Application.LoadLevel(0);
+        Application.LoadLevel(Scenes.Boot);
         Engine.Frame();
         Engine.Frame();
     }

@@ -27,7 +27,7 @@ public static partial class Scenes
         warning.AddComponent<EA_Toggle>();
         warning.AddComponent<Button>().onClick.AddPersistentListener(menu.EAWarning.AddComponent<UI_ClickToDismiss>(), "ClickToDismiss");
 
-        BuildMapInfo(menu.singlePlayerMenu.transform, "Challenge Map", 1, 4);
+        BuildMapInfo(menu.singlePlayerMenu.transform, "Challenge Map", 1, ChallengeMap);
         menu.singlePlayerLoading.AddComponent<UI_CountDown>().waitingGO = menu.singlePlayerLoading.transform.Find("Loading Text").gameObject;
     }
 

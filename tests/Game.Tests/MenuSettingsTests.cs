@@ -42,7 +42,7 @@ public class MenuSettingsTests
         Play.Do("wait 1.5");
         Assert.False(Play.Shown("EA Warning"));
 
-        Application.LoadLevel(1);
+        Application.LoadLevel(Scenes.MainMenu);
         GameView.singleton.modeEarlyAccess = false;
         Play.Do("frames 1", "button Options");
         Assert.False(Play.Shown("Bug Report"));
@@ -118,7 +118,7 @@ public class MenuSettingsTests
         Assert.False(Get<Toggle>("Show Hints").isOn);
 
         Play.Do("button Close");
-        Application.LoadLevel(1);
+        Application.LoadLevel(Scenes.MainMenu);
         Play.Do("button Settings");
         Assert.False(Get<Toggle>("Use Tool Tips").isOn);
         Assert.False(Get<Toggle>("Show Hints").isOn);
@@ -164,7 +164,7 @@ public class MenuSettingsTests
         Assert.Equal(-20f, Mixer("Music Volume"));
         Assert.Equal(-10f, Mixer("SFX Volume"));
         Play.Do("button Close");
-        Application.LoadLevel(1);
+        Application.LoadLevel(Scenes.MainMenu);
         Assert.Equal(-20f, Mixer("Music Volume"));
         Play.Do("button Settings");
         Assert.Equal(-20f, Get<Slider>("Music Volume").value);
@@ -185,7 +185,7 @@ public class MenuSettingsTests
             Assert.Equal(new[] { "Monitor 1", "Monitor 2" }, Get<Dropdown>("Monitor").options.Select(o => o.text));
             Play.Do("dropdown Quality 2", "dropdown Monitor 1");
             Assert.Equal(2, QualitySettings.GetQualityLevel());
-            Application.LoadLevel(1);
+            Application.LoadLevel(Scenes.MainMenu);
             QualitySettings.SetQualityLevel(5);
             Play.Do("button Settings");
             Assert.Equal(2, QualitySettings.GetQualityLevel());
@@ -226,7 +226,7 @@ public class MenuSettingsTests
             PhotonNetwork.CreateRoom("Match");
             Play.Do("button Leave Game");
             Assert.False(PhotonNetwork.inRoom);
-            Assert.Equal(1, Application.loadedLevel);
+            Assert.Equal(Scenes.MainMenu, Application.loadedLevel);
             Assert.False(Play.Shown("Game Options Panel"));
         }
         finally { PhotonNetwork.offlineMode = false; }

@@ -7,7 +7,7 @@ public class MenuTests
     public void M1_Boot_loads_the_main_menu_offline()
     {
         Play.Boot();
-        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(Scenes.MainMenu, Application.loadedLevel);
         Assert.True(Play.Shown("Start Menu"));
         Assert.False(Play.Shown("Create Room Menu"));
         Assert.False(Play.Shown("Quit Panel"));
@@ -20,7 +20,7 @@ public class MenuTests
     {
         Play.Boot();
         PhotonNetwork.offlineMode = true;
-        Application.LoadLevel(1);
+        Application.LoadLevel(Scenes.MainMenu);
         Assert.True(Play.Shown("Create Room Menu"));
         Assert.False(Play.Shown("Start Menu"));
         PhotonNetwork.offlineMode = false;
