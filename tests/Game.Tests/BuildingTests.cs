@@ -13,7 +13,6 @@ public class BuildingTests
         return Enconomy_Manager.singleton;
     }
 
-    /// <summary>The placed (registered) buildings, weapons and workers of that name.</summary>
     static string Text(string name) { return Play.Obj(name).GetComponent<Text>().text; }
     static string Info { get { return Text("Building Info Text"); } }
     static string Hint { get { return Text("Hint"); } }
