@@ -344,8 +344,7 @@ public class CombatTests
 
     static Rigidbody Loose(string name, Vector3 at)
     {
-        GameObject go = Scenes.Body(name, null, at, Vector3.one);
-        return go.AddComponent<Rigidbody>();
+        return Scenes.Body(name, null, at, Vector3.one).AddComponent<Rigidbody>();
     }
 
     [Fact]
