@@ -1,4 +1,4 @@
-// Building (issue 8): the building and siege weapon prefabs AssetPlacement spawns with their ghosts and build menu
+// Building: the building and siege weapon prefabs AssetPlacement spawns with their ghosts and build menu
 // buttons, the mine build points, the building panel, the tech tree, and the managers and lists placed units join.
 using System;
 using UnityEngine;
@@ -79,7 +79,7 @@ public static partial class Scenes
         solid.size = size;
         go.AddComponent<Rigidbody>().isKinematic = true;
         GameObject zone = Point("Zone", go.transform, Vector3.zero);
-        zone.layer = 2;
+        zone.layer = IgnoreRaycast;
         BoxCollider trigger = zone.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.center = solid.center;

@@ -1,4 +1,4 @@
-// Selection, camera and in-game UI (issue 12, jobs U1-U10): on the game map the rig's group mover (PVPCameraMotion),
+// Selection, camera and in-game UI: on the game map the rig's group mover (PVPCameraMotion),
 // the control group buttons, the selected-unit menu, the tutorial tracker, the hotkeys, the minimap and its camera
 // marker, the mouse cursor, the units' health bars; and scene 10, the launcher prototype seen through the PvP camera.
 using UnityEngine;
@@ -108,11 +108,11 @@ public static partial class Scenes
         GameObject cam = MainCamera(rig.transform);
         cam.transform.localPosition = new Vector3(0, 15, -15);
         cam.transform.LookAt(rig.transform);
-        cam.layer = 2;
+        cam.layer = IgnoreRaycast;
         cam.AddComponent<SphereCollider>();
         cam.AddComponent<Rigidbody>().isKinematic = true;
         GameObject zone = Point("Camera Mode Zone", null, new Vector3(0, 15, 0));
-        zone.layer = 2;
+        zone.layer = IgnoreRaycast;
         BoxCollider trigger = zone.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.size = new Vector3(40, 10, 20);

@@ -1,4 +1,4 @@
-// Combat (issue 10): siege fire, the weapon crew, weapon movement, projectile hits, ammo and bomb making, bomb delivery,
+// Combat: siege fire, the weapon crew, weapon movement, projectile hits, ammo and bomb making, bomb delivery,
 // archers, flags, effects and the prototypes.
 using System.Collections.Generic;
 using System.Linq;
@@ -344,8 +344,7 @@ public class CombatTests
 
     static Rigidbody Loose(string name, Vector3 at)
     {
-        GameObject go = Scenes.Body(name, null, at, Vector3.one);
-        return go.AddComponent<Rigidbody>();
+        return Scenes.Body(name, null, at, Vector3.one).AddComponent<Rigidbody>();
     }
 
     [Fact]
