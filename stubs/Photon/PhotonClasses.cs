@@ -96,7 +96,7 @@ public class PhotonStream
     }
 }
 
-public static class PhotonExtensions
+public static class Extensions
 {
     public static PhotonView GetPhotonView(this GameObject go) { return go.GetComponent<PhotonView>(); }
 }
